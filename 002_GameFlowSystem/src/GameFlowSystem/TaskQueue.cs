@@ -1,0 +1,137 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace GameFlowSystem {
+    /// <summary>
+    /// Runs pushed tasks one at a time, in order. Each caller receives its own handle, which
+    /// completes when its task finishes.
+    /// </summary>
+    public class TaskQueue {
+        public bool AreTasksPending () {
+            return mClientTask != null || mQueue.Count > 0;
+        }
+
+        public void FlushPendingTasks () {
+            foreach (TaskInfo taskInfo in mQueue) {
+                // Discarded entries end their callers' handles as failed. The running task is not
+                // affected.
+                taskInfo.mClientTaskHandle.TerminateTask (false);
+            }
+            mQueue.Clear ();
+        }
+
+        public Domain Domain {get {return mDomain;}}
+        //=================================================================================================
+
+        public TaskQueue (Domain aDomain) {
+            mDomain = aDomain;
+            mEventHandler = new EventHandler (this);
+        }
+
+        public TaskHandle Push (Task aTask) {
+            if (aTask == null) {
+                throw new ArgumentNullException ("aTask");
+            }
+
+            MasterTaskHandle taskHandle = new MasterTaskHandle (Domain);
+            mQueue.Enqueue (new TaskInfo (aTask, taskHandle));
+            // Starts the new task at once when the queue was idle and unpaused. Otherwise it waits
+            // its turn.
+            Update ();
+            
+            return taskHandle;
+        }
+
+        public void IncrementPauseCounter () {
+            ++mPauseCounter;
+            // Only the running task is paused. Queued tasks are held back by the counter check in
+            // Update.
+            if (mCurrentTask != null) {
+                mCurrentTask.IncrementPauseCounter ();
+            }
+        }
+
+        public void DecrementPauseCounter () {
+            if (mPauseCounter == 0) {
+                throw new InvalidOperationException ("'mPauseCounter' is already zero.");
+            }
+
+            --mPauseCounter;
+            if (mCurrentTask != null) {
+                mCurrentTask.DecrementPauseCounter ();
+            }
+
+            // A resume may unblock the next queued task.
+            Update ();
+        }
+
+        private void Update () {
+            // At most one task runs at a time, and nothing is dequeued while the queue is paused.
+            if (!IsExecutionInProgress () && mPauseCounter == 0 && mQueue.Count > 0) {
+                TaskInfo taskInfo = mQueue.Dequeue ();
+                mClientTask = taskInfo.mClientTaskHandle;
+                mCurrentTask = taskInfo.mTask;
+                TaskHandle currentTaskExecutionHandle = mCurrentTask.Execute ();
+                
+                if (currentTaskExecutionHandle == null) {
+                    throw new InvalidOperationException ("ExecuteTask() method returned "
+                                                         + "a null reference.");
+                }
+                
+                currentTaskExecutionHandle.AddEventHandler (mEventHandler);
+            }
+        }
+
+        private bool IsExecutionInProgress () {
+            return mClientTask != null && !mClientTask.IsDone;
+        }
+
+        private void OnTaskStatusChanged (TaskHandle aTask) {
+            // The task *must* be done, if not, then something seriously went wrong,
+            // the task should not have called SetFailed ().
+            mClientTask.TerminateTask (true);
+            mClientTask = null;
+            mCurrentTask = null;
+            // Chains straight into the next queued task.
+            Update ();
+        }
+
+        private class EventHandler : TaskHandle.IEventHandler {
+            
+            public EventHandler (TaskQueue aOwner) {
+                mOwner = aOwner;
+            }
+            
+            public void OnTaskStatusChanged (TaskHandle aTask) {
+                mOwner.OnTaskStatusChanged (aTask);
+            }
+
+            //==============
+            // PRIVATE DATA
+            private TaskQueue mOwner;
+        }
+        
+        private class TaskInfo {
+
+            public TaskInfo (Task aTask, MasterTaskHandle aClientTaskHandle) {
+                mTask = aTask;
+                mClientTaskHandle = aClientTaskHandle;
+            }
+        
+            //==============
+            // PRIVATE DATA          
+            public Task mTask;
+            public MasterTaskHandle mClientTaskHandle;
+        }
+
+        //==============
+        // PRIVATE DATA          
+        private Queue<TaskInfo> mQueue = new Queue<TaskInfo>();
+        private MasterTaskHandle mClientTask;
+        private Task mCurrentTask;
+        private uint mPauseCounter;
+        private Domain mDomain;
+        private EventHandler mEventHandler;        
+    }
+}

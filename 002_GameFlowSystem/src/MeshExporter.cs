@@ -1,0 +1,67 @@
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public class MeshExporter : MonoBehaviour
+{
+	[ContextMenu("Export Mesh")]
+		 public void ExportMesh()
+	{
+		MeshToFile(GetComponent<MeshFilter>(), Application.persistentDataPath + "/" + name + ".obj");
+	}
+	
+	public static string MeshToString(MeshFilter mf) {
+		
+		// Inside the editor the shared mesh is read, so no instance copy is created; in a player
+		// build mf.mesh is used.
+		Mesh m = null;
+		if(Application.isEditor)
+		{
+			m = mf.sharedMesh;
+		}
+		else
+		{
+			m = mf.mesh;
+		}
+		
+			Material[] mats = mf.renderer.sharedMaterials;
+			
+			StringBuilder sb = new StringBuilder();
+			
+			sb.Append("g ").Append(mf.name).Append("\n");
+			foreach(Vector3 v in m.vertices) {
+					sb.Append(string.Format("v {0} {1} {2}\n",v.x,v.y,v.z));
+			}
+			sb.Append("\n");
+			foreach(Vector3 v in m.normals) {
+					sb.Append(string.Format("vn {0} {1} {2}\n",v.x,v.y,v.z));
+			}
+			sb.Append("\n");
+			foreach(Vector3 v in m.uv) {
+					sb.Append(string.Format("vt {0} {1}\n",v.x,v.y));
+			}
+			for (int material=0; material < m.subMeshCount; material ++) {
+					sb.Append("\n");
+					// Assumes there is one material for each submesh; fewer materials than
+					// submeshes make this index throw.
+					sb.Append("usemtl ").Append(mats[material].name).Append("\n");
+					sb.Append("usemap ").Append(mats[material].name).Append("\n");
+				
+					int[] triangles = m.GetTriangles(material);
+					for (int i=0;i<triangles.Length;i+=3) {
+							// OBJ indices are 1-based, so vertex 0 is written as 1; the same index
+							// is used for the position, the UV and the normal.
+							sb.Append(string.Format("f {0}/{0}/{0} {1}/{1}/{1} {2}/{2}/{2}\n",
+									triangles[i]+1, triangles[i+1]+1, triangles[i+2]+1));
+					}
+			}
+			return sb.ToString();
+	}
+	
+	public static void MeshToFile(MeshFilter mf, string filename) {
+			using (StreamWriter sw = new StreamWriter(filename)) 
+			{
+				sw.Write(MeshToString(mf));
+			}
+	}
+}

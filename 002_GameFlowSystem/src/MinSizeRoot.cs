@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so it adds nothing beyond its presence.
+/// </summary>
+public class MinSizeRoot : MonoBehaviour
+{
+}

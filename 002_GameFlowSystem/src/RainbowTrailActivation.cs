@@ -1,0 +1,75 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns the trail on when the golfer wears one of two hat ids, and off while a power-up is active.
+/// </summary>
+public class RainbowTrailActivation : MonoBehaviour {
+    public TrailRenderer trailComponent;
+
+	// Use this for initialization
+	void Start () {
+        ManagerSingleton<PowerUpManager>.Instance.EnablePowerUp += EnablePowerUp;
+        ManagerSingleton<PowerUpManager>.Instance.DisablePowerUp += DisablePowerUp;
+		LookForUnicornHat();
+	}
+
+    void OnDestroy()
+    {
+        ManagerSingleton<PowerUpManager>.Instance.EnablePowerUp -= EnablePowerUp;
+        ManagerSingleton<PowerUpManager>.Instance.DisablePowerUp -= DisablePowerUp;
+    }
+
+    public void EnableRainbowTrail(bool enable)
+    {
+        if (trailComponent != null)
+        {
+            // Only a trail that is already on can be switched, so this can turn it off but never
+            // on.
+            if (trailComponent.enabled == true)  // only want to change what the trail is doing if it should be on!
+            {
+                trailComponent.enabled = enable;
+            }
+        }
+    }
+
+    void EnablePowerUp(PowerUpType powerUpType)
+    {
+        EnableRainbowTrail(false);
+    }
+
+    void DisablePowerUp()
+    {
+        // After a power-up ends, the trail state is rebuilt from the equipped hat.
+        LookForUnicornHat();
+    }
+
+    public void LookForUnicornHat()
+    {
+        if (trailComponent != null)
+        {
+            bool TrailOn = false;
+            Customization.GolferParts gp;
+            // Replays use the recorded golfer's parts instead of the local profile.
+            if (!UnityService<TransientDataManager>.Instance.IsReplay())
+            {
+                gp = UnityService<PersistentManager>.Instance.ProfileCustomization.GetGolferParts();
+            }
+            else
+            {
+                {
+                    gp = UnityService<TransientDataManager>.Instance.CurrentLevelReplay.GolferCustomization.PlayerParts;
+                }
+            }
+            if (gp != null)
+            {
+                // Only these two hat ids turn the trail on.
+                if (gp.HatId == 229 ||
+                   gp.HatId == 1227)
+                {
+                    TrailOn = true;
+                }
+            }
+            trailComponent.enabled = TrailOn;
+        }
+    }
+}
