@@ -226,8 +226,8 @@ namespace GameFlowSystem {
             
             public override void Run () {
                 // Rechecking TaskStatus ensures that the Run method is *not* called after
-                // the task has failed.                
-                if (mOwner.mOnStartTaskHandle.TaskStatus == TaskHandle.Status.eActive) {
+                // the task has failed, and IsPaused that it is not called while paused.
+                if (mOwner.mOnStartTaskHandle.TaskStatus == TaskHandle.Status.eActive && !mOwner.IsPaused) {
                     mOwner.Run ();
                 }
             }

@@ -70,9 +70,9 @@ namespace GameFlowSystem {
                     SetDone ();
                 }
             }
-            else {
-                // A second failure on a group that has already failed would throw inside
-                // SetStatus.
+            // The status check stops a second SetFailed, which would throw inside SetStatus,
+            // when another member fails after the group has failed.
+            else if (TaskStatus == TaskHandle.Status.eActive) {
                 SetFailed ();
             }
         }

@@ -334,9 +334,9 @@ namespace GameFlowSystem {
 
         //===========================================================================
         private bool AreAllTasksStarted () {
-            // Returns false when no run is in progress. For example, after a failure the handle is
+            // Returns true when no run is in progress. For example, after a failure the handle is
             // null and no further tasks start.
-            return IsExecutionInProgress () && mStartedTaskCount == mTaskInfoList.Count;
+            return !IsExecutionInProgress () || mStartedTaskCount == mTaskInfoList.Count;
         }
 
         private bool AreAllTasksDone () {
@@ -358,7 +358,7 @@ namespace GameFlowSystem {
                     mClientTaskHandle.TerminateTask (true);
                     mClientTaskHandle = null;
 
-                    // Handles are reset only on success, so any later run starts every task again.
+                    // Handles are reset, as on a failure, so any later run starts every task again.
                     foreach (TaskInfo taskInfo in mTaskInfoList) {
                         taskInfo.ResetTask ();
                     }
@@ -366,11 +366,14 @@ namespace GameFlowSystem {
             }
 
             // If the task has completed with an error, consider the executed of all the tasks as
-            // failed.
-            else {
+            // failed. Failures after the first one find no run in progress and are ignored.
+            else if (IsExecutionInProgress ()) {
                 // The first failure ends the run as failed.
                 mClientTaskHandle.TerminateTask (false);
                 mClientTaskHandle = null;
+                foreach (TaskInfo taskInfo in mTaskInfoList) {
+                    taskInfo.ResetTask ();
+                }
             }
         }
 

@@ -1,0 +1,38 @@
+// The start: does the engine's part of booting the game. Scenes are not written, so this host creates the
+// first scene's Preloader object, registers the "bootstrap" scene's builder, and runs frames until the
+// program quits or the frame count given on the command line runs out.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
+
+        // The store's copy of the expansion file ships beside this program.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("EXPANSION_STORE_PATH")))
+            Environment.SetEnvironmentVariable("EXPANSION_STORE_PATH", Path.Combine(AppContext.BaseDirectory, "store"));
+
+        PlayerLoop.RegisterScene("bootstrap", () => new GameObject("UnityServiceManager", typeof(UnityServiceManager)));
+
+        GameObject preloader = new GameObject("Preloader");
+        preloader.AddComponent<Preloader>().background = new Texture2D(1, 1) { name = "background" };
+
+        string level = Application.loadedLevelName;
+        int frame = 0;
+        while (frame < frames && !PlayerLoop.HasQuit)
+        {
+            PlayerLoop.Frame();
+            frame++;
+            if (Application.loadedLevelName != level)
+            {
+                level = Application.loadedLevelName;
+                Console.WriteLine("Loaded level " + level + " at frame " + frame);
+            }
+        }
+        Console.WriteLine("Stopped after " + frame + " frames");
+        return 0;
+    }
+}
