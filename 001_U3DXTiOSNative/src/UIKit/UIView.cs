@@ -1,0 +1,10 @@
+namespace U3DXT.iOS.Native.UIKit
+{
+    /// <summary>
+    /// The UIView class.
+    /// </summary>
+    public class UIView
+        : UIResponder
+    {
+    }
+}
