@@ -28,6 +28,7 @@ public class UnityServiceManager : MonoBehaviour
         {
             UnityService<RealTime>.Instance,
             UnityService<ScreenSleepManager>.Instance,
+            UnityService<GameFlowService>.Instance,
         };
     }
 

@@ -70,4 +70,17 @@ public class FrameServicesTests : IDisposable
         PlayerLoop.Frame();
         Assert.Equal(1, first.CurrentUpdateBatch);
     }
+
+    [Fact]
+    public void AContextTransitionCompletesOnALaterFrame()
+    {
+        GameFlowService flow = UnityService<GameFlowService>.Instance;
+        uint from = flow.GetCurrentContextUid();
+        GameFlowSystem.TaskHandle handle = flow.RequestTransition(from, (uint)GameFlowContextGroup.ContextID.Map);
+
+        Assert.Equal(from, flow.GetCurrentContextUid());
+        Assert.True(PlayerLoop.RunUntil(() => handle.IsDone, 5));
+        Assert.Equal((uint)GameFlowContextGroup.ContextID.Map, flow.GetCurrentContextUid());
+        Assert.Equal(from, flow.GetPreviousContextUid());
+    }
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Contexts outside the menu contexts of GameFlowContextGroup, by uid.
+/// </summary>
+public enum ContextType : uint
+{
+    FtueMainMenu = 100
+}
