@@ -30,6 +30,7 @@ namespace GameFlowSystem.Tests
 
             queue.DecrementPauseCounter();
             domain.Run(Frame);
+            Assert.False(first.IsPaused);
             Assert.Equal(1, second.Starts);
 
             queue.FlushPendingTasks();

@@ -92,6 +92,10 @@ namespace GameFlowSystem {
             // the task should not have called SetFailed ().
             mClientTask.TerminateTask (true);
             mClientTask = null;
+            // A task that ends while the queue is paused gets back the pauses the queue gave it.
+            for (uint i = 0; i < mPauseCounter; ++i) {
+                mCurrentTask.DecrementPauseCounter ();
+            }
             mCurrentTask = null;
             // Chains straight into the next queued task.
             Update ();
