@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class DeepLinkExtension
 {
-    public static void ParseDeepLink(string deepLink, char seperator, out string command, out List<string> parameters)
+    public static void ParseDeepLink(this string deepLink, char seperator, out string command, out List<string> parameters)
     {
         command = string.Empty;
         parameters = new List<string>();

@@ -284,7 +284,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
                 WWWPlayer.TurnBasedMatchFullGameData data = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Data.Data;
                 // The player's rank and build version are appended to the match data before the
                 // create request is queued, so they travel with the first turn.
-                data.PlayerRankLevels.Add(UnityService<PersistentManager>.Instance.ProfilePlayerStats.RankLevel);
+                data.PlayerRankLevels.Add(UnityService<PersistentManager>.Instance.ProfilePlayerStats.GetRankLevel());
                 data.PlayerBuildVersions.Add(BundleVersionBindings.GetVersion());
                 data.LastLevelReplayDeflatedInBase64 = ReplayDataUtils.GetDeflatedBase64(UnityService<global::TransientDataManager>.Instance.CurrentLevelReplay);
                 data.AddTurnResult(WWWCache.Instance.LoginUserId, UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<global::ScoreManager>.Instance.ShotsForLevel, UnityService<global::ScoreManager>.Instance.PointsForLevel, UnityService<global::ScoreManager>.Instance.CurrentPointActions);

@@ -191,7 +191,7 @@ public class LeaderboardWidget : LeaderboardWidgetBase<ShortLeaderboardDisplayIt
 	private void GOLF1676Fix(int? score, int levelNumber)
 	{
         // In Classic mode, a hole with no stored shot count is backfilled from the online score.
-        if (UnityService<TransientDataManager>.Instance.CurrentGameMode == GameMode.Classic && UnityService<PersistentManager>.Instance.ProfilePlayerScore.LevelShots[levelNumber - 1] == 0)
+        if (UnityService<TransientDataManager>.Instance.CurrentGameMode == TransientDataManager.GameMode.SinglePlayer && UnityService<PersistentManager>.Instance.ProfilePlayerScore.LevelShots[levelNumber - 1] == 0)
         {
             int shots = LoadCourseLb ? LeaderboardLegacyConvertor.GolfScoreToCourseHits(score, _course) : LeaderboardLegacyConvertor.GolfScoreToLevelHits(score, _level);
             UnityService<PersistentManager>.Instance.ProfilePlayerScore.LevelShots[levelNumber - 1] = shots;

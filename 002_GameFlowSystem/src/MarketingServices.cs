@@ -561,7 +561,7 @@ public class MarketingServices : UnityService<MarketingServices>
         eventParams.Add("Level Number",         levelNumber.ToString());
         eventParams.Add("Wind Velocity",        ((int)UnityService<TransientDataManager>.Instance.CurrentLevelInfo.WindForce).ToString());
 
-        if (UnityService<TransientDataManager>.Instance.CurrentLevelInfo.GetTeePosition() == TransientDataManager.LevelInfo.TeePosition.TEE_TEE_POSITION_0)
+        if (UnityService<TransientDataManager>.Instance.CurrentLevelInfo.GetTeePosition() == LevelInfo.StartPosition.TEE_TEE_POSITION_0)
         {
             eventParams.Add("Tee Distance", "Short");
         }

@@ -575,7 +575,7 @@ public class PurchaseProduct
 
         switch (result)
         {
-            case RequestResult.Succeeded:
+            case RequestResult.Success:
                 {
                     if (request.ReceiptValidationValid)
                     {

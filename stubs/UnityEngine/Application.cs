@@ -1,4 +1,5 @@
-// Stand-in for the Unity 4 engine: Application (levels, quit, paths, platform, log callbacks) and Debug.
+// Stand-in for the Unity 4 engine: Application (levels, quit, paths, platform, reachability, log callbacks),
+// SystemInfo, Debug and Gizmos (debug lines are not drawn) and UnityException.
 using System;
 using System.IO;
 
@@ -21,6 +22,13 @@ namespace UnityEngine
         Warning = 2,
         Log = 3,
         Exception = 4
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
     }
 
     public static class Application
@@ -49,6 +57,9 @@ namespace UnityEngine
                 return path;
             }
         }
+
+        // The server stand-in is on this machine.
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static void LoadLevel(string name)
         {
@@ -124,6 +135,46 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color)
+        {
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+        {
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
+        {
+        }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+
+        public static void DrawLine(Vector3 from, Vector3 to)
+        {
+        }
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceModel { get { return "Stand-in device"; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+
+        /// <summary>Stable for this machine.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get { return Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant(); }
+        }
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message)
+        {
         }
     }
 }

@@ -47,6 +47,11 @@ namespace UnityEngine
             get { return this; }
         }
 
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
         public bool activeSelf
         {
             get { return activeSelfValue; }
@@ -127,6 +132,10 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (required != null && GetComponent(required) == null)
+                        AddComponent(required);
             Component c = AddComponentRaw(componentType);
             Behaviour b = c as Behaviour;
             if (b != null && activeInHierarchy)
@@ -148,7 +157,6 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObjectRef = this;
-            c.name = name;
             components.Add(c);
             return c;
         }

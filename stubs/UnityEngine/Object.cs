@@ -12,10 +12,18 @@ namespace UnityEngine
         private string _name = "";
         internal bool destroyed;
 
+        // A component's name is its GameObject's.
         public string name
         {
-            get { return _name; }
-            set { _name = value ?? ""; }
+            get { Component c = this as Component; return c != null && c.gameObjectRef != null ? c.gameObjectRef.name : _name; }
+            set
+            {
+                Component c = this as Component;
+                if (c != null && c.gameObjectRef != null)
+                    c.gameObjectRef.name = value;
+                else
+                    _name = value ?? "";
+            }
         }
 
         public HideFlags hideFlags { get; set; }
@@ -27,7 +35,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return _name + " (" + GetType().FullName + ")";
+            return name + " (" + GetType().FullName + ")";
         }
 
         public override bool Equals(object other)

@@ -1,4 +1,5 @@
-// Stand-in for the Unity 4 engine: a fixed-size screen, the sleep setting, and OnGUI drawing (recorded, not rendered).
+// Stand-in for the Unity 4 engine: a fixed-size screen, the sleep setting, OnGUI drawing (recorded, not rendered)
+// and ScriptableObject.
 namespace UnityEngine
 {
     public static class Screen
@@ -34,22 +35,6 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
-
-    /// <summary>A texture holds its size and pixels; missing art is a blank one.</summary>
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
-
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject
@@ -61,44 +46,5 @@ namespace UnityEngine
         {
             return (ScriptableObject)System.Activator.CreateInstance(type, true);
         }
-    }
-
-    [System.AttributeUsage(System.AttributeTargets.Field)]
-    public sealed class SerializeField : System.Attribute
-    {
-    }
-
-    [System.AttributeUsage(System.AttributeTargets.Field)]
-    public sealed class HideInInspector : System.Attribute
-    {
-    }
-
-    [System.AttributeUsage(System.AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : System.Attribute
-    {
-        public readonly string menuItem;
-
-        public ContextMenu(string name)
-        {
-            menuItem = name;
-        }
-    }
-
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class Collider : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class Rigidbody : Component
-    {
-    }
-
-    public class Camera : Behaviour
-    {
     }
 }

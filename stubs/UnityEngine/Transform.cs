@@ -210,7 +210,16 @@ namespace UnityEngine
 
         public void Rotate(Vector3 axis, float angle)
         {
-            localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+            Rotate(axis, angle, Space.Self);
+        }
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self)
+                localRotation = localRotation * q;
+            else
+                rotation = q * rotation;
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)

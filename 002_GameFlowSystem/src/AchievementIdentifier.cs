@@ -1,0 +1,5 @@
+public enum AchievementIdentifier
+{
+    FTUE,
+    PlayFriendly1
+}

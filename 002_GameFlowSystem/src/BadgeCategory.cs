@@ -1,0 +1,6 @@
+public enum BadgeCategory
+{
+    None,
+    OneVSOne,
+    Ranked,
+}

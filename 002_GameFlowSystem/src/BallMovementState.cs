@@ -1,0 +1,8 @@
+public enum BallMovementState
+{
+    None,
+    Flight,
+    Bounce,
+    Roll,
+    FreeFall
+}

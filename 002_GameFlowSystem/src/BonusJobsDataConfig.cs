@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public class BonusJobsDataConfig : ConfigPattern<BonusJobsDataConfig, BonusJobsConfig>
+{
+    public List<BonusJobInfo> BonusJobInfoList
+    {
+        get { return Config.BonusJobInfoList; }
+    }
+}

@@ -1,0 +1,5 @@
+public enum CameraFollowMode
+{
+    SnapFollow,
+    SnapSmoothFollow
+}

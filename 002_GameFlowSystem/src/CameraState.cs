@@ -1,0 +1,11 @@
+public enum CameraState
+{
+    None,
+    FlyThrough,
+    Drive,
+    Putting,
+    Golfer,
+    Hole,
+    Ball,
+    Pan
+}

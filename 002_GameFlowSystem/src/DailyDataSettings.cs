@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+public class DailyDataSettings : ConfigPattern<DailyDataSettings, DailySettings>
+{
+    public List<DailyData> GetDailyDataListToUse(DailyWeekTable.Day day)
+    {
+        throw new NotImplementedException();
+    }
+}

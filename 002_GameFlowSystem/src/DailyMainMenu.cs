@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The dailies menu.
+/// </summary>
+public class DailyMainMenu : MonoBehaviour
+{
+    public enum DailyMenuType
+    {
+    }
+}

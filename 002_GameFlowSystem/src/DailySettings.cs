@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The dailies' config asset.
+/// </summary>
+public class DailySettings : ScriptableObject
+{
+}

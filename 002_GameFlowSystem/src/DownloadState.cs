@@ -1,0 +1,6 @@
+public enum DownloadState
+{
+    WaitForDictionary,
+    DictionaryReady,
+    Completed
+}

@@ -1,0 +1,17 @@
+public enum FeedbackType
+{
+    ScheduledNotification,
+    DailyNotCompleted,
+    ObjectiveObtained,
+    AchievementEarned,
+    FirstTimeOnMap,
+    NewClubhouseAvailable,
+    NewGearAvailable,
+    NeedToSinkTheBall,
+    NoStarsEarned,
+    VersusGameRequested,
+    VersusGameYourTurn,
+    VersusGameEnd,
+    VersusRematchRequested,
+    UnlockItem
+}

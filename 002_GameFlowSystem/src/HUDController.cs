@@ -1,0 +1,104 @@
+using System;
+
+/// <summary>
+/// The in-game HUD: its buttons, indicators, shot feedback and camera fade.
+/// </summary>
+public class HUDController : ManagerSingleton<HUDController>
+{
+    public CameraFade CameraFade;
+
+    public void Show()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void Hide()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void PrepareForNextShot()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowTraveledDistance(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowCancelShotFeedback(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void UpdateShotMarkerCursorAppearing()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowPowerUpButton(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowChipPuttButton(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowEmoteButton(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void HideEmote()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowPauseButton(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ActivateSkipButton(bool activate)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowSkipButton(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowSkipAllButton(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ActivatePowerUpIndicator(PowerUpType powerUpType)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void DeactivateAllPowerUpsIndicators()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void SetFtueInputBlocker(bool block)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowPullBackIndicator(bool show)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ShowTapIndicator(bool show)
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,7 @@
+public class HoleCameraState : BaseCameraState
+{
+    public override CameraState State
+    {
+        get { return CameraState.Hole; }
+    }
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface IAnalyticsAttribute
+{
+    void LogAttributes(Dictionary<string, string> attributes);
+}

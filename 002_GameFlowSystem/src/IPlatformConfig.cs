@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IPlatformConfig
+{
+    RuntimePlatform GetPlatform();
+}

@@ -1,0 +1,4 @@
+public interface IRESTRequest
+{
+    string GetResponseBodyString();
+}

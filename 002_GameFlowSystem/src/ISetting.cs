@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public interface ISetting<P>
+{
+    string GetName();
+    List<P> GetPlatformConfigList();
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface IUnityPlatformConfig<S>
+{
+    List<S> GetSettingList();
+}

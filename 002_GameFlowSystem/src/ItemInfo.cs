@@ -1,0 +1,6 @@
+/// <summary>
+/// An item that can be unlocked.
+/// </summary>
+public class ItemInfo
+{
+}

@@ -1,0 +1,7 @@
+public class LoadingStatistics
+{
+    public enum LoadingSteps
+    {
+        ShowLoadingTooSlowPopup,
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The main menu: its news tickers and the course select popup.
+/// </summary>
+public class MainMenu : MonoBehaviour
+{
+    [Serializable]
+    public class Ticker
+    {
+        public UILabel TextLabel;
+    }
+
+    private static MainMenu _instance;
+
+    public static MainMenu Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = FindObjectOfType<MainMenu>();
+            }
+            return _instance;
+        }
+    }
+
+    public Ticker[] Tickers;
+
+    public CourseSelectPopup CourseSelectPopup;
+
+    private void OnDestroy()
+    {
+        _instance = null;
+    }
+
+    public CourseInfo GetCurrentSelectedCourseInfo()
+    {
+        if (CourseSelectPopup != null && CourseSelectPopup.CurrentFocusMenuCourseInfo != null)
+        {
+            return CourseSelectPopup.CurrentFocusMenuCourseInfo;
+        }
+        return null;
+    }
+
+    public bool IsCourseSelectPopupMenuActive()
+    {
+        if (CourseSelectPopup != null && CourseSelectPopup.gameObject != null)
+        {
+            return CourseSelectPopup.gameObject.activeSelf;
+        }
+        return false;
+    }
+
+    public void PingServer()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void ForceMainMenuNotifications()
+    {
+        throw new NotImplementedException();
+    }
+}

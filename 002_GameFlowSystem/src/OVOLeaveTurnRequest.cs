@@ -1,0 +1,3 @@
+public class OVOLeaveTurnRequest : OVOMatchRequest<OVOLeaveTurnRequest>
+{
+}

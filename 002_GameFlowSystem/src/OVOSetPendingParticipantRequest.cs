@@ -1,0 +1,3 @@
+public class OVOSetPendingParticipantRequest : OVOMatchRequest<OVOSetPendingParticipantRequest>
+{
+}

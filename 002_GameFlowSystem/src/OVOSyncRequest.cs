@@ -1,0 +1,6 @@
+using WWWPlayer;
+
+public class OVOSyncRequest : BaseRequest<OVOSyncRequest>
+{
+    public TurnBasedMatchResultList RequestTurnBasedMatches = new TurnBasedMatchResultList();
+}

@@ -1,0 +1,7 @@
+public class PanCameraState : BaseCameraState
+{
+    public override CameraState State
+    {
+        get { return CameraState.Pan; }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A hole's par; the value is the par itself.
+/// </summary>
+public enum ParType
+{
+}

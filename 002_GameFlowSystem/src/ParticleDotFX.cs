@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ParticleDotFX : MonoBehaviour
+{
+    public Particle[] XDotsParticles { get; set; }
+
+    public bool IsParticlesValid()
+    {
+        return XDotsParticles != null;
+    }
+}

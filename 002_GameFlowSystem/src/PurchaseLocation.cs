@@ -1,0 +1,5 @@
+public enum PurchaseLocation
+{
+    Menu,
+    Swrve,
+}

@@ -1,0 +1,8 @@
+public enum PurchaseProductType
+{
+    None,
+    HardCurrency,
+    SoftCurrency,
+    Unlockable,
+    PowerUp,
+}

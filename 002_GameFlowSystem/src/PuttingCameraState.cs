@@ -1,0 +1,14 @@
+using System;
+
+public class PuttingCameraState : FollowCameraState
+{
+    public override CameraState State
+    {
+        get { return CameraState.Putting; }
+    }
+
+    public void SetupCamera(float distanceToHole)
+    {
+        throw new NotImplementedException();
+    }
+}

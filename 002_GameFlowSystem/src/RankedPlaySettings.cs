@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The ranked mode's config asset.
+/// </summary>
+public class RankedPlaySettings : ScriptableObject
+{
+}

@@ -1,0 +1,6 @@
+public enum RequestResult
+{
+    Success,
+    Failed,
+    Cancelled
+}

@@ -1,0 +1,14 @@
+using System;
+
+public class SkipReplayVersusGame : ManagerSingleton<SkipReplayVersusGame>
+{
+    public void SkipReplayResult()
+    {
+        throw new NotImplementedException();
+    }
+
+    public void DestroyTally()
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A named group of sound clips in the sound bank.
+/// </summary>
+[System.Serializable]
+public class SoundGroup
+{
+}

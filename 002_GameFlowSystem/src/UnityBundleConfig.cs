@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnityBundleConfig : ScriptableObject
+{
+    public bool UseRemoteDictionary;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The device groups' config asset.
+/// </summary>
+public class UnityDeviceConfig : ScriptableObject
+{
+}

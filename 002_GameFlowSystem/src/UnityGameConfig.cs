@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnityGameConfig : ScriptableObject
+{
+    public bool ValidateIAP;
+}

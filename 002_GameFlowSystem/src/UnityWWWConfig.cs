@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The server connection's config asset.
+/// </summary>
+public class UnityWWWConfig : ScriptableObject
+{
+    public bool DebugCloudDataViaGuest;
+}

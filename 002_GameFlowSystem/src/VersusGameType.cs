@@ -1,0 +1,4 @@
+public enum VersusGameType
+{
+    VIP = 1
+}

@@ -1,0 +1,6 @@
+namespace WWWPlayer
+{
+    public class TurnBasedMatchScoreInformation
+    {
+    }
+}

@@ -1,0 +1,52 @@
+// Stand-in for the Prime31 Google Play in-app billing plug-in: nothing is bought. A purchase succeeds
+// only when a test has queued its result (TestPurchaseResults); the store lists only TestSkuInfos.
+using System.Collections.Generic;
+
+public static class GoogleIAB
+{
+    public static string publicKey;
+
+    /// <summary>For tests only (the game never calls these): purchases the store will grant, in order, and its products.</summary>
+    public static readonly Queue<GooglePurchase> TestPurchaseResults = new Queue<GooglePurchase>();
+    public static readonly List<GoogleSkuInfo> TestSkuInfos = new List<GoogleSkuInfo>();
+
+    private static readonly List<GooglePurchase> _owned = new List<GooglePurchase>();
+
+    public static void init(string key)
+    {
+        publicKey = key;
+        GoogleIABManager.BillingSupported();
+    }
+
+    public static void queryInventory(string[] skus)
+    {
+        List<string> wanted = new List<string>(skus);
+        List<GooglePurchase> purchases = _owned.FindAll(p => wanted.Contains(p.productId));
+        List<GoogleSkuInfo> skuInfos = TestSkuInfos.FindAll(s => wanted.Contains(s.productId));
+        GoogleIABManager.QueryInventorySucceeded(purchases, skuInfos);
+    }
+
+    public static void purchaseProduct(string sku)
+    {
+        if (TestPurchaseResults.Count > 0 && TestPurchaseResults.Peek().productId == sku)
+        {
+            GooglePurchase purchase = TestPurchaseResults.Dequeue();
+            _owned.Add(purchase);
+            GoogleIABManager.PurchaseSucceeded(purchase);
+        }
+        else
+            GoogleIABManager.PurchaseFailed("Billing unavailable: not purchased", 3);
+    }
+
+    public static void consumeProduct(string sku)
+    {
+        GooglePurchase purchase = _owned.Find(p => p.productId == sku);
+        if (purchase != null)
+        {
+            _owned.Remove(purchase);
+            GoogleIABManager.ConsumePurchaseSucceeded(purchase);
+        }
+        else
+            GoogleIABManager.ConsumePurchaseFailed("Item not owned: " + sku);
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the Unity 4 engine: input (set by the host through PlayerLoop.PressKey/SetMousePosition:
+// a key pressed counts as down for the next frame only) and Random.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        Escape = 27,
+        Space = 32
+    }
+
+    public static class Input
+    {
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+
+        public static Vector3 mousePosition { get; internal set; }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keysDown.Contains(key);
+        }
+    }
+
+    public static class Random
+    {
+        private static System.Random s_random = new System.Random();
+
+        /// <summary>min inclusive, max exclusive (max when they are equal).</summary>
+        public static int Range(int min, int max)
+        {
+            return max <= min ? min : s_random.Next(min, max);
+        }
+
+        /// <summary>min and max both inclusive.</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (float)s_random.NextDouble() * (max - min);
+        }
+    }
+}
