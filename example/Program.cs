@@ -20,12 +20,17 @@ public static class Program
         GameObject preloader = new GameObject("Preloader");
         preloader.AddComponent<Preloader>().background = new Texture2D(1, 1) { name = "background" };
 
+        // Frames keep to real time, as on a device, so that server answers arrive in step with them.
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         string level = Application.loadedLevelName;
         int frame = 0;
         while (frame < frames && !PlayerLoop.HasQuit)
         {
             PlayerLoop.Frame();
             frame++;
+            int ahead = (int)(frame * PlayerLoop.DefaultStep * 1000f - clock.ElapsedMilliseconds);
+            if (ahead > 0)
+                System.Threading.Thread.Sleep(ahead);
             if (Application.loadedLevelName != level)
             {
                 level = Application.loadedLevelName;

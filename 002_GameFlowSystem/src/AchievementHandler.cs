@@ -26,6 +26,19 @@ public class AchievementHandler : UnityService<AchievementHandler>
     public event Action<string> AchievementCompleted;
     public event Action<string> AchievementNotificationUpdate;
 
+    /// <summary>
+    /// One record for each achievement the game names, completed at its first step.
+    /// </summary>
+    public AchievementHandler()
+    {
+        foreach (AchievementIdentifier identifier in Enum.GetValues(typeof(AchievementIdentifier)))
+        {
+            LocalAchievementRecord achievement = new LocalAchievementRecord();
+            achievement.Identifier = identifier.ToString();
+            Achievements.Add(achievement);
+        }
+    }
+
     public LocalAchievementRecord GetAchievementByIdentifier(string identifier)
     {
         return Achievements.Find(x => x.Identifier == identifier);

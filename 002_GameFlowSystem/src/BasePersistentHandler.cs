@@ -3,8 +3,8 @@ using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
-/// Saves objects as XML files, one per type, under the persistent data path, and keeps the
-/// "flag, then save" state of a handler.
+/// Saves objects as XML files, one per type, under the persistent data path or a player's folder in
+/// it, and keeps the "flag, then save" state of a handler.
 /// </summary>
 public class BasePersistentHandler
 {
@@ -71,14 +71,14 @@ public class BasePersistentHandler
         return Path.Combine(Application.persistentDataPath, name);
     }
 
-    private string GetFilePath<T>()
+    private string GetFilePath<T>(string subFolder)
     {
-        return GetPath(typeof(T).Name + ".xml");
+        return GetPath(Path.Combine(subFolder, typeof(T).Name + ".xml"));
     }
 
-    protected T LoadFromFile<T>() where T : new()
+    protected T LoadFromFile<T>(string subFolder = "") where T : new()
     {
-        string path = GetFilePath<T>();
+        string path = GetFilePath<T>(subFolder);
         if (!File.Exists(path))
         {
             return new T();
@@ -89,9 +89,10 @@ public class BasePersistentHandler
         }
     }
 
-    protected void SaveToFile(object data)
+    protected void SaveToFile(object data, string subFolder = "")
     {
-        using (FileStream stream = File.Create(GetPath(data.GetType().Name + ".xml")))
+        Directory.CreateDirectory(GetPath(subFolder));
+        using (FileStream stream = File.Create(GetPath(Path.Combine(subFolder, data.GetType().Name + ".xml"))))
         {
             new XmlSerializer(data.GetType()).Serialize(stream, data);
         }
@@ -99,7 +100,7 @@ public class BasePersistentHandler
 
     protected void DeleteFile<T>()
     {
-        File.Delete(GetFilePath<T>());
+        File.Delete(GetFilePath<T>(""));
     }
 
     protected bool IsFolderExist(string subFolder)

@@ -14,6 +14,11 @@ public abstract class BaseRequest<TSelf> : IRESTRequest where TSelf : BaseReques
         return ResponseBody.Text;
     }
 
+    public RESTResponseBody GetResponseBody()
+    {
+        return ResponseBody;
+    }
+
     public void Complete(RequestResult result)
     {
         if (OnCompleted != null)

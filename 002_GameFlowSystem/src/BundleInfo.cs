@@ -8,6 +8,9 @@ public class BundleInfo
 {
     public enum ErrorCode
     {
+        NotFound,
+        LoadFailed,
+        DownloadFailed
     }
 
     public string ID;

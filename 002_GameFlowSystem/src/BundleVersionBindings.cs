@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// The application's version ("x.y.z") from the build settings.
 /// </summary>
@@ -7,6 +5,6 @@ public static class BundleVersionBindings
 {
     public static string GetVersion()
     {
-        throw new NotImplementedException();
+        return typeof(BundleVersionBindings).Assembly.GetName().Version.ToString(3);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -37,9 +36,12 @@ public class ConfigPattern<M, T> where M : class, new() where T : ScriptableObje
         get { return typeof(T).Name; }
     }
 
+    /// <summary>
+    /// Reads the asset named ConfigName from Resources; it stays null when there is none.
+    /// </summary>
     public virtual void LoadConfig()
     {
-        throw new NotImplementedException();
+        _config = Resources.Load(ConfigName, typeof(T)) as T;
     }
 
     public virtual void UnloadConfig()

@@ -6,13 +6,15 @@ using UnityEngine;
 /// </summary>
 public class DetectTrees : MonoBehaviour
 {
+    private Vector3[] _positions = new Vector3[0];
+
     public void SetVertexCount(int count)
     {
-        throw new NotImplementedException();
+        Array.Resize(ref _positions, count);
     }
 
     public void SetPosition(int index, Vector3 position)
     {
-        throw new NotImplementedException();
+        _positions[index] = position;
     }
 }

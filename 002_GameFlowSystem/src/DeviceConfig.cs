@@ -1,4 +1,4 @@
-using System;
+using UnityEngine;
 
 /// <summary>
 /// Sorts the device into a performance group, which picks the cheaper effects on weak devices.
@@ -8,12 +8,26 @@ public class DeviceConfig : ConfigPattern<DeviceConfig, UnityDeviceConfig>
     public enum GroupId
     {
         LowEnd,
-        MidLevelBlobShadow
+        MidLevelBlobShadow,
+        Regular
     }
 
+    /// <summary>
+    /// The group listing this device's model, else the config's default group.
+    /// </summary>
     public GroupId CurrentGroupId
     {
-        get { throw new NotImplementedException(); }
+        get
+        {
+            foreach (UnityDeviceConfig.DeviceGroup group in Config.Groups)
+            {
+                if (group.DeviceModels.Contains(SystemInfo.deviceModel))
+                {
+                    return group.Id;
+                }
+            }
+            return Config.DefaultGroupId;
+        }
     }
 
     public bool IsLowEndDevice()

@@ -1,4 +1,6 @@
 public enum DownloadResult
 {
-    Unknown
+    Unknown,
+    Success,
+    Failed
 }

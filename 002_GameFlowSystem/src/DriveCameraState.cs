@@ -7,13 +7,18 @@ public class DriveCameraState : FollowCameraState
         get { return CameraState.Drive; }
     }
 
+    public bool FollowEnabled { get; private set; } = true;
+
     public void EnableFollow(bool enable)
     {
-        throw new NotImplementedException();
+        FollowEnabled = enable;
     }
 
+    /// <summary>
+    /// Back to snapping onto the same target, or easing onto it when smooth.
+    /// </summary>
     public void ResetFollowMode(bool smooth)
     {
-        throw new NotImplementedException();
+        SetFollowMode(Target, smooth ? CameraFollowMode.SnapSmoothFollow : CameraFollowMode.SnapFollow);
     }
 }

@@ -6,8 +6,13 @@ using UnityEngine;
 /// </summary>
 public abstract class FollowCameraState : BaseCameraState
 {
+    public Transform Target { get; private set; }
+
+    public CameraFollowMode FollowMode { get; private set; }
+
     public void SetFollowMode(Transform target, CameraFollowMode followMode)
     {
-        throw new NotImplementedException();
+        Target = target;
+        FollowMode = followMode;
     }
 }

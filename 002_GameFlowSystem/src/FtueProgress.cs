@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
 
 /// <summary>
 /// The player's saved tutorial progress: its checkpoints, and the funnel steps already logged.
@@ -31,7 +33,23 @@ public class FtueProgress
 
     public bool IsFinishHole1Completed;
     public string GolferItem = string.Empty;
+    [XmlIgnore]
     public Dictionary<string, bool> SwrveEvents = new Dictionary<string, bool>();
+
+    /// <summary>
+    /// The funnel steps already logged, as the save file keeps SwrveEvents.
+    /// </summary>
+    public string[] LoggedSwrveEvents
+    {
+        get { return SwrveEvents.Where(x => x.Value).Select(x => x.Key).ToArray(); }
+        set
+        {
+            foreach (string step in value)
+            {
+                SwrveEvents[step] = true;
+            }
+        }
+    }
 
     public FtueProgress()
     {

@@ -5,4 +5,9 @@ public static class GameConst
 {
     public const int kGameUILayerMask = 5;
     public const int kFloorLayerMask = 8;
+
+    /// <summary>
+    /// The ball's fall, in m/s².
+    /// </summary>
+    public const float kGravity = 9.81f;
 }

@@ -1,3 +1,5 @@
+using GooglePlayGames;
+
 /// <summary>
 /// The platform game service account (Google Play games) the player is signed in with.
 /// </summary>
@@ -23,7 +25,27 @@ public class GamePlatformServicesManager
         }
     }
 
-    public bool IsPlayerAuthenticated { get; private set; }
+    public bool IsPlayerAuthenticated
+    {
+        get { return PlayGamesPlatform.IsAuthenticated; }
+    }
 
-    public PlayerInfo LocalPlayerInfo { get; private set; }
+    /// <summary>
+    /// The signed-in account, or null when no one is signed in.
+    /// </summary>
+    public PlayerInfo LocalPlayerInfo
+    {
+        get
+        {
+            if (!IsPlayerAuthenticated)
+            {
+                return null;
+            }
+
+            PlayerInfo playerInfo = new PlayerInfo();
+            playerInfo.PlayerID = PlayGamesPlatform.PlayerId;
+            playerInfo.PlayerName = PlayGamesPlatform.PlayerName;
+            return playerInfo;
+        }
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The in-game HUD: its buttons, indicators, shot feedback and camera fade.
@@ -6,6 +7,11 @@ using System;
 public class HUDController : ManagerSingleton<HUDController>
 {
     public CameraFade CameraFade;
+
+    /// <summary>
+    /// One indicator a power-up, at the power-up's value.
+    /// </summary>
+    public GameObject[] PowerUpIndicators = new GameObject[0];
 
     public void Show()
     {
@@ -77,14 +83,23 @@ public class HUDController : ManagerSingleton<HUDController>
         throw new NotImplementedException();
     }
 
+    /// <summary>
+    /// Shows that power-up's indicator alone.
+    /// </summary>
     public void ActivatePowerUpIndicator(PowerUpType powerUpType)
     {
-        throw new NotImplementedException();
+        for (int i = 0; i < PowerUpIndicators.Length; i++)
+        {
+            PowerUpIndicators[i].SetActive(i == (int)powerUpType);
+        }
     }
 
     public void DeactivateAllPowerUpsIndicators()
     {
-        throw new NotImplementedException();
+        foreach (GameObject indicator in PowerUpIndicators)
+        {
+            indicator.SetActive(false);
+        }
     }
 
     public void SetFtueInputBlocker(bool block)

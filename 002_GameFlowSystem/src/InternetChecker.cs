@@ -1,5 +1,8 @@
+using UnityEngine;
+
 /// <summary>
-/// Knows whether the internet is reachable.
+/// Knows whether the internet is reachable: the device says so, or it was marked unreachable (the
+/// fake-offline cheat overrides both).
 /// </summary>
 public class InternetChecker : UnityService<InternetChecker>
 {
@@ -7,7 +10,14 @@ public class InternetChecker : UnityService<InternetChecker>
 
     public bool IsInternetNotReachable
     {
-        get { return _isInternetNotReachable; }
+        get
+        {
+            if (Cheats.UseFakeOfflineConnection)
+            {
+                return Cheats.FakeOfflineConnection;
+            }
+            return _isInternetNotReachable || Application.internetReachability == NetworkReachability.NotReachable;
+        }
     }
 
     public void SetToNotReachable()

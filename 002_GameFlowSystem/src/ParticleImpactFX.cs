@@ -1,30 +1,60 @@
-using System;
 using UnityEngine;
 
+/// <summary>
+/// One particle effect of the ball (impact, splash, trail, power-up) on its ParticleSystem. Play
+/// starts it over; PlayOnce and StopOnce change nothing when it already plays or is stopped, so they
+/// can be called every frame.
+/// </summary>
 public class ParticleImpactFX : MonoBehaviour
 {
+    private ParticleSystem _particles;
+
+    private ParticleSystem Particles
+    {
+        get
+        {
+            if (_particles == null)
+            {
+                _particles = GetComponent<ParticleSystem>();
+            }
+            return _particles;
+        }
+    }
+
     public void Play()
     {
-        throw new NotImplementedException();
+        Stop(true);
+        Particles.Play();
     }
 
     public void PlayAt(Vector3 position)
     {
-        throw new NotImplementedException();
+        transform.position = position;
+        Play();
     }
 
     public void PlayOnce()
     {
-        throw new NotImplementedException();
+        if (!Particles.isPlaying)
+        {
+            Particles.Play();
+        }
     }
 
     public void StopOnce(bool clear)
     {
-        throw new NotImplementedException();
+        if (Particles.isPlaying)
+        {
+            Stop(clear);
+        }
     }
 
     public void Stop(bool clear)
     {
-        throw new NotImplementedException();
+        Particles.Stop();
+        if (clear)
+        {
+            Particles.Clear();
+        }
     }
 }

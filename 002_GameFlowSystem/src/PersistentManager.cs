@@ -1,5 +1,7 @@
 /// <summary>
-/// Owns the player list and the active player's saved profile sections.
+/// Owns the player list and the active player's saved profile sections. At start it loads the
+/// players, makes the signed-in platform account's player (else the local one) active and reads
+/// that player's sections.
 /// </summary>
 public class PersistentManager : UnityService<PersistentManager>
 {
@@ -25,8 +27,35 @@ public class PersistentManager : UnityService<PersistentManager>
     public PlayerCustomization ProfileCustomization { get { return _profileCustomization; } }
     public PendingNetworkRequests ProfilePendingNetworkRequests { get { return _profilePendingNetworkRequests; } }
 
+    public override void Start()
+    {
+        _players.OnLoadPlayersCompleted += OnLoadPlayersCompleted;
+        _players.Load();
+    }
+
+    private void OnLoadPlayersCompleted()
+    {
+        if (GamePlatformServicesManager.Instance.IsPlayerAuthenticated)
+        {
+            _players.SetOnlinePlayerActive(WWWCache.Instance.LoginUserId);
+        }
+        else
+        {
+            _players.SetLocalPlayerActive(WWWCache.Instance.LoginUserId);
+        }
+
+        string subFolder = _players.ActivePlayer.SubFolder;
+        _profilePlayerStats = _profile.Load<PlayerStats>(subFolder, ProfileName.PlayerStats);
+        _profilePlayerScore = _profile.Load<PlayerScore>(subFolder, ProfileName.PlayerScore);
+        _profileWallet = _profile.Load<Wallet>(subFolder, ProfileName.Wallet);
+        _profilePowerUpInventory = _profile.Load<PowerUpInventory>(subFolder, ProfileName.PowerUpInventory);
+        _profileAchievementStats = _profile.Load<AchievementStats>(subFolder, ProfileName.AchievementStats);
+        _profileFtue = _profile.Load<FtueProgress>(subFolder, ProfileName.FtueProgress);
+    }
+
     public override void Update()
     {
         _players.Update();
+        _profile.Update();
     }
 }

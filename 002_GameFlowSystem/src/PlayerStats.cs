@@ -56,6 +56,14 @@ public class PlayerStats
         set { _haveDisplayCourseUnlockPopup = value; }
     }
 
+    /// <summary>
+    /// Saving writes the flags only once they exist, so a save never needs the course settings.
+    /// </summary>
+    public bool ShouldSerializeHaveDisplayCourseUnlockPopup()
+    {
+        return _haveDisplayCourseUnlockPopup != null;
+    }
+
     public int DaysSinceJoined()
     {
         return (DateTime.Now.Date - JoinDate.Date).Days;

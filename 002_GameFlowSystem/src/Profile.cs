@@ -2,26 +2,74 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The save state of the profile sections: which are flagged for saving, and whether saving also
-/// goes to the server.
+/// goes to the server. Each section is one file in the active player's folder, written on the
+/// update after it was flagged.
 /// </summary>
-public class Profile
+public class Profile : BasePersistentHandler
 {
+    private Dictionary<ProfileName, object> _sections = new Dictionary<ProfileName, object>();
     private HashSet<ProfileName> _flaggedForSave = new HashSet<ProfileName>();
+    private string _subFolder = string.Empty;
 
     public bool IsSaveOnlineEnabled { get; private set; }
+
+    /// <summary>
+    /// Reads a section from its file in the player's folder (a new one when there is none) and
+    /// keeps it, to be saved there when flagged.
+    /// </summary>
+    public T Load<T>(string subFolder, ProfileName profileName) where T : new()
+    {
+        FlagLocalLoading();
+        _subFolder = subFolder;
+        T section = LoadFromFile<T>(subFolder);
+        _sections[profileName] = section;
+        _flaggedForSave.Remove(profileName);
+        FlagLocalLoaded();
+        return section;
+    }
+
+    public override void Update()
+    {
+        if (!IsLocalLoading() && !IsLocalSaving() && IsFlagToLocalSave())
+        {
+            Save();
+        }
+    }
+
+    private void Save()
+    {
+        FlagLocalSaving();
+        foreach (ProfileName profileName in _flaggedForSave)
+        {
+            object section;
+            if (_sections.TryGetValue(profileName, out section))
+            {
+                SaveToFile(section, _subFolder);
+            }
+        }
+        _flaggedForSave.Clear();
+        FlagLocalSaved();
+    }
 
     public void FlagForSave(ProfileName profileName)
     {
         _flaggedForSave.Add(profileName);
+        FlagForLocalSave();
     }
 
-    public bool IsFlaggedForSave(ProfileName profileName)
-    {
-        return _flaggedForSave.Contains(profileName);
-    }
-
+    /// <summary>
+    /// The callers change sections without flagging them and then enable the online save, which
+    /// takes the whole profile: every section is flagged.
+    /// </summary>
     public void EnableSaveOnline(bool enable)
     {
         IsSaveOnlineEnabled = enable;
+        if (enable)
+        {
+            foreach (ProfileName profileName in _sections.Keys)
+            {
+                FlagForSave(profileName);
+            }
+        }
     }
 }

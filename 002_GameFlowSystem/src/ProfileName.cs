@@ -7,5 +7,6 @@ public enum ProfileName
     PlayerScore,
     Wallet,
     PowerUpInventory,
-    FtueProgress
+    FtueProgress,
+    AchievementStats
 }

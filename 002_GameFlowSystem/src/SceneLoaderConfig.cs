@@ -77,6 +77,7 @@ public class SceneLoaderConfig : ScriptableObject {
             VersusBettingMenuInfo,
             IAPShopMenuInfo,
             DailyMainMenuInfo,
+            DownloadCourseMenuInfo,
             GenderSelectionMenuInfo,
             SmartTipsMenuInfo,
             MainMenuInfo

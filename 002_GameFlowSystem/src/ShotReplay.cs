@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -32,6 +33,8 @@ public class ShotReplay
     public Golfer.AnimState animState;
     public CameraData InitialCamera;
     public string Emote;
+    public List<BallSpinFrameData> SpinFrames = new List<BallSpinFrameData>();
+    public List<PowerUpType> FXFrames = new List<PowerUpType>();
 
     public ShotReplay(float deltaTime, Type replayType)
     {
@@ -62,12 +65,12 @@ public class ShotReplay
 
     public void AddFX(PowerUpType powerUp)
     {
-        throw new NotImplementedException();
+        FXFrames.Add(powerUp);
     }
 
     public void ClearFX()
     {
-        throw new NotImplementedException();
+        FXFrames.Clear();
     }
 
     public void AddAirSpinSwipe(Vector2 direction)
@@ -77,6 +80,10 @@ public class ShotReplay
 
     public void AddSpin(BallMovementState state, float angularVelocity, Vector3 axis)
     {
-        throw new NotImplementedException();
+        BallSpinFrameData spin = new BallSpinFrameData();
+        spin.MovementState = state;
+        spin.AngularVelocity = angularVelocity;
+        spin.Axis = new WWWSerializable.Vector3(axis);
+        SpinFrames.Add(spin);
     }
 }

@@ -54,7 +54,7 @@ public class TextureScroller : MonoBehaviour {
 	void UpdateUvOffset() {
 		// Progress runs from 1 down to 0; for example 0.25 s left of 1 s gives 0.25, putting x
 		// three quarters of the way to the target.
-		_slideProgress = _slideTimeRemain / _slideDuration;
+		_slideProgress = _slideDuration > 0f ? _slideTimeRemain / _slideDuration : 0f;
 		float x;
 		// An axis already equal to the last offset set is held rather than interpolated.
 		if(_targetUvOffset.x != _uvOffset.x) {

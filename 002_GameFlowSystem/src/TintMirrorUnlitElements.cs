@@ -32,9 +32,7 @@ public class TintMirrorUnlitElements : MonoBehaviour {
 			LevelInfo levelInfo = UnityService<TransientDataManager>.Instance.CurrentLevelInfo;
 			if (levelInfo.IsMirror) {
 	            if (resetMaterial != null) {
-	                for (int i = 0; i < renderer.sharedMaterials.Length; i++) {
-	                	renderer.sharedMaterials[i] = resetMaterial;
-	                }
+	                renderer.sharedMaterials = System.Array.ConvertAll(renderer.sharedMaterials, m => resetMaterial);
 	               renderer.sharedMaterial = resetMaterial;
 	            }
 				// An all-zero OverwriteTint means no override, so the course tint is used instead.

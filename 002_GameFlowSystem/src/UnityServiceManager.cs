@@ -29,6 +29,9 @@ public class UnityServiceManager : MonoBehaviour
             UnityService<RealTime>.Instance,
             UnityService<ScreenSleepManager>.Instance,
             UnityService<GameFlowService>.Instance,
+            UnityService<WWWManager>.Instance,
+            UnityService<ConfigDownloader>.Instance,
+            UnityService<PersistentManager>.Instance,
         };
     }
 

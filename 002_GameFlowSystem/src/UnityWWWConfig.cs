@@ -6,4 +6,5 @@ using UnityEngine;
 public class UnityWWWConfig : ScriptableObject
 {
     public bool DebugCloudDataViaGuest;
+    public string ServerUrl;
 }

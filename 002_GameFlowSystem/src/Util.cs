@@ -228,7 +228,7 @@ public static class Util {
 	/// never reported.
 	/// </summary>
 	public static int FirstAvailableIndex(List<int> arr) {
-		List<int> sortedArray = new List<int>(arr);
+		List<int> sortedArray = arr.Distinct().ToList();
 		sortedArray.Sort();
 		
 		var start = 0;
@@ -270,7 +270,7 @@ public static class Util {
 		// The name check is case-sensitive even though the parse below ignores case; an unknown
 		// name yields the first declared value.
 		if (!Enum.GetNames(typeof(T)).Contains(value)) {
-			return (T)(Enum.GetValues(typeof(T)).GetValue(0));
+			return (T)typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)[0].GetValue(null);
 		}
 	
 		return (T)Enum.Parse(typeof(T), value, true);

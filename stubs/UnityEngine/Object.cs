@@ -167,7 +167,7 @@ namespace UnityEngine
             GameObject copy = CopyTree(source, null, map);
             copy.name = source.name + "(Clone)";
             foreach (KeyValuePair<object, object> pair in map)
-                if (pair.Key is Component)
+                if (pair.Key is Component && !(pair.Key is Transform))
                     CopyFields(pair.Key, pair.Value, map);
             if (position.HasValue)
                 copy.transform.position = position.Value;

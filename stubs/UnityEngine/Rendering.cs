@@ -95,6 +95,18 @@ namespace UnityEngine
             _textures[propertyName] = texture;
         }
 
+        public Vector4 GetVector(string propertyName)
+        {
+            Vector4 v;
+            return _vectors.TryGetValue(propertyName, out v) ? v : new Vector4();
+        }
+
+        public Texture GetTexture(string propertyName)
+        {
+            Texture t;
+            return _textures.TryGetValue(propertyName, out t) ? t : null;
+        }
+
         public void SetTextureOffset(string propertyName, Vector2 offset)
         {
             _offsets[propertyName] = offset;
@@ -117,7 +129,13 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return _materials.Length > 0 ? _materials[0] : null; }
-            set { sharedMaterials = new[] { value }; }
+            set
+            {
+                // As in Unity: sets the first slot and keeps the others.
+                Material[] materials = _materials.Length > 0 ? sharedMaterials : new Material[1];
+                materials[0] = value;
+                sharedMaterials = materials;
+            }
         }
 
         /// <summary>A copy of the array, as in Unity: writing its elements changes nothing.</summary>

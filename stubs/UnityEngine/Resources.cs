@@ -79,14 +79,14 @@ namespace UnityEngine
             return Placeholder(type);
         }
 
-        // Missing art: a blank texture, a material showing one, an empty mesh or shader, an empty prefab.
-        private static Object Placeholder(Type type)
+        // Missing art: a blank texture, a material showing one, an empty mesh, shader or sound clip, an empty prefab.
+        internal static Object Placeholder(Type type)
         {
             if (typeof(Texture).IsAssignableFrom(type))
                 return type == typeof(Cubemap) ? new Cubemap() : new Texture2D(1, 1);
             if (type == typeof(Material))
                 return new Material { mainTexture = new Texture2D(1, 1) };
-            if (type == typeof(Shader) || type == typeof(Mesh))
+            if (type == typeof(Shader) || type == typeof(Mesh) || type == typeof(AudioClip))
                 return (Object)Activator.CreateInstance(type, true);
             if (type == typeof(GameObject) || type == typeof(Object))
                 return ViewLoader.Build(JsonDocument.Parse("{}").RootElement);

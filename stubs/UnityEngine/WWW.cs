@@ -135,10 +135,40 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An asset bundle, held as the JSON object it was read from.</summary>
+    /// <summary>
+    /// An asset bundle, held as the JSON object it was read from: {"type": the main asset's class,
+    /// "asset": its members as in a Resources JSON asset}. A type without "asset" is art: a placeholder.
+    /// </summary>
     public class AssetBundle : Object
     {
         internal System.Text.Json.JsonElement root;
+        private Object _mainAsset;
+
+        public Object mainAsset
+        {
+            get
+            {
+                System.Text.Json.JsonElement e;
+                if (_mainAsset == null && root.TryGetProperty("type", out e))
+                {
+                    Type t = PlayerLoop.FindType(e.GetString()) ?? PlayerLoop.FindType("UnityEngine." + e.GetString());
+                    if (t != null && root.TryGetProperty("asset", out e))
+                    {
+                        _mainAsset = (Object)Activator.CreateInstance(t, true);
+                        ViewLoader.Fill(_mainAsset, e, null);
+                    }
+                    else if (t != null)
+                        _mainAsset = Resources.Placeholder(t);
+                }
+                return _mainAsset;
+            }
+        }
+
+        /// <summary>Done at once; its assetBundle is null when the bytes are not a bundle.</summary>
+        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
+        {
+            return new AssetBundleCreateRequest { assetBundle = FromJson(Encoding.UTF8.GetString(binary)) };
+        }
 
         internal static AssetBundle FromJson(string json)
         {
@@ -156,5 +186,10 @@ namespace UnityEngine
                 return null;
             }
         }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        public AssetBundle assetBundle { get; internal set; }
     }
 }
