@@ -9,13 +9,16 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
+        int frames = args.Length > 0 && args[0] != "--course" ? int.Parse(args[0]) : int.MaxValue;
 
         // The store's copy of the expansion file ships beside this program.
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("EXPANSION_STORE_PATH")))
             Environment.SetEnvironmentVariable("EXPANSION_STORE_PATH", Path.Combine(AppContext.BaseDirectory, "store"));
 
         PlayerLoop.RegisterScene("bootstrap", () => new GameObject("UnityServiceManager", typeof(UnityServiceManager)));
+
+        if (Array.IndexOf(args, "--course") >= 0)
+            TestCourse.Register();
 
         GameObject preloader = new GameObject("Preloader");
         preloader.AddComponent<Preloader>().background = new Texture2D(1, 1) { name = "background" };
@@ -24,6 +27,7 @@ public static class Program
         System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         string level = Application.loadedLevelName;
         int frame = 0;
+        int resumeAtFrame = -1;
         while (frame < frames && !PlayerLoop.HasQuit)
         {
             PlayerLoop.Frame();
@@ -35,6 +39,15 @@ public static class Program
             {
                 level = Application.loadedLevelName;
                 Console.WriteLine("Loaded level " + level + " at frame " + frame);
+
+                // A deep link opens the app from the background: the app resumes once its services run.
+                if (level == "bootstrap" && !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("FB_DEEP_LINK")))
+                    resumeAtFrame = frame + 2;
+            }
+            if (frame == resumeAtFrame)
+            {
+                PlayerLoop.Pause(true);
+                PlayerLoop.Pause(false);
             }
         }
         Console.WriteLine("Stopped after " + frame + " frames");

@@ -46,7 +46,7 @@ public static class TestCourse
                 _hit = true;
                 Vector3 target = new Vector3(0f, 0f, 140f);
                 ManagerSingleton<SimulationManager>.Instance.Shot(new Club().GetNoSpinSpeedByHeight(140f, 0f), target, 0f, 0f);
-                Debug.Log("Drive hit from " + ball.RawPosition + " toward " + target);
+                Debug.Log("Drive hit from " + ManagerSingleton<SimulationStats>.Instance.StartPositionThisShot + " toward " + target);
             }
             else if (!ball.IsMoving())
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Gives the player bonus jobs and checks them after games.
@@ -11,6 +12,8 @@ public class BonusJobsManager : UnityService<BonusJobsManager>
     }
 
     public event Action OnPopupSequenceCompleted;
+
+    private List<BonusJobItem> _completedJobs = new List<BonusJobItem>();
 
     public void AddNewBonusJob(BonusJobInfo bonusJobInfo, DateTime startDate)
     {
@@ -30,13 +33,32 @@ public class BonusJobsManager : UnityService<BonusJobsManager>
         throw new NotImplementedException();
     }
 
+    /// <summary>
+    /// Takes the jobs completed by the game just played, to be announced by the popup sequence.
+    /// </summary>
     public void CheckEndOfGameResult()
     {
-        throw new NotImplementedException();
+        _completedJobs = UnityService<PersistentManager>.Instance.ProfilePlayerStats.BonusJobItemsList.FindAll(x => x.Status == BonusJobItem.JobStatus.Completed);
     }
 
+    /// <summary>
+    /// Announces each completed job in a popup, one after the other, takes it off the player's jobs, and
+    /// then raises OnPopupSequenceCompleted (at once when there is none).
+    /// </summary>
     public void CheckForBonusJobsPopupGameResult()
     {
-        throw new NotImplementedException();
+        if (_completedJobs.Count == 0)
+        {
+            if (OnPopupSequenceCompleted != null)
+            {
+                OnPopupSequenceCompleted();
+            }
+            return;
+        }
+
+        BonusJobItem job = _completedJobs[0];
+        _completedJobs.RemoveAt(0);
+        UnityService<PersistentManager>.Instance.ProfilePlayerStats.BonusJobItemsList.Remove(job);
+        MessagePopup.Instance.Show(Localization.instance.Get(job.Info.Description), Localization.instance.Get("id_common_ok"), (index, text) => CheckForBonusJobsPopupGameResult());
     }
 }

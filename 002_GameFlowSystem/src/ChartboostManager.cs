@@ -1,4 +1,3 @@
-using System;
 using ChartboostSDK;
 
 /// <summary>
@@ -9,10 +8,12 @@ public class ChartboostManager : UnityService<ChartboostManager>
     public static readonly CBLocation MapMenuLocation = CBLocation.locationFromName("MapMenu");
 
     /// <summary>
-    /// False when no ad is asked for, so no Chartboost callback will follow.
+    /// Asks Chartboost for an interstitial; its answer comes through the Chartboost events. True: an ad was
+    /// asked for, so a callback will follow.
     /// </summary>
     public bool ShowInterstitial(CBLocation location)
     {
-        throw new NotImplementedException();
+        Chartboost.showInterstitial(location);
+        return true;
     }
 }

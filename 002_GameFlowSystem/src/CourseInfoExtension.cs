@@ -1,9 +1,7 @@
-using System;
-
 public static class CourseInfoExtension
 {
     public static LeaderboardName RetrieveCourseLeaderboardName(int courseIndex)
     {
-        throw new NotImplementedException();
+        return LeaderboardName.COURSE_1 + courseIndex;
     }
 }

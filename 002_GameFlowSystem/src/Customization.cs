@@ -12,8 +12,18 @@ public class Customization : MonoBehaviour
         public int HatId;
     }
 
+    public Renderer Shirt;
+
+    public Material PlayerShirt;
+
+    public Material OpponentShirt;
+
+    /// <summary>
+    /// Dresses the golfer in the opponent's shirt, as a versus replay shows the other player, or
+    /// back in the player's.
+    /// </summary>
     public void SetOpponentShirt(bool opponent)
     {
-        throw new NotImplementedException();
+        Shirt.sharedMaterial = opponent ? OpponentShirt : PlayerShirt;
     }
 }

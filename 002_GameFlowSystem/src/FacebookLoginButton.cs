@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Nodes;
 using UnityEngine;
 
 /// <summary>
@@ -10,4 +11,40 @@ public class FacebookLoginButton : MonoBehaviour
     public event Action OnFacebookLoginSuccess = delegate { };
     public event Action OnFacebookLogoutSuccess = delegate { };
     public event Action OnFacebookFetchNameSuccess = delegate { };
+
+    // NGUI click: logs out when logged in, else logs in.
+    private void OnClick()
+    {
+        if (FB.IsLoggedIn)
+        {
+            FB.Logout();
+            UnityService<PersistentManager>.Instance.Players.RevertActivePlayerName();
+            OnFacebookLogoutSuccess();
+        }
+        else
+        {
+            FB.Login("public_profile", OnLoginCompleted);
+        }
+    }
+
+    private void OnLoginCompleted(FBResult result)
+    {
+        if (result.Error != null)
+        {
+            return;
+        }
+        OnFacebookLoginSuccess();
+        FB.API("/me?fields=name", OnFetchNameCompleted);
+    }
+
+    // The active player takes the account's name.
+    private void OnFetchNameCompleted(FBResult result)
+    {
+        if (result.Error != null)
+        {
+            return;
+        }
+        UnityService<PersistentManager>.Instance.Players.SetActivePlayerName((string)JsonNode.Parse(result.Text)["name"]);
+        OnFacebookFetchNameSuccess();
+    }
 }

@@ -5,8 +5,11 @@ public class FacebookShareButton : MonoBehaviour
 {
     public static bool EndOfHole = false;
 
+    /// <summary>
+    /// Shows or hides this share button on the versus tally.
+    /// </summary>
     public void ActivateSharedButtonOnTallyForVersus(bool active)
     {
-        throw new NotImplementedException();
+        gameObject.SetActive(active);
     }
 }

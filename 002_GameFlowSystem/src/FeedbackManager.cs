@@ -505,7 +505,7 @@ public class FeedbackManager : UnityService<FeedbackManager>
     Debug.Log("<color=cyan>...." + customMessage + "</color>");
     if (MainMenu.Instance)
       MainMenu.Instance.Tickers[0].TextLabel.text = customMessage + " " + opponent.Id;
-    EnqueueVersusFeedbackMessage(FeedbackType.VersusGameYourTurn, customMessage, opponent.Id, opponent.AvatarImageUrl);
+    EnqueueVersusFeedbackMessage(FeedbackType.VersusGameEnd, customMessage, opponent.Id, opponent.AvatarImageUrl);
   }
 
   public void AddNewUnlockItemFeedback(ItemInfo item)

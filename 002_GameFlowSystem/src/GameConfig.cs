@@ -4,14 +4,10 @@
 public class GameConfig : ConfigPattern<GameConfig, UnityGameConfig>
 {
     /// <summary>
-    /// Whether purchases are checked with the server; the debug cheat overrides the config while on.
+    /// Whether a purchase's receipt must pass the server's check before it is delivered.
     /// </summary>
     public bool CanValidateIAP()
     {
-        if (Cheats.EnableGameConfigDebug)
-        {
-            return Cheats.GameConfigValidateIAP;
-        }
         return Config.ValidateIAP;
     }
 }

@@ -9,7 +9,7 @@ public class HUDController : ManagerSingleton<HUDController>
     public CameraFade CameraFade;
 
     /// <summary>
-    /// One indicator a power-up, at the power-up's value.
+    /// One indicator per power-up, at the index of its value.
     /// </summary>
     public GameObject[] PowerUpIndicators = new GameObject[0];
 

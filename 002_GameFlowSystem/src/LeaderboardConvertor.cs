@@ -10,8 +10,14 @@ public static class LeaderboardConvertor
         return prefix + "_" + _uidCount;
     }
 
+    /// <summary>
+    /// The id of this week's versus leaderboard (weeks start on Monday, server time), one of the two the
+    /// flag chooses.
+    /// </summary>
     public static string GenerateCurrentVersusLeaderboardId(bool flag)
     {
-        throw new NotImplementedException();
+        DateTime today = WWWCache.Instance.GetServerTime().Date;
+        DateTime weekStart = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
+        return "Versus_" + weekStart.ToString("yyyyMMdd") + (flag ? "_1" : "_0");
     }
 }

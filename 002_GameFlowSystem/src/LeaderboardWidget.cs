@@ -12,7 +12,7 @@ public class LeaderboardWidget : LeaderboardWidgetBase<ShortLeaderboardDisplayIt
 		base.Awake();
 
 
-		SendLeaderboardRequest();
+		RetrieveLeaderboardFromServer();
 		DontDisplayMark = true;
 	}
 	

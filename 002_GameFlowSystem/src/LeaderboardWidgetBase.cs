@@ -443,7 +443,7 @@ public abstract class LeaderboardWidgetBase<T> : MonoBehaviour
 	{
 		int res;
 
-		// A slot without a value ranks ahead of one with it and equal to another without it.
+		// A slot without a value ranks behind one with it and equal to another without it.
 		if(PlayerSlotValueNullCheck(slot1.value1, slot2.value1, out res) == true)
 		{
 			return res;
@@ -459,7 +459,7 @@ public abstract class LeaderboardWidgetBase<T> : MonoBehaviour
 			return 0;
 		}
 
-		// Positive means slot2 is better: a higher value1 wins, and on equal value1 a lower value2
+		// Positive means slot1 is better: a lower value1 wins, and on equal value1 a higher value2
 		// wins.
 		if( (slot1.value1 < slot2.value1)
 		   || ((slot1.value1 == slot2.value1) && (slot1.value2 > slot2.value2)) )
@@ -471,19 +471,20 @@ public abstract class LeaderboardWidgetBase<T> : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sort order: descending by value1, then ascending by value2, with null values last; must
-	/// agree with ComparePlayerSlotValues so RankPlayerSlots sees equal neighbours.
+	/// Sort order: best first as ComparePlayerSlotValues ranks, ascending by value1, then descending
+	/// by value2, with null values last; must agree with ComparePlayerSlotValues so RankPlayerSlots
+	/// sees equal neighbours.
 	/// </summary>
 	protected virtual int PlayerSlotComparer(LeaderboardPlayerSlot x, LeaderboardPlayerSlot y)
 	{
 		int res;
 
-		if(PlayerSlotValueNullCheck(x.value1, y.value1, out res) == true)
+		if(PlayerSlotValueNullCheck(y.value1, x.value1, out res) == true)
 		{
 			return res;
 		}
 
-		if(PlayerSlotValueNullCheck(x.value2, y.value2, out res) == true)
+		if(PlayerSlotValueNullCheck(y.value2, x.value2, out res) == true)
 		{
 			return res;
 		}

@@ -15,12 +15,28 @@ public class LevelInfo
         Hard
     }
 
+    /// <summary>
+    /// The debug menu steps through the 4 speeds and the 9 orientations (none, then the 8 directions).
+    /// </summary>
     public enum WindSpeed
     {
+        None,
+        Low,
+        Medium,
+        High
     }
 
     public enum WindOrientation
     {
+        None,
+        North,
+        NorthEast,
+        East,
+        SouthEast,
+        South,
+        SouthWest,
+        West,
+        NorthWest
     }
 
     public enum StartPosition
@@ -84,10 +100,10 @@ public class LevelInfo
     }
 
     /// <summary>
-    /// The position of the hole on the map.
+    /// The position of the hole on its course's map, 1 to 18: level numbers run 18 to a course.
     /// </summary>
     public int GetDisplayIndexForCurrentHole()
     {
-        throw new NotImplementedException();
+        return (LevelNumber - 1) % 18 + 1;
     }
 }

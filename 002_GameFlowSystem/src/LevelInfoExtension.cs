@@ -1,14 +1,15 @@
-using System;
-
 public static class LevelInfoExtension
 {
     public static LeaderboardName RetrieveHoleLeaderboardName(int levelNumber)
     {
-        throw new NotImplementedException();
+        return LeaderboardName.HOLE_1 + (levelNumber - 1);
     }
 
+    /// <summary>
+    /// The level number of the hole at this map position on the current course.
+    /// </summary>
     public static int GetLogicalIndexForCurrentHoleDisplayIndex(int holeDisplayIndex)
     {
-        throw new NotImplementedException();
+        return UnityService<TransientDataManager>.Instance.CurrentCourseIndex * 18 + holeDisplayIndex;
     }
 }

@@ -6,28 +6,34 @@ using System;
 public class LogInManager
 {
     /// <summary>
-    /// Where the last log-in ended and how long its steps took.
+    /// Where the last log-in ended and how long its steps took, as the log-in flow records them; durations
+    /// are whole seconds.
     /// </summary>
     public class LoginStatistics
     {
+        public string EndPoint = string.Empty;
+        public string FacebookStep = string.Empty;
+        public DateTime LoginStart;
+        public DateTime LoginEnd;
+
         public string GetLoginEndPoint()
         {
-            throw new NotImplementedException();
+            return EndPoint;
         }
 
         public string GetLoginDuration()
         {
-            throw new NotImplementedException();
+            return ((int)(LoginEnd - LoginStart).TotalSeconds).ToString();
         }
 
         public string GetFacebookStep()
         {
-            throw new NotImplementedException();
+            return FacebookStep;
         }
 
         public string GetDurationSinceLoginEnd()
         {
-            throw new NotImplementedException();
+            return ((int)(DateTime.Now - LoginEnd).TotalSeconds).ToString();
         }
     }
 

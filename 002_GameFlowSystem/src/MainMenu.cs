@@ -53,13 +53,19 @@ public class MainMenu : MonoBehaviour
         return false;
     }
 
+    /// <summary>
+    /// Asks the server for the versus matches again, e.g. once one has ended.
+    /// </summary>
     public void PingServer()
     {
-        throw new NotImplementedException();
+        UnityService<TurnBasedMatchManager>.Instance.SyncMatches();
     }
 
+    /// <summary>
+    /// Shows the main menu's notices now: the one-on-one line on its ticker.
+    /// </summary>
     public void ForceMainMenuNotifications()
     {
-        throw new NotImplementedException();
+        TickerController.Instance.RefreshOneOnOneTicker();
     }
 }

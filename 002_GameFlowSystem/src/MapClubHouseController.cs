@@ -1,13 +1,14 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// The clubhouse building on the course map.
+/// The clubhouse building on the course map: its button leads to the clubhouse while it is enabled.
 /// </summary>
 public class MapClubHouseController : MonoBehaviour
 {
+    public UIButtonMessage Button;
+
     public void EnableClubhouse(bool enable)
     {
-        throw new NotImplementedException();
+        Button.enabled = enable;
     }
 }

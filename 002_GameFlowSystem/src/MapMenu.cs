@@ -577,7 +577,7 @@ public class MapMenu : TopMenu
 		if (!_verificationFlag)
 		{
 			// Normal state
-			if (levelIsCompleted)
+			if (levelIsCompleted && lastUnlockHole > 0)
 			{
 				// lastUnlockHole is a 1-based display position, so LevelPrefabs[lastUnlockHole %
 				// 18] is the next hole. For example, 5 unlocks LevelPrefabs[5] and refreshes

@@ -1487,14 +1487,15 @@ public class MarketingServices : UnityService<MarketingServices>
     #endregion LOGIN STATS
 
     /// <summary>
-    /// Registers the Swrve and Helpshift loggers and fills the per-menu queues. Events logged
-    /// before this reach no logger, and CheckForMenuEvents finds no queues, so nothing is pushed.
+    /// Registers the Swrve, Helpshift and GameAnalytics loggers and fills the per-menu queues. Events
+    /// logged before this reach no logger, and CheckForMenuEvents finds no queues, so nothing is pushed.
     /// </summary>
     private void OnAnalyticsStart()
     {
         RegisterAttributeLogger(_swrveService.Analytics);
         RegisterEventLogger(_swrveService.Analytics);
         RegisterEventLogger(_helpshiftAnalytics);
+        RegisterEventLogger(new GAAnalytics());
         InitMenuAnalytics();
         InitGeneralAnalytics();
     }

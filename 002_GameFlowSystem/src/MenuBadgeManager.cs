@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Counts the menu badges per category and tells the menus when a badge arrives or a count changes.
@@ -13,11 +14,36 @@ public class MenuBadgeManager : UnityService<MenuBadgeManager>
         void Parse(IDictionary data, bool isLocal);
     }
 
+    /// <summary>
+    /// Hands a payload to the parser of its "version": 1.01 and later to PNPayloadParserV101, any
+    /// other (or none) to PNPayloadParserV100.
+    /// </summary>
     public class PayloadDispatcher
     {
+        private PayloadParser _parserV100 = new PNPayloadParserV100();
+        private PayloadParser _parserV101 = new PNPayloadParserV101();
+        private DictionarySelector _versionSelector = new DictionarySelector("version");
+
+        /// <summary>
+        /// A push notification that arrived from the server.
+        /// </summary>
         public void Parse(IDictionary data)
         {
-            throw new NotImplementedException();
+            Parse(data, false);
+        }
+
+        public void Parse(IDictionary data, bool isLocal)
+        {
+            decimal version;
+            string versionText = _versionSelector.Get(data) as string;
+            if (versionText != null && decimal.TryParse(versionText, NumberStyles.Number, CultureInfo.InvariantCulture, out version) && version >= 1.01m)
+            {
+                _parserV101.Parse(data, isLocal);
+            }
+            else
+            {
+                _parserV100.Parse(data, isLocal);
+            }
         }
     }
 
@@ -57,6 +83,11 @@ public class MenuBadgeManager : UnityService<MenuBadgeManager>
 
     public bool IsReady { get; private set; }
 
+    public override void Start()
+    {
+        IsReady = true;
+    }
+
     /// <summary>
     /// The category named by a payload's "event": "ovo" or "rank"; anything else is None.
     /// </summary>
@@ -84,23 +115,40 @@ public class MenuBadgeManager : UnityService<MenuBadgeManager>
         OnBadgeCountChanged(category, count);
     }
 
+    /// <summary>
+    /// The OVO triggers raise a one-versus-one event here, as a local notification from userId.
+    /// </summary>
     public void TriggerOVOInvite(string userId, string message)
     {
-        throw new NotImplementedException();
+        TriggerOVO("invite", userId, message, null);
     }
 
     public void TriggerOVONextTurn(string userId, string message)
     {
-        throw new NotImplementedException();
+        TriggerOVO("nextTurn", userId, message, null);
     }
 
     public void TriggerOVORankedComplete(string userId, string message)
     {
-        throw new NotImplementedException();
+        TriggerOVO("finishRanked", userId, message, null);
     }
 
     public void TriggerOVOFriendlyComplete(string userId, string message, int score)
     {
-        throw new NotImplementedException();
+        TriggerOVO("finishFriendly", userId, message, score.ToString(CultureInfo.InvariantCulture));
+    }
+
+    private void TriggerOVO(string action, string userId, string message, string score)
+    {
+        Dictionary<string, object> data = new Dictionary<string, object>();
+        data.Add("event", "ovo");
+        data.Add("action", action);
+        data.Add("opponentID", userId);
+        data.Add("alert", message);
+        if (score != null)
+        {
+            data.Add("score", score);
+        }
+        _dispatcher.Parse(data, true);
     }
 }

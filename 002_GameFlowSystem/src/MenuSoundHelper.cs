@@ -1,27 +1,36 @@
-using System;
-
 /// <summary>
-/// The menus' sound effects.
+/// The menus' sound effects: each plays the sound of its name in the "Menu" group of the scene's
+/// SoundController, when there is one.
 /// </summary>
 public static class MenuSoundHelper
 {
+    private const string kGroup = "Menu";
+
     public static void PlaySelectSFX()
     {
-        throw new NotImplementedException();
+        Play("Select");
     }
 
     public static void PlayAcceptSFX()
     {
-        throw new NotImplementedException();
+        Play("Accept");
     }
 
     public static void PlayMapSelectSFX()
     {
-        throw new NotImplementedException();
+        Play("MapSelect");
     }
 
     public static void PlayCoinEffectSFX()
     {
-        throw new NotImplementedException();
+        Play("CoinEffect");
+    }
+
+    private static void Play(string soundName)
+    {
+        if (SoundController.Instance != null)
+        {
+            SoundController.Instance.ResumeSound(soundName, kGroup);
+        }
     }
 }

@@ -1,7 +1,6 @@
-using System;
-
 /// <summary>
-/// Runs the menu tutorials of the first-time experience.
+/// Runs the menu tutorials of the first-time experience, each by name. On the map, until the first
+/// hole is finished, only hole 1 can be picked; once it is, the map only leads back to the main menu.
 /// </summary>
 public class NFtueManager
 {
@@ -23,13 +22,29 @@ public class NFtueManager
 
     public bool IsVsPlayer1 { get; set; }
 
+    /// <summary>
+    /// Runs the map's tutorial for the player's progress.
+    /// </summary>
     public void ExecuteTutorial()
     {
-        throw new NotImplementedException();
+        ExecuteTutorial(UnityService<PersistentManager>.Instance.ProfileFtue.IsFinishHole1Completed ? "BackToMainMenu" : "SelectFirstHole");
     }
 
     public void ExecuteTutorial(string tutorialName)
     {
-        throw new NotImplementedException();
+        switch (tutorialName)
+        {
+            case "SelectFirstHole":
+                MapMenu.Instance.MapIsReady();
+                MapMenu.Instance.DisableCourseSelection();
+                break;
+            case "BackToMainMenu":
+                MapMenu.Instance.OnlyAllowBackToMainMenu();
+                break;
+            case "PowerupsExplanation":
+                CaddyPopup.Instance.ShowMessage("id_ftue_powerups", CaddyPopup.DisplayHeightPosition.MiddleTop, true, 0.3f);
+                UnityService<MarketingServices>.Instance.LogFtueIfNotCompleted(FtueProgress.FunnelEvent.FTUEPowerups);
+                break;
+        }
     }
 }

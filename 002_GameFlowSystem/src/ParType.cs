@@ -3,4 +3,7 @@
 /// </summary>
 public enum ParType
 {
+    Par3 = 3,
+    Par4 = 4,
+    Par5 = 5
 }

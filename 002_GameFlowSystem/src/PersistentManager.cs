@@ -51,6 +51,7 @@ public class PersistentManager : UnityService<PersistentManager>
         _profilePowerUpInventory = _profile.Load<PowerUpInventory>(subFolder, ProfileName.PowerUpInventory);
         _profileAchievementStats = _profile.Load<AchievementStats>(subFolder, ProfileName.AchievementStats);
         _profileFtue = _profile.Load<FtueProgress>(subFolder, ProfileName.FtueProgress);
+        _profilePendingNetworkRequests = _profile.Load<PendingNetworkRequests>(subFolder, ProfileName.PendingNetworkRequests);
     }
 
     public override void Update()

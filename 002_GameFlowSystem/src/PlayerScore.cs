@@ -25,6 +25,11 @@ public class PlayerScore
     /// </summary>
     public List<int> LevelShots = new List<int>();
 
+    /// <summary>
+    /// Objectives (stars) earned per level, indexed by level number - 1; 0 means none.
+    /// </summary>
+    public List<int> LevelObjectives = new List<int>();
+
     public List<LeaderboardScoreToPost> PendingVersusLeaderboardScores = new List<LeaderboardScoreToPost>();
 
     public void AddToPendingVersusLeaderboardScore(LeaderboardScoreToPost score)
@@ -52,34 +57,79 @@ public class PlayerScore
         return GetLastUnlockedHoleInCourse(UnityService<TransientDataManager>.Instance.CurrentCourseIndex);
     }
 
+    /// <summary>
+    /// Records a hole reached on the map: its course becomes unlocked and the hole (a 1-based display
+    /// position) becomes the course's last unlocked one when it is further on.
+    /// </summary>
+    public void UnlockHole(int courseIndex, int hole)
+    {
+        while (UnlockedCourses.Count <= courseIndex)
+        {
+            UnlockedCourses.Add(false);
+        }
+        while (LastUnlockedLevelList.Count <= courseIndex)
+        {
+            LastUnlockedLevelList.Add(0);
+        }
+        UnlockedCourses[courseIndex] = true;
+        LastUnlockedLevelList[courseIndex] = Math.Max(LastUnlockedLevelList[courseIndex], hole);
+    }
+
+    /// <summary>
+    /// The furthest unlocked course and its last unlocked level, as "course index_level number".
+    /// </summary>
     public string GetLastUnlockedCourseAndHole()
     {
-        throw new NotImplementedException();
+        int courseIndex = Math.Max(UnlockedCourses.LastIndexOf(true), 0);
+        return string.Format("{0}_{1}", courseIndex, courseIndex * 18 + GetLastUnlockedHoleInCourse(courseIndex));
     }
 
     public int GetNbObjectivesEarnedPerLevel(int levelNumber)
     {
-        throw new NotImplementedException();
+        return levelNumber >= 1 && levelNumber - 1 < LevelObjectives.Count ? LevelObjectives[levelNumber - 1] : 0;
     }
 
     public int GetTotalObjectivesEarned()
     {
-        throw new NotImplementedException();
+        int total = 0;
+        foreach (int objectives in LevelObjectives)
+        {
+            total += objectives;
+        }
+        return total;
     }
 
+    /// <summary>
+    /// A course opens once the course before it is completed: each of its 18 holes earned a star.
+    /// The first course has none before it, so it never is: it is open from the start.
+    /// </summary>
     public bool IsCourseCompletedWithCondition(int courseIndex, List<ClubHouseConditions.Condition> conditions)
     {
-        throw new NotImplementedException();
+        for (int levelNumber = (courseIndex - 1) * 18 + 1; levelNumber <= courseIndex * 18; levelNumber++)
+        {
+            if (GetNbObjectivesEarnedPerLevel(levelNumber) == 0)
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
+    /// <summary>
+    /// The course's first condition holds the stars it needs (the second, its clubhouse's).
+    /// </summary>
     public bool HaveEnoughStarsWithCondition(int totalObjectives, List<ClubHouseConditions.Condition> conditions)
     {
-        throw new NotImplementedException();
+        return totalObjectives >= conditions[0].StarsNeeded;
     }
 
+    /// <summary>
+    /// Holes are numbered in map order within a course, so a player's picture goes on their last
+    /// unlocked hole.
+    /// </summary>
     public int GetLevelPositionOfPicture(int courseIndex, int levelNumber)
     {
-        throw new NotImplementedException();
+        return levelNumber;
     }
 
     public int GetBallsLevelBought()
@@ -92,13 +142,29 @@ public class PlayerScore
         throw new NotImplementedException();
     }
 
+    /// <summary>
+    /// The course's hits in the leaderboard format once each of its holes has been played, else
+    /// no score (0). The profile keeps no points, so the value carries none.
+    /// </summary>
     public int ComputeLbScoreCourse(int courseNumber)
     {
-        throw new NotImplementedException();
+        int hits = 0;
+        foreach (LevelInfo level in GameProgressionMapSettings.Instance.Courses[courseNumber - 1].Levels)
+        {
+            if (GetBestLevelShots(level.LevelNumber) == 0)
+            {
+                return 0;
+            }
+            hits += GetBestLevelShots(level.LevelNumber);
+        }
+        return LeaderboardLegacyConvertor.ToLbScore(hits, 0);
     }
 
+    /// <summary>
+    /// The hole's best hits in the leaderboard format; 0 (no score) if never played.
+    /// </summary>
     public int ComputeLbScoreLevel(int levelNumber, int courseNumber)
     {
-        throw new NotImplementedException();
+        return LeaderboardLegacyConvertor.ToLbScore(GetBestLevelShots(levelNumber), 0);
     }
 }

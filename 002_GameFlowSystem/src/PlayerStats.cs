@@ -14,6 +14,7 @@ public class PlayerStats
     public int DailyPlayed;
     public int FriendsPlaying;
     public int RankLevel;
+    public int RankedBallCount;
     public bool HasVipMembership;
     public bool HasCompletedFtue;
     public string EquippedBallName = string.Empty;
@@ -35,6 +36,7 @@ public class PlayerStats
     public List<BonusJobItem> BonusJobItemsList = new List<BonusJobItem>();
     public List<string> ClaimedDeepLinkRewards = new List<string>();
     public List<string> ReceivedVersusRewards = new List<string>();
+    public List<string> VersusTurnRetries = new List<string>();
     public IAPStatistics IAPStat = new IAPStatistics();
     public PowerUpStatistics PowerUpStat = new PowerUpStatistics();
 
@@ -177,9 +179,57 @@ public class PlayerStats
         }
     }
 
+    /// <summary>
+    /// Counts the pack bought where it was bought (Swrve, the game mode for power-ups, else the shop menu),
+    /// then logs the completed purchase, its item, the pack counts and, the first time, the first purchase.
+    /// </summary>
     public void RegisterIAPSucceeded(PurchaseProduct.PurchaseInfo purchaseInfo, string data, string signature, string detail)
     {
-        throw new NotImplementedException();
+        string productId = purchaseInfo.Product.ProductIdentifier;
+        IAPStatistics.PackStat packStat = IAPStat.GetPackStat(purchaseInfo.Type, productId);
+        if (packStat == null)
+        {
+            packStat = new IAPStatistics.PackStat();
+            packStat.Type = purchaseInfo.Type;
+            packStat.Id = productId;
+            IAPStat.PackStats.Add(packStat);
+        }
+        packStat.Purchased++;
+
+        TransientDataManager transientData = UnityService<TransientDataManager>.Instance;
+        if (purchaseInfo.Location == PurchaseLocation.Swrve)
+        {
+            packStat.PurchasedInSwrve++;
+        }
+        else if (purchaseInfo.Type != PurchaseProductType.PowerUp)
+        {
+            packStat.PurchasedInShopMenu++;
+        }
+        else if (transientData.IsSinglePlayerGame())
+        {
+            packStat.PurchasedInSinglePlayer++;
+        }
+        else if (transientData.IsDailyGame())
+        {
+            packStat.PurchasedInDaily++;
+        }
+        else if (transientData.IsRankedGame())
+        {
+            packStat.PurchasedInRanked++;
+        }
+        else if (transientData.IsFriendlyGame())
+        {
+            packStat.PurchasedInFriendly++;
+        }
+
+        MarketingServices marketing = UnityService<MarketingServices>.Instance;
+        marketing.LogIAPCompleted(purchaseInfo.Product.CurrencyCode, purchaseInfo.Product.Price, productId, purchaseInfo.Quantity, data, signature, detail);
+        marketing.LogIAPItemCompleted(purchaseInfo.Type, productId);
+        marketing.LogIAPPackPurchasedCount(purchaseInfo.Type, productId, ProductList.Instance.GetStoreProductName(productId), purchaseInfo.Location);
+        if (IAPStat.GetAllPacksPurchased() == 1)
+        {
+            marketing.LogFirstIAPCompleted(productId);
+        }
     }
 
     public bool HasDeepLinkRewardClaimed(string deepLinkInstanceId)
@@ -207,16 +257,40 @@ public class PlayerStats
     /// </summary>
     public int GiveVersusReward(string matchId, TurnBasedMatchManager.TurnBasedMatchWinning winning, bool isEndOfHole = false)
     {
-        throw new NotImplementedException();
+        // Once per match: the tally and the match's finish both ask for it.
+        WWWPlayer.TurnBasedMatch match = UnityService<TurnBasedMatchManager>.Instance.GetMatch(matchId);
+        if (match == null || HasReceivedVersusReward(matchId))
+        {
+            return 0;
+        }
+        ReceivedVersusRewards.Add(matchId);
+
+        int reward = 0;
+        if (winning == TurnBasedMatchManager.TurnBasedMatchWinning.Winning)
+        {
+            reward = ConfigPattern<VersusGameDataSettings, VersusGameSettings>.Instance.GetVersusGameData(match.GameTypeId).WinReward;
+            UnityService<PersistentManager>.Instance.ProfileWallet.Deposit(WalletName.SoftCurrency, reward, "Versus Betting - Reward");
+            CurrentWeeklyVersusReward += reward;
+        }
+        return reward;
     }
 
+    /// <summary>
+    /// Starts keeping the match's turn retries.
+    /// </summary>
     public void CreateMatchTurnInfo(string matchId)
     {
-        throw new NotImplementedException();
+        if (!VersusTurnRetries.Contains(matchId))
+        {
+            VersusTurnRetries.Add(matchId);
+        }
     }
 
+    /// <summary>
+    /// Forgets the turn retries of the matches no longer listed.
+    /// </summary>
     public void ClearStaleVersusTurnRetries()
     {
-        throw new NotImplementedException();
+        VersusTurnRetries.RemoveAll(x => UnityService<TurnBasedMatchManager>.Instance.GetMatch(x) == null);
     }
 }

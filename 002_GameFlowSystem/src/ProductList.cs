@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The products and purchases known from the Google Play store.
+/// The products and purchases known from the Google Play store: billing is started on the first retrieval,
+/// then the store is asked for the IAP config's products and the purchases the player owns.
 /// </summary>
 public class ProductList
 {
@@ -31,6 +32,13 @@ public class ProductList
 
     private Dictionary<string, StoreProduct> _storeProducts = new Dictionary<string, StoreProduct>();
     private List<GooglePurchase> _purchases = new List<GooglePurchase>();
+    private Action _onSuccess;
+
+    private ProductList()
+    {
+        GoogleIABManager.billingSupportedEvent += OnBillingSupported;
+        GoogleIABManager.queryInventorySucceededEvent += OnQueryInventorySucceeded;
+    }
 
     public bool IsGoogleBillingSupported { get; private set; }
 
@@ -46,13 +54,57 @@ public class ProductList
         return product;
     }
 
+    /// <summary>
+    /// The store's title of the product, or its id while the store has not listed it.
+    /// </summary>
     public string GetStoreProductName(string productId)
     {
-        throw new NotImplementedException();
+        StoreProduct product = GetStoreProduct(productId);
+        return product != null ? product.Title : productId;
     }
 
+    /// <summary>
+    /// Without progress feedback and with silent errors (the only kinds there are): the store answers through
+    /// its events, and onSuccess is called once the products and purchases are in.
+    /// </summary>
     public void RetrieveAllProductsFromStore(ProgressFeedback progressFeedback, ErrorFeedback errorFeedback, Action onSuccess, Action onFailure)
     {
-        throw new NotImplementedException();
+        _onSuccess = onSuccess;
+        if (IsGoogleBillingSupported)
+        {
+            QueryInventory();
+        }
+        else
+        {
+            GoogleIAB.init(ConfigPattern<GameConfig, UnityGameConfig>.Instance.Config.GooglePlayPublicKey);
+        }
+    }
+
+    private void OnBillingSupported()
+    {
+        IsGoogleBillingSupported = true;
+        QueryInventory();
+    }
+
+    private void QueryInventory()
+    {
+        GoogleIAB.queryInventory(IAPDataConfig.Instance.IAPDataList.ConvertAll(item => item.Id).ToArray());
+    }
+
+    private void OnQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+    {
+        _storeProducts.Clear();
+        foreach (GoogleSkuInfo sku in skus)
+        {
+            _storeProducts[sku.productId] = new StoreProduct(sku);
+        }
+        _purchases = purchases;
+
+        Action onSuccess = _onSuccess;
+        _onSuccess = null;
+        if (onSuccess != null)
+        {
+            onSuccess();
+        }
     }
 }

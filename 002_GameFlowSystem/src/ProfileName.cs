@@ -8,5 +8,6 @@ public enum ProfileName
     Wallet,
     PowerUpInventory,
     FtueProgress,
-    AchievementStats
+    AchievementStats,
+    PendingNetworkRequests
 }

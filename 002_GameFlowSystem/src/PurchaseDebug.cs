@@ -824,9 +824,8 @@ public class PurchaseProduct
             else
             {
                 UnityEngine.Debug.Log("InAppPurchasesManager:purchaseSucceededEvent: not consuming: " + purchase.productId);
+                OnPurchaseSuccessful(new PurchaseTransaction(purchase));
             }
-
-            OnPurchaseSuccessful(new PurchaseTransaction(purchase));
         }
         else
         {

@@ -15,8 +15,12 @@ public class RainbowTrailActivation : MonoBehaviour {
 
     void OnDestroy()
     {
-        ManagerSingleton<PowerUpManager>.Instance.EnablePowerUp -= EnablePowerUp;
-        ManagerSingleton<PowerUpManager>.Instance.DisablePowerUp -= DisablePowerUp;
+        // The power-up manager may be destroyed first when the scene unloads.
+        if (ManagerSingleton<PowerUpManager>.Instance != null)
+        {
+            ManagerSingleton<PowerUpManager>.Instance.EnablePowerUp -= EnablePowerUp;
+            ManagerSingleton<PowerUpManager>.Instance.DisablePowerUp -= DisablePowerUp;
+        }
     }
 
     public void EnableRainbowTrail(bool enable)

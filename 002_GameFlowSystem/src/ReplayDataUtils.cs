@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.IO.Compression;
+using System.Text.Json;
 
 /// <summary>
 /// Packs a hole's replay into a compressed Base64 string for the server, and back.
@@ -15,13 +18,33 @@ public static class ReplayDataUtils
         throw new NotImplementedException();
     }
 
+    private static readonly JsonSerializerOptions _jsonOptions = new JsonSerializerOptions
+    {
+        IncludeFields = true,
+        IgnoreReadOnlyProperties = true
+    };
+
+    /// <summary>
+    /// The replay as JSON, deflated, in Base64.
+    /// </summary>
     public static string GetDeflatedBase64(LevelReplay replay)
     {
-        throw new NotImplementedException();
+        byte[] json = JsonSerializer.SerializeToUtf8Bytes(replay, _jsonOptions);
+        using (MemoryStream deflated = new MemoryStream())
+        {
+            using (DeflateStream deflate = new DeflateStream(deflated, CompressionLevel.Optimal))
+            {
+                deflate.Write(json, 0, json.Length);
+            }
+            return Convert.ToBase64String(deflated.ToArray());
+        }
     }
 
     public static LevelReplay GetReplayFromDeflatedBase64(string deflatedBase64)
     {
-        throw new NotImplementedException();
+        using (DeflateStream inflate = new DeflateStream(new MemoryStream(Convert.FromBase64String(deflatedBase64)), CompressionMode.Decompress))
+        {
+            return JsonSerializer.Deserialize<LevelReplay>(inflate, _jsonOptions);
+        }
     }
 }

@@ -31,13 +31,20 @@ public class ScoreManager : UnityService<ScoreManager>
 
     public int FromParForLevel { get; private set; }
 
+    /// <summary>
+    /// Strokes against the hole's par: below 0 under par.
+    /// </summary>
     public int GetGolfScore(int levelNumber, int strokes)
     {
-        throw new NotImplementedException();
+        return strokes - GameProgressionMapSettings.Instance.GetLevelInfoByLevelNumber(levelNumber).Par;
     }
 
+    /// <summary>
+    /// The golf score as the score cards write it, signed when over par ("-1", "0", "+2").
+    /// </summary>
     public string GetGolfScoreStr(int levelNumber, int strokes)
     {
-        throw new NotImplementedException();
+        int golfScore = GetGolfScore(levelNumber, strokes);
+        return golfScore > 0 ? "+" + golfScore : golfScore.ToString();
     }
 }

@@ -1,4 +1,4 @@
-using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +7,9 @@ using UnityEngine;
 public class ShortLeaderboardDisplayItemBase : MonoBehaviour
 {
     public UILabel NameLabel;
+    public UITexture AvatarTexture;
+    public GameObject Highlight;
+    public GameObject Mark;
 
     public string GetName()
     {
@@ -18,18 +21,38 @@ public class ShortLeaderboardDisplayItemBase : MonoBehaviour
         NameLabel.text = slot.name;
     }
 
+    /// <summary>
+    /// The picture at the player's address replaces the default one; a player without one keeps it.
+    /// </summary>
     public void DisplayerPlayerAvatar(LeaderboardPlayerSlot slot)
     {
-        throw new NotImplementedException();
+        if (!string.IsNullOrEmpty(slot.avatarURI))
+        {
+            StartCoroutine(LoadAvatar(slot.avatarURI));
+        }
+    }
+
+    private IEnumerator LoadAvatar(string uri)
+    {
+        WWW www = new WWW(uri);
+        yield return www;
+        if (www.error == null)
+        {
+            AvatarTexture.material = new Material(AvatarTexture.material);
+            AvatarTexture.material.mainTexture = www.texture;
+        }
     }
 
     public void DisplayPlayerHighlighted(bool highlighted)
     {
-        throw new NotImplementedException();
+        Highlight.SetActive(highlighted);
     }
 
+    /// <summary>
+    /// Marks a row the server appended after its top entries.
+    /// </summary>
     public void DisplayMark(LeaderboardPlayerSlot slot)
     {
-        throw new NotImplementedException();
+        Mark.SetActive(slot.appended);
     }
 }

@@ -7,8 +7,15 @@ public class SkipReplayVersusGame : ManagerSingleton<SkipReplayVersusGame>
         throw new NotImplementedException();
     }
 
+    /// <summary>
+    /// Removes the versus tally from the scene.
+    /// </summary>
     public void DestroyTally()
     {
-        throw new NotImplementedException();
+        EndOfHoleResultMenu tally = FindObjectOfType<EndOfHoleResultMenu>();
+        if (tally != null)
+        {
+            Destroy(tally.gameObject);
+        }
     }
 }

@@ -6,7 +6,17 @@ using UnityEngine;
 /// </summary>
 public class SoundController : MonoBehaviour
 {
+    [Serializable]
+    public class Sound
+    {
+        public string Name;
+        public string Group;
+        public AudioSource Source;
+    }
+
     public static SoundController Instance { get; private set; }
+
+    public Sound[] Sounds = new Sound[0];
 
     private void Awake()
     {
@@ -15,11 +25,23 @@ public class SoundController : MonoBehaviour
 
     public void StopSound(string soundName)
     {
-        throw new NotImplementedException();
+        foreach (Sound sound in Sounds)
+        {
+            if (sound.Name == soundName)
+            {
+                sound.Source.Stop();
+            }
+        }
     }
 
     public void ResumeSound(string soundName, string groupName)
     {
-        throw new NotImplementedException();
+        foreach (Sound sound in Sounds)
+        {
+            if (sound.Name == soundName && sound.Group == groupName)
+            {
+                sound.Source.Play();
+            }
+        }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,12 +30,15 @@ public class SwrveService : MonoBehaviour
 
         public void LogPurchaseEvent(Dictionary<string, string> eventParams)
         {
-            throw new NotImplementedException();
+            _sdk.Purchase(eventParams["product_id"], eventParams["currency"], int.Parse(eventParams["price"]), int.Parse(eventParams["quantity"]));
         }
 
+        /// <summary>
+        /// A Google Play purchase: store_data1 is the purchase data and store_data2 its signature.
+        /// </summary>
         public void LogIAPEvent(Dictionary<string, string> eventParams)
         {
-            throw new NotImplementedException();
+            _sdk.IapGooglePlay(eventParams["product_id"], double.Parse(eventParams["price"]), eventParams["currency"], eventParams["store_data1"], eventParams["store_data2"]);
         }
 
         public void LogAttributes(Dictionary<string, string> attributes)

@@ -152,7 +152,8 @@ public class TerrainManager : ManagerSingleton<TerrainManager>
     }
 
     /// <summary>
-    /// The ground the ball's centre meets moving by move from from, within its radius.
+    /// The first ground met going from from by move, and radius beyond (a ball's centre stays its
+    /// radius away from the ground).
     /// </summary>
     public bool CastGround(Vector3 from, Vector3 move, float radius, out RaycastHit hit, out GroundType groundType)
     {

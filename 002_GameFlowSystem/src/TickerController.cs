@@ -23,13 +23,24 @@ public class TickerController
 
     public Dictionary<string, string> matchIdList = new Dictionary<string, string>();
 
+    /// <summary>
+    /// The one-on-one line.
+    /// </summary>
+    public string OneOnOneText { get; private set; }
+
+    /// <summary>
+    /// Shows the one-on-one line on the main menu's first ticker, when there is a main menu.
+    /// </summary>
     public void RefreshOneOnOneTicker()
     {
-        throw new NotImplementedException();
+        if (MainMenu.Instance && MainMenu.Instance.Tickers != null && MainMenu.Instance.Tickers.Length > 0 && !string.IsNullOrEmpty(OneOnOneText))
+        {
+            MainMenu.Instance.Tickers[0].TextLabel.text = OneOnOneText;
+        }
     }
 
     public void UpdateOneOnOneCustom(string message)
     {
-        throw new NotImplementedException();
+        OneOnOneText = message;
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class TopMenu : MonoBehaviour
 {
+    private const float kFadeDuration = 0.3f;
+
     private bool _inputAvailable = true;
 
     public bool InputAvailable
@@ -35,17 +36,38 @@ public class TopMenu : MonoBehaviour
     }
 
     /// <summary>
+    /// Scheduled notifications arrive while the game is in the background: the menu counts them again
+    /// when the game comes back.
+    /// </summary>
+    private void OnApplicationPause(bool paused)
+    {
+        if (!paused)
+        {
+            UpdateScheduledNotification();
+        }
+    }
+
+    /// <summary>
     /// Leaves the current context for id; fade is false when the caller has already faded the screen.
+    /// The context left goes on the navigation stack.
     /// </summary>
     public void RequestContextTransition(GameFlowContextGroup.ContextID id, bool fade)
     {
+        if (fade)
+        {
+            Fader.FadeOut(kFadeDuration, () => RequestContextTransition(id, false));
+            return;
+        }
         GameFlowService flow = UnityService<GameFlowService>.Instance;
         flow.RequestTransition(flow.GetCurrentContextUid(), (uint)id);
     }
 
+    /// <summary>
+    /// Marks the top UI shown above the menus for a refresh.
+    /// </summary>
     public void SetUIDirty()
     {
-        throw new NotImplementedException();
+        Utilities.SetTopUIDirty();
     }
 
     protected virtual void UpdateScheduledNotification()

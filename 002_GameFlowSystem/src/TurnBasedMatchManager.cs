@@ -513,6 +513,7 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
                 if (VersusMatchData.Instance.matchData.ContainsKey(matchId))
                 {
                     UnityService<PersistentManager>.Instance.ProfileWallet.Deposit(WalletName.SoftCurrency, betSoftCurrency, "Versus Betting - Refund");
+                    VersusMatchData.Instance.RemoveKey(matchId);
                     _ghostMatchesTotalRefund += betSoftCurrency;
                 }
                 _ghostMatchesToClear.Add(match);

@@ -28,9 +28,36 @@ public class TurnNotifier
         _matchStates[match.Id] = state;
     }
 
+    /// <summary>
+    /// Records the state a push payload's action gives the match; other actions, or no id, change nothing.
+    /// </summary>
     public void ProcessMatchInfoFromPayload(string matchId, string action)
     {
-        throw new NotImplementedException();
+        if (matchId == null)
+        {
+            return;
+        }
+
+        switch (action)
+        {
+            case "invite":
+                _matchStates[matchId] = TurnBasedMatchManager.MatchState.IAmInvited;
+                break;
+            case "nextTurn":
+                _matchStates[matchId] = TurnBasedMatchManager.MatchState.MyTurn;
+                break;
+            case "finishRanked":
+            case "finishFriendly":
+                _matchStates[matchId] = TurnBasedMatchManager.MatchState.GameComplete;
+                break;
+        }
+    }
+
+    public TurnBasedMatchManager.MatchState GetMatchState(string matchId)
+    {
+        TurnBasedMatchManager.MatchState state;
+        _matchStates.TryGetValue(matchId, out state);
+        return state;
     }
 
     public void Remove(string matchId)

@@ -3,4 +3,5 @@ using UnityEngine;
 public class UnityGameConfig : ScriptableObject
 {
     public bool ValidateIAP;
+    public string GooglePlayPublicKey;
 }

@@ -32,6 +32,10 @@ public class UnityServiceManager : MonoBehaviour
             UnityService<WWWManager>.Instance,
             UnityService<ConfigDownloader>.Instance,
             UnityService<PersistentManager>.Instance,
+            UnityService<MenuBadgeManager>.Instance,
+            UnityService<FeedbackManager>.Instance,
+            UnityService<DeepLinkListener>.Instance,
+            UnityService<MarketingServices>.Instance,
         };
     }
 

@@ -20,7 +20,8 @@ public static class Utilities
     /// </summary>
     public static void DisplayCharacterRank(int rank, UILabel rankLabel, UISprite medalSprite)
     {
-        throw new NotImplementedException();
+        rankLabel.text = rank.ToString();
+        medalSprite.spriteName = RankedPlayDataSettings.Instance.GetRankData(rank).MedalSpriteName;
     }
 
     public static void Shuffle<T>(IList<T> list)

@@ -164,8 +164,8 @@ public partial class GameServer
         return new JsonObject { ["ResponsePlayer"] = Player(Text(request["PlayerId"]) ?? user).DeepClone() };
     }
 
-    // The stand-in knows no social network: every other player is a friend. It keeps no saved sections, so
-    // a friend comes without State.
+    // The stand-in knows no social network: every other player is a friend. A friend comes with the saved
+    // section given by SetPlayerState (GameServer.Map.cs), else without State.
     private JsonObject GetFriendsRequest(JsonObject request, string user)
     {
         Player(user);

@@ -209,6 +209,20 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>Each copy gets its own array (as Unity copies serialized arrays), its references remapped.</summary>
+        private static Array CopyArray(Array array, Dictionary<object, object> map)
+        {
+            Array copy = (Array)array.Clone();
+            for (int i = 0; i < copy.Length; i++)
+            {
+                object mapped;
+                object item = copy.GetValue(i);
+                if (item != null && map.TryGetValue(item, out mapped))
+                    copy.SetValue(mapped, i);
+            }
+            return copy;
+        }
+
         private static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             for (Type type = from.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component) && type != typeof(Object); type = type.BaseType)
@@ -219,6 +233,8 @@ namespace UnityEngine
                     object mapped;
                     if (value != null && map.TryGetValue(value, out mapped))
                         value = mapped;
+                    else if (value is Array)
+                        value = CopyArray((Array)value, map);
                     f.SetValue(to, value);
                 }
             }

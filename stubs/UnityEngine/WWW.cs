@@ -125,6 +125,12 @@ namespace UnityEngine
             get { return Encoding.UTF8.GetString(bytes); }
         }
 
+        /// <summary>The downloaded image; images are art, so a blank placeholder named after the address.</summary>
+        public Texture2D texture
+        {
+            get { return isDone && _error == null ? new Texture2D(1, 1) { name = url } : null; }
+        }
+
         public AssetBundle assetBundle
         {
             get { return isDone ? _assetBundle : null; }

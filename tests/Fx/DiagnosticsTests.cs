@@ -48,6 +48,24 @@ public class DiagnosticsTests : IDisposable
     }
 
     [Fact]
+    public void SpaceInThePlaygroundStopsTheBall()
+    {
+        UnityEngine.Object.Instantiate(Resources.Load("TestCourse"));
+        GameObject.Find("Fairway").AddComponent<TerrainPlayground>();
+        PlayerLoop.Frame();
+        Ball ball = Ball.Instance;
+        ball.Shot(new Vector3(0f, 10f, 30f), ball.RawPosition + 60f * Vector3.forward, 0f, 0f, false);
+        PlayerLoop.Run(3);
+        Assert.True(ball.IsMoving());
+
+        PlayerLoop.PressKey(KeyCode.Space);
+        PlayerLoop.Frame();
+
+        Assert.False(ball.IsMoving());
+        Assert.Equal(Vector3.zero, ball.Velocity);
+    }
+
+    [Fact]
     public void TheOnScreenConsoleShowsEachLogLine()
     {
         GameObject console = new GameObject("Console");

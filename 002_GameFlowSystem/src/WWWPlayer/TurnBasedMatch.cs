@@ -79,9 +79,12 @@ namespace WWWPlayer
             return opponent != null ? opponent.IdPlayer : string.Empty;
         }
 
+        /// <summary>
+        /// The players listed in the match who take no turns in it (not among its participants).
+        /// </summary>
         public List<TurnBasedPlayerStatus> GetParticipantsToIgnore()
         {
-            throw new NotImplementedException();
+            return PlayersStatus.FindAll(x => !Participants.Exists(p => p.IdPlayer == x.IdPlayer));
         }
 
         /// <summary>

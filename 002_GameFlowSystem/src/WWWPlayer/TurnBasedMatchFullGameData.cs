@@ -80,24 +80,64 @@ namespace WWWPlayer
             return sorted;
         }
 
+        /// <summary>
+        /// The player's strokes minus the other players' on the holes both have played: above 0 the
+        /// player is behind.
+        /// </summary>
         public int GetRelativeScoreForPlayerId(string playerId)
         {
-            throw new NotImplementedException();
+            return GetRelativeValue(playerId, x => x.Strokes);
         }
 
+        /// <summary>
+        /// The player's points minus the other players' on the holes both have played: above 0 the
+        /// player is ahead.
+        /// </summary>
         public int GetRelativePointsForPlayerId(string playerId)
         {
-            throw new NotImplementedException();
+            return GetRelativeValue(playerId, x => x.Points);
         }
 
+        private int GetRelativeValue(string playerId, Func<TurnBasedMatchTurnResultData, int> value)
+        {
+            int relative = 0;
+            foreach (TurnBasedMatchTurnResultData turn in TurnData)
+            {
+                if (turn.PlayerId == playerId)
+                {
+                    continue;
+                }
+                TurnBasedMatchTurnResultData own = TurnData.Find(x => x.PlayerId == playerId && x.LevelNumber == turn.LevelNumber);
+                if (own != null)
+                {
+                    relative += value(own) - value(turn);
+                }
+            }
+            return relative;
+        }
+
+        /// <summary>
+        /// The player's golf score (strokes against par) over every hole played, as the score card
+        /// writes a hole's.
+        /// </summary>
         public string GetGolfScoreStringForPlayerId(string playerId, bool flag)
         {
-            throw new NotImplementedException();
+            int golfScore = 0;
+            foreach (TurnBasedMatchTurnResultData turn in TurnData.FindAll(x => x.PlayerId == playerId))
+            {
+                golfScore += UnityService<ScoreManager>.Instance.GetGolfScore(turn.LevelNumber, turn.Strokes);
+            }
+            return golfScore > 0 ? "+" + golfScore : golfScore.ToString();
         }
 
         public string GetGolfPointsStringForPlayerId(string playerId, bool flag)
         {
-            throw new NotImplementedException();
+            int points = 0;
+            foreach (TurnBasedMatchTurnResultData turn in TurnData.FindAll(x => x.PlayerId == playerId))
+            {
+                points += turn.Points;
+            }
+            return points.ToString();
         }
     }
 }

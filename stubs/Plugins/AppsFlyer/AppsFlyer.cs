@@ -1,5 +1,7 @@
-// Stand-in for the AppsFlyer Unity plug-in (Android): keeps its settings and every call sent in memory.
+// Stand-in for the AppsFlyer Unity plug-in (Android): keeps its settings and every call sent in memory,
+// and prints each call sent.
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class AppsFlyer
 {
@@ -30,16 +32,22 @@ public static class AppsFlyer
 
     public static void trackAppLaunch()
     {
-        Sent.Add(new[] { "trackAppLaunch" });
+        Send("trackAppLaunch");
     }
 
     public static void trackEvent(string eventName, string eventValue)
     {
-        Sent.Add(new[] { "trackEvent", eventName, eventValue });
+        Send("trackEvent", eventName, eventValue);
     }
 
     public static void validateReceipt(string publicKey, string purchaseData, string signature)
     {
-        Sent.Add(new[] { "validateReceipt", publicKey, purchaseData, signature });
+        Send("validateReceipt", publicKey, purchaseData, signature);
+    }
+
+    private static void Send(params string[] call)
+    {
+        Sent.Add(call);
+        Debug.Log("AppsFlyer " + string.Join(" ", call));
     }
 }

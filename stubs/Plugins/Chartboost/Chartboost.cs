@@ -1,5 +1,5 @@
-// Stand-in for the Chartboost Unity SDK: no ad is ever found. The SDK's object (the "Chartboost"
-// prefab) reports each shown interstitial as failed to load, on its next Update.
+// Stand-in for the Chartboost Unity SDK: prints each interstitial asked for; no ad is ever found. The SDK's
+// object (the "Chartboost" prefab) reports each shown interstitial as failed to load, on its next Update.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,6 +17,7 @@ namespace ChartboostSDK
         public static void showInterstitial(CBLocation location)
         {
             _pending.Add(location);
+            Debug.Log("Chartboost showInterstitial " + location);
         }
 
         private void Update()

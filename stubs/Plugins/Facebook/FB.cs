@@ -1,14 +1,36 @@
-// Stand-in for the Facebook Unity SDK's FB class: never logged in; the deep link it reports is the
-// FB_DEEP_LINK setting (empty when unset).
+// Stand-in for the Facebook Unity SDK's FB class: logged in only when the FB_USER_ID setting is set (a
+// logout lasts until the next login; a login without the setting is cancelled); the account's name is the
+// FB_USER_NAME setting; the deep link it reports is the FB_DEEP_LINK setting (empty when unset).
 using System;
 
 public static class FB
 {
     public static bool IsInitialized { get; private set; }
 
+    private static bool s_loggedOut;
+
     public static bool IsLoggedIn
     {
-        get { return false; }
+        get { return !s_loggedOut && !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("FB_USER_ID")); }
+    }
+
+    public static void Login(string scope, Action<FBResult> callback)
+    {
+        s_loggedOut = false;
+        callback(IsLoggedIn ? new FBResult("{}") : new FBResult(string.Empty, "Login cancelled"));
+    }
+
+    public static void Logout()
+    {
+        s_loggedOut = true;
+    }
+
+    /// <summary>Answers "/me" with the account's id and name.</summary>
+    public static void API(string query, Action<FBResult> callback)
+    {
+        callback(IsLoggedIn && query.StartsWith("/me", StringComparison.Ordinal)
+            ? new FBResult(new System.Text.Json.Nodes.JsonObject { ["id"] = Environment.GetEnvironmentVariable("FB_USER_ID"), ["name"] = Environment.GetEnvironmentVariable("FB_USER_NAME") }.ToJsonString())
+            : new FBResult(string.Empty, "Not logged in"));
     }
 
     public static void Init(Action onInitComplete)

@@ -1,6 +1,8 @@
-// Stand-in for the GameAnalytics SDK's send queue: keeps every item given, in order; sends nothing.
+// Stand-in for the GameAnalytics SDK's send queue: keeps and prints every item given, in order; sends nothing.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 
 public static class GA_Queue
 {
@@ -16,5 +18,6 @@ public static class GA_Queue
     public static void AddItem(Hashtable parameters, GA_Submit.CategoryType type, bool gaData)
     {
         Items.Add(new Item { Parameters = parameters, Category = type, GAData = gaData });
+        Debug.Log("GameAnalytics " + type + " {" + string.Join(", ", parameters.Cast<DictionaryEntry>().Select(p => p.Key + "=" + p.Value)) + "}");
     }
 }

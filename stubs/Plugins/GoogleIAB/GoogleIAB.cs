@@ -1,14 +1,17 @@
 // Stand-in for the Prime31 Google Play in-app billing plug-in: nothing is bought. A purchase succeeds
-// only when a test has queued its result (TestPurchaseResults); the store lists only TestSkuInfos.
+// only when a test has queued its result (TestPurchaseResults), else it fails (or is cancelled when a test
+// sets TestUserCancels); the store lists only TestSkuInfos.
 using System.Collections.Generic;
 
 public static class GoogleIAB
 {
     public static string publicKey;
 
-    /// <summary>For tests only (the game never calls these): purchases the store will grant, in order, and its products.</summary>
+    /// <summary>For tests only (the game never calls these): purchases the store will grant, in order, its products, and
+    /// whether the player cancels a purchase the store does not grant.</summary>
     public static readonly Queue<GooglePurchase> TestPurchaseResults = new Queue<GooglePurchase>();
     public static readonly List<GoogleSkuInfo> TestSkuInfos = new List<GoogleSkuInfo>();
+    public static bool TestUserCancels;
 
     private static readonly List<GooglePurchase> _owned = new List<GooglePurchase>();
 
@@ -34,6 +37,8 @@ public static class GoogleIAB
             _owned.Add(purchase);
             GoogleIABManager.PurchaseSucceeded(purchase);
         }
+        else if (TestUserCancels)
+            GoogleIABManager.PurchaseFailed("User canceled", 1);
         else
             GoogleIABManager.PurchaseFailed("Billing unavailable: not purchased", 3);
     }

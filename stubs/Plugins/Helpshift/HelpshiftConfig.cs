@@ -1,5 +1,6 @@
-// Stand-in for the Helpshift Unity SDK's HelpshiftConfig asset: the install settings; the game's
-// settings name "HelpshiftManager" as the object that receives the SDK's callbacks.
+// Stand-in for the Helpshift Unity SDK's HelpshiftConfig asset: the install settings, read from the
+// game's Resources/HelpshiftConfig; they name "HelpshiftManager" as the object that receives the SDK's
+// callbacks.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,11 +11,11 @@ public class HelpshiftConfig : ScriptableObject
     public string ApiKey = string.Empty;
     public string DomainName = string.Empty;
     public string AppId = string.Empty;
-    public string UnityGameObject = "HelpshiftManager";
+    public string UnityGameObject = string.Empty;
 
     public static HelpshiftConfig Instance
     {
-        get { return _instance ?? (_instance = CreateInstance<HelpshiftConfig>()); }
+        get { return _instance ?? (_instance = (HelpshiftConfig)Resources.Load("HelpshiftConfig", typeof(HelpshiftConfig))); }
     }
 
     public Dictionary<string, string> InstallConfig
