@@ -570,7 +570,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
             gameObject2.SetActive(false);
             FacebookShareButton.EndOfHole = true;
         }
-        else if (this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && num2 == 0 && UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+        else if (!string.IsNullOrEmpty(opponentPlayerId) && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && num2 == 0 && UnityService<global::TransientDataManager>.Instance.IsRankedGame())
         {
             this.ProcessEndOfRankedMatch(false);
             gameObject.SetActive(false);

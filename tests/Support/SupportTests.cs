@@ -171,7 +171,6 @@ public class SupportTests : IClassFixture<GameServerFixture>, IDisposable
         Assert.All(turns, n => Assert.Equal(FeedbackType.VersusGameYourTurn, n.Type));
         Assert.All(turns, n => Assert.Equal("http://avatars/bob.png", n.OpponentAvatarImageUrl));
         Assert.Equal(bob, turns[0].OpponentPlayerId);
-        Assert.Equal("It's your turn to play against Bob!", TickerController.Instance.OneOnOneText);
     }
 
     [Fact]

@@ -222,6 +222,11 @@ public class MatchTests : VersusTest
         Assert.NotNull(Pending.GetPendingNetworkRequest(matchId));
         Assert.Equal(MatchState.PendingTurnSubmission, Matches.GetMatchState(matchId));
 
+        // The queue is a saved section: the turn is still there when the app starts again.
+        PersistentManager restarted = new PersistentManager();
+        restarted.Start();
+        Assert.Equal(5, restarted.ProfilePendingNetworkRequests.GetPendingRequestGameData(matchId).TurnData[0].LevelNumber);
+
         FailRequests(false);
         ListMatches();
         Pump(() => Pending.GetPendingNetworkRequest(matchId) == null);
