@@ -38,7 +38,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         PlayerLoop.Frame();
         WWWPlayer.Player me = UnityService<PersistentManager>.Instance.Players.ActivePlayer;
         UnityService<PersistentManager>.Instance.Players.UpdateActivePlayerInfo();
-        Pump(() => !string.IsNullOrEmpty(me.Id));
+        GameServerFixture.Pump(() => !string.IsNullOrEmpty(me.Id));
         WWWCache.Instance.LoginUserId = me.Id;
         UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.SinglePlayer;
         // My best hits per hole; 0: not played.
@@ -63,17 +63,6 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
             Directory.Delete(_data, true);
     }
 
-    private static void Pump(Func<bool> condition)
-    {
-        Stopwatch watch = Stopwatch.StartNew();
-        while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
-        {
-            PlayerLoop.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition());
-    }
-
     // A new player: sent without the logged-in user's id.
     private static string Register(string name, string avatar = null)
     {
@@ -84,7 +73,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         RequestResult? result = null;
         request.OnCompleted += (r, completed) => result = r;
         UnityService<WWWManager>.Instance.Commit(request);
-        Pump(() => result == RequestResult.Success);
+        GameServerFixture.Pump(() => result == RequestResult.Success);
         WWWCache.Instance.LoginUserId = me;
         return request.ResponsePlayer.Id;
     }
@@ -99,7 +88,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         RequestResult? result = null;
         post.OnCompleted += (r, completed) => result = r;
         UnityService<WWWManager>.Instance.Commit(post);
-        Pump(() => result == RequestResult.Success);
+        GameServerFixture.Pump(() => result == RequestResult.Success);
         WWWCache.Instance.LoginUserId = me;
     }
 
@@ -124,7 +113,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
     {
         int fetches = _fetches.Count;
         LeaderboardWidget widget = Open(level, nbSlots);
-        Pump(() => _fetches.Count > fetches);
+        GameServerFixture.Pump(() => _fetches.Count > fetches);
         return widget;
     }
 
@@ -156,7 +145,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         // My row, listed, shows the name the server holds for me.
         Assert.Equal(new[] { "1 Ann 0 250", "2 Bob +1 100", "3 LocalUser +2 0 *", "Cid Not started" }, Rows(widget));
         Assert.Equal(new[] { -94f, -154f, -214f, -274f }, Items(widget).Select(x => x.transform.localPosition.y));
-        Pump(() => Items(widget)[0].AvatarTexture.material.mainTexture.name == "file://" + avatar);
+        GameServerFixture.Pump(() => Items(widget)[0].AvatarTexture.material.mainTexture.name == "file://" + avatar);
         Assert.NotEqual("file://" + avatar, Items(widget)[1].AvatarTexture.material.mainTexture.name);
 
         Cheats.EnableStashboardDebug = true;
@@ -208,7 +197,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         Post(Register("Ann"), 6, 3, 0);
         LeaderboardWidget widget = Open(6);
         widget.RetrieveLeaderboardFromServer();
-        Pump(() => _fetches.Count == 2);
+        GameServerFixture.Pump(() => _fetches.Count == 2);
         Assert.Equal(new[] { RequestResult.Success, RequestResult.Failed }.OrderBy(x => x), _fetches.OrderBy(x => x));
         Assert.Equal(new[] { "1 Ann -1 0", "You Not started *" }, Rows(widget));
 
@@ -216,7 +205,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         Environment.SetEnvironmentVariable("FB_USER_ID", "fb-eve");
         Environment.SetEnvironmentVariable("FB_USER_NAME", "Eve");
         _button.SendMessage("OnClick");
-        Pump(() => _fetches.Count == 3);
+        GameServerFixture.Pump(() => _fetches.Count == 3);
         Assert.Equal(new[] { "1 Ann -1 0", "Eve Not started *" }, Rows(widget));
 
         _button.SendMessage("OnClick");
@@ -241,7 +230,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
     {
         Post(Register("Ann"), 8, 3, 0);
         UnityEngine.Object.Destroy(Open(8).gameObject);
-        Pump(() => _fetches.Count == 1);
+        GameServerFixture.Pump(() => _fetches.Count == 1);
         Assert.Equal(new[] { RequestResult.Failed }, _fetches);
     }
 }

@@ -31,6 +31,18 @@ public class GameServerFixture : IDisposable
     {
         Server.Stop();
     }
+
+    /// <summary>Runs frames, as the program does, until the condition holds (the server answers in real time).</summary>
+    public static void Pump(Func<bool> condition)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
+        {
+            PlayerLoop.Frame();
+            Thread.Sleep(1);
+        }
+        Assert.True(condition());
+    }
 }
 
 public class NetworkTests : IClassFixture<GameServerFixture>, IDisposable
@@ -59,24 +71,12 @@ public class NetworkTests : IClassFixture<GameServerFixture>, IDisposable
         _server.Server.ClockOffset = TimeSpan.Zero;
     }
 
-    // Runs frames, as the program does, until the condition holds (the server answers in real time).
-    private static void Pump(Func<bool> condition)
-    {
-        Stopwatch watch = Stopwatch.StartNew();
-        while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
-        {
-            PlayerLoop.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition());
-    }
-
     private static RequestResult Send<T>(T request) where T : BaseRequest<T>
     {
         RequestResult? result = null;
         request.OnCompleted += (r, completed) => result = r;
         UnityService<WWWManager>.Instance.Commit(request);
-        Pump(() => result != null);
+        GameServerFixture.Pump(() => result != null);
         return result.Value;
     }
 
@@ -189,7 +189,7 @@ public class NetworkTests : IClassFixture<GameServerFixture>, IDisposable
         _server.Server.ClockOffset = TimeSpan.FromDays(3);
 
         UnityService<WWWManager>.Instance.Start();
-        Pump(() => WWWCache.Instance.IsServerTimeValid);
+        GameServerFixture.Pump(() => WWWCache.Instance.IsServerTimeValid);
 
         Assert.Equal(ServerStatus.Warning, WWWStashboard.ServerCurrentStatus);
         Assert.True(WWWStashboard.IsConnectedToServer);

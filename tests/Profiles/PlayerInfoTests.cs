@@ -25,18 +25,6 @@ public class PlayerInfoTests : IClassFixture<GameServerFixture>, IDisposable
         Directory.Delete(_data, true);
     }
 
-    // Runs frames, as the program does, until the condition holds (the server answers in real time).
-    private static void Pump(Func<bool> condition)
-    {
-        Stopwatch watch = Stopwatch.StartNew();
-        while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
-        {
-            PlayerLoop.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition());
-    }
-
     [Fact]
     public void TheActivePlayersNameAndAvatarReachTheServerAndTheIdItAnswersIsSaved()
     {
@@ -47,7 +35,7 @@ public class PlayerInfoTests : IClassFixture<GameServerFixture>, IDisposable
         manager.Players.SetActivePlayerImageURL("http://avatars/ann.png");
 
         manager.Players.UpdateActivePlayerInfo();
-        Pump(() => !string.IsNullOrEmpty(me.Id));
+        GameServerFixture.Pump(() => !string.IsNullOrEmpty(me.Id));
         manager.Update();
 
         FetchPlayerInfoRequest fetch = new FetchPlayerInfoRequest();
@@ -55,7 +43,7 @@ public class PlayerInfoTests : IClassFixture<GameServerFixture>, IDisposable
         RequestResult? result = null;
         fetch.OnCompleted += (r, request) => result = r;
         UnityService<WWWManager>.Instance.Commit(fetch);
-        Pump(() => result != null);
+        GameServerFixture.Pump(() => result != null);
         Assert.Equal("Ann", fetch.ResponsePlayer.Name);
         Assert.Equal("http://avatars/ann.png", fetch.ResponsePlayer.AvatarImageUrl);
         Assert.Contains("<Id>" + me.Id + "</Id>", File.ReadAllText(Path.Combine(_data, "PlayerData.xml")));

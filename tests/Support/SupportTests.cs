@@ -60,18 +60,6 @@ public class SupportTests : IClassFixture<GameServerFixture>, IDisposable
         return shown;
     }
 
-    // Runs frames, as the program does, until the condition holds (the server answers in real time).
-    private static void Pump(Func<bool> condition)
-    {
-        Stopwatch watch = Stopwatch.StartNew();
-        while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
-        {
-            PlayerLoop.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition());
-    }
-
     [Fact]
     public void SupportScreensCarryTheirContactPolicyThePlayerAndItsMetadataAndTheirEndResumesTheMenuMusic()
     {
@@ -144,7 +132,7 @@ public class SupportTests : IClassFixture<GameServerFixture>, IDisposable
         UpdatePlayerInfoRequest create = new UpdatePlayerInfoRequest();
         create.SetupRequest(new WWWPlayer.Player { Name = "Bob", AvatarImageUrl = "http://avatars/bob.png" });
         UnityService<WWWManager>.Instance.Commit(create);
-        Pump(() => create.ResponsePlayer != null);
+        GameServerFixture.Pump(() => create.ResponsePlayer != null);
         string bob = create.ResponsePlayer.Id;
         MenuBadgeManager badges = UnityService<MenuBadgeManager>.Instance;
         List<int> counts = new List<int>();
@@ -202,7 +190,7 @@ public class SupportTests : IClassFixture<GameServerFixture>, IDisposable
         AchievementHandler.LocalAchievementRecord achievement = UnityService<AchievementHandler>.Instance.GetAchievementByIdentifier("PlayFriendly1");
         achievement.Progress = 0;
         UnityService<PersistentManager>.Instance.ProfileAchievementStats.RewardFeedbackShown.Remove("PlayFriendly1");
-        Pump(() => ClubConfig.Instance.IsLoaded() && BallConfig.Instance.IsLoaded());
+        GameServerFixture.Pump(() => ClubConfig.Instance.IsLoaded() && BallConfig.Instance.IsLoaded());
         ItemInfo item = new ItemInfo();
 
         UnityService<AchievementHandler>.Instance.IncrementAchievement("PlayFriendly1", 1);
