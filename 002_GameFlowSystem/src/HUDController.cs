@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -9,78 +8,102 @@ public class HUDController : ManagerSingleton<HUDController>
     public CameraFade CameraFade;
 
     /// <summary>
+    /// The HUD's buttons and indicators, shown and hidden whole.
+    /// </summary>
+    public GameObject Root;
+
+    public GameObject PowerUpButton;
+    public GameObject ChipPuttButton;
+    public GameObject EmoteButton;
+    public GameObject PauseButton;
+    public GameObject SkipButton;
+    public GameObject SkipAllButton;
+    public GameObject TraveledDistance;
+    public GameObject CancelShotFeedback;
+    public GameObject ShotMarkerCursor;
+    public GameObject PullBackIndicator;
+    public GameObject TapIndicator;
+    public GameObject FtueInputBlocker;
+
+    /// <summary>
     /// One indicator per power-up, at the index of its value.
     /// </summary>
     public GameObject[] PowerUpIndicators = new GameObject[0];
 
     public void Show()
     {
-        throw new NotImplementedException();
+        Root.SetActive(true);
     }
 
     public void Hide()
     {
-        throw new NotImplementedException();
+        Root.SetActive(false);
     }
 
     public void PrepareForNextShot()
     {
-        throw new NotImplementedException();
+        Show();
+        ShowTraveledDistance(false);
+        ShowCancelShotFeedback(false);
+        DeactivateAllPowerUpsIndicators();
     }
 
     public void ShowTraveledDistance(bool show)
     {
-        throw new NotImplementedException();
+        TraveledDistance.SetActive(show);
     }
 
     public void ShowCancelShotFeedback(bool show)
     {
-        throw new NotImplementedException();
+        CancelShotFeedback.SetActive(show);
     }
 
     public void UpdateShotMarkerCursorAppearing()
     {
-        throw new NotImplementedException();
+        ShotMarkerCursor.SetActive(!ManagerSingleton<SimulationManager>.Instance.IsPutting());
     }
 
     public void ShowPowerUpButton(bool show)
     {
-        throw new NotImplementedException();
+        PowerUpButton.SetActive(show);
     }
 
     public void ShowChipPuttButton(bool show)
     {
-        throw new NotImplementedException();
+        ChipPuttButton.SetActive(show);
     }
 
     public void ShowEmoteButton(bool show)
     {
-        throw new NotImplementedException();
+        EmoteButton.SetActive(show);
     }
 
     public void HideEmote()
     {
-        throw new NotImplementedException();
+        if (ManagerSingleton<EmotesMenu>.Instance != null)
+        {
+            ManagerSingleton<EmotesMenu>.Instance.HideCurrentEmote();
+        }
     }
 
     public void ShowPauseButton(bool show)
     {
-        throw new NotImplementedException();
+        PauseButton.SetActive(show);
     }
 
     public void ActivateSkipButton(bool activate)
     {
-        throw new NotImplementedException();
+        SkipButton.GetComponent<UIImageButton>().isEnabled = activate;
     }
 
     public void ShowSkipButton(bool show)
     {
-        throw new NotImplementedException();
+        SkipButton.SetActive(show);
     }
 
     public void ShowSkipAllButton(bool show)
     {
-        throw new NotImplementedException();
+        SkipAllButton.SetActive(show);
     }
 
     /// <summary>
@@ -104,16 +127,16 @@ public class HUDController : ManagerSingleton<HUDController>
 
     public void SetFtueInputBlocker(bool block)
     {
-        throw new NotImplementedException();
+        FtueInputBlocker.SetActive(block);
     }
 
     public void ShowPullBackIndicator(bool show)
     {
-        throw new NotImplementedException();
+        PullBackIndicator.SetActive(show);
     }
 
     public void ShowTapIndicator(bool show)
     {
-        throw new NotImplementedException();
+        TapIndicator.SetActive(show);
     }
 }
