@@ -30,6 +30,12 @@ public class PlayerScore
     /// </summary>
     public List<int> LevelObjectives = new List<int>();
 
+    /// <summary>
+    /// Ball and club levels bought in the shop, saved with the scores (the shop is not in this part).
+    /// </summary>
+    public int BallsLevelBought;
+    public int ClubsLevelBought;
+
     public List<LeaderboardScoreToPost> PendingVersusLeaderboardScores = new List<LeaderboardScoreToPost>();
 
     public void AddToPendingVersusLeaderboardScore(LeaderboardScoreToPost score)
@@ -134,12 +140,12 @@ public class PlayerScore
 
     public int GetBallsLevelBought()
     {
-        throw new NotImplementedException();
+        return BallsLevelBought;
     }
 
     public int GetClubsLevelBought()
     {
-        throw new NotImplementedException();
+        return ClubsLevelBought;
     }
 
     /// <summary>
