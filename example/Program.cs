@@ -9,7 +9,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        int frames = args.Length > 0 && args[0] != "--course" ? int.Parse(args[0]) : int.MaxValue;
+        int frames = args.Length > 0 && !args[0].StartsWith("--") ? int.Parse(args[0]) : int.MaxValue;
 
         // The store's copy of the expansion file ships beside this program.
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("EXPANSION_STORE_PATH")))
@@ -18,7 +18,22 @@ public static class Program
         PlayerLoop.RegisterScene("bootstrap", () => new GameObject("UnityServiceManager", typeof(UnityServiceManager)));
 
         if (Array.IndexOf(args, "--course") >= 0)
+        {
             TestCourse.Register();
+            CameraRun.Register();
+        }
+        if (Array.IndexOf(args, "--debug") >= 0)
+            DebugRun.Register();
+        if (Array.IndexOf(args, "--replay") >= 0)
+            ReplayRun.Register();
+        if (Array.IndexOf(args, "--tutorial") >= 0)
+            TutorialRun.Register();
+        if (Array.IndexOf(args, "--versus") >= 0)
+            VersusRun.Register(args);
+        if (Array.IndexOf(args, "--leaderboard") >= 0)
+            LeaderboardRun.Register(args);
+        if (Array.IndexOf(args, "--map") >= 0)
+            MapRun.Register(args);
 
         GameObject preloader = new GameObject("Preloader");
         preloader.AddComponent<Preloader>().background = new Texture2D(1, 1) { name = "background" };

@@ -153,7 +153,8 @@ public class BallPhysics : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (_movementState == BallMovementState.None)
+        // A replay places the ball at its recorded frames.
+        if (_movementState == BallMovementState.None || UnityService<TransientDataManager>.Instance.CurrentGameMode == TransientDataManager.GameMode.Replay)
         {
             return;
         }
@@ -403,6 +404,11 @@ public class BallPhysics : MonoBehaviour
         _flightProjectile.InitGolf(RawPosition, finalTargetPos, launchSpeed, Time.time, _shotWind, spinX, spinY);
         Velocity = _flightProjectile.Velocity;
         SetMovementState(putting ? BallMovementState.Roll : BallMovementState.Flight);
+    }
+
+    public void SetReplayPosition(Vector3 position)
+    {
+        RawPosition = position;
     }
 
     public void Stop(bool resetVelocity)

@@ -1,14 +1,19 @@
-using System;
 using UnityEngine;
 
 /// <summary>
 /// One camera behaviour on the camera object; CameraController runs the current one each frame.
+/// A state accepts to be entered unless it overrides OnEnter; its frame steps do nothing by default.
 /// </summary>
 public abstract class BaseCameraState : MonoBehaviour
 {
     protected CameraController _controller;
 
     public abstract CameraState State { get; }
+
+    protected Transform CameraTransform
+    {
+        get { return _controller.CachedTransform; }
+    }
 
     public void Init(CameraController controller)
     {
@@ -17,31 +22,26 @@ public abstract class BaseCameraState : MonoBehaviour
 
     public virtual bool OnEnter()
     {
-        throw new NotImplementedException();
+        return true;
     }
 
     public virtual void OnExit()
     {
-        throw new NotImplementedException();
     }
 
     public virtual void Execute()
     {
-        throw new NotImplementedException();
     }
 
     public virtual void FixedExecute()
     {
-        throw new NotImplementedException();
     }
 
     public virtual void LateExecute()
     {
-        throw new NotImplementedException();
     }
 
     public virtual void Reset()
     {
-        throw new NotImplementedException();
     }
 }

@@ -8,7 +8,8 @@ public class BonusJobItem
 {
     public enum JobStatus
     {
-        Completed = 1
+        InProgress,
+        Completed
     }
 
     public BonusJobInfo Info;

@@ -23,14 +23,46 @@ public class BonusJobsManager : UnityService<BonusJobsManager>
         UnityService<PersistentManager>.Instance.ProfilePlayerStats.BonusJobItemsList.Add(item);
     }
 
+    /// <summary>
+    /// Gives today a job drawn from the ones after the tutorial's that the player does not hold.
+    /// </summary>
     public void ForceAddingNewRandomBonusJob()
     {
-        throw new NotImplementedException();
+        List<BonusJobInfo> infos = ConfigPattern<BonusJobsDataConfig, BonusJobsConfig>.Instance.BonusJobInfoList;
+        List<BonusJobItem> jobs = UnityService<PersistentManager>.Instance.ProfilePlayerStats.BonusJobItemsList;
+        List<BonusJobInfo> free = infos.GetRange(FtueJobCount, infos.Count - FtueJobCount).FindAll(x => !jobs.Exists(j => j.Info.Description == x.Description));
+        if (free.Count > 0)
+        {
+            AddNewBonusJob(free[UnityEngine.Random.Range(0, free.Count)], Today());
+        }
     }
 
+    /// <summary>
+    /// Completed jobs leave the player's list. The tutorial jobs then come one at a time, in order;
+    /// after them, a new job each day.
+    /// </summary>
     public void CheckJobsAtBootTime()
     {
-        throw new NotImplementedException();
+        PlayerStats stats = UnityService<PersistentManager>.Instance.ProfilePlayerStats;
+        stats.BonusJobItemsList.RemoveAll(x => x.Status == BonusJobItem.JobStatus.Completed);
+        if (stats.CurrentFTUEJobIndex < FtueJobCount)
+        {
+            if (stats.BonusJobItemsList.Count == 0)
+            {
+                AddNewBonusJob(ConfigPattern<BonusJobsDataConfig, BonusJobsConfig>.Instance.BonusJobInfoList[stats.CurrentFTUEJobIndex], Today());
+                stats.CurrentFTUEJobIndex++;
+            }
+        }
+        else if (!stats.BonusJobItemsList.Exists(x => x.StartDate == Today()))
+        {
+            ForceAddingNewRandomBonusJob();
+        }
+        UnityService<PersistentManager>.Instance.Profile.FlagForSave(ProfileName.PlayerStats);
+    }
+
+    private static DateTime Today()
+    {
+        return (WWWCache.Instance.IsServerTimeValid ? WWWCache.Instance.GetServerTime() : DateTime.Now).Date;
     }
 
     /// <summary>

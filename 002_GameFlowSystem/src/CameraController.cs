@@ -293,7 +293,7 @@ public class CameraController : ManagerSingleton<CameraController>
     /*******************************/
     // Constrol Functions
     /*******************************/
-    public void FlyThroughView(FlyThroughCameraState.OnFlyThroughDoneHandler onDone)
+    public void FlyThroughView(FlyThroughCamera.OnFlyThroughDoneHandler onDone)
     {
         FlyThroughCamera.Setup(onDone);
         EnterState(CameraState.FlyThrough);

@@ -1,18 +1,22 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// The camera's settings saved at start, put back on restart.
+/// The camera's settings saved at start, put back on restart: its lens (the states place it).
 /// </summary>
 public class CameraSetting
 {
+    private float _fieldOfView;
+    private float _nearClipPlane;
+
     public void Save(Camera camera)
     {
-        throw new NotImplementedException();
+        _fieldOfView = camera.fieldOfView;
+        _nearClipPlane = camera.nearClipPlane;
     }
 
     public void Restore(Camera camera)
     {
-        throw new NotImplementedException();
+        camera.fieldOfView = _fieldOfView;
+        camera.nearClipPlane = _nearClipPlane;
     }
 }

@@ -1,6 +1,9 @@
-using System;
 using UnityEngine;
 
+/// <summary>
+/// Shakes the camera after its state placed it: each frame a random offset of up to the intensity
+/// on each axis, the intensity falling by the decay each frame until it is spent.
+/// </summary>
 public class CameraShake
 {
     private float _intensity;
@@ -14,6 +17,12 @@ public class CameraShake
 
     public void Update(Transform cameraTransform)
     {
-        throw new NotImplementedException();
+        if (_intensity <= 0f)
+        {
+            return;
+        }
+
+        cameraTransform.position += new Vector3(Random.Range(-_intensity, _intensity), Random.Range(-_intensity, _intensity), Random.Range(-_intensity, _intensity));
+        _intensity -= _decay;
     }
 }

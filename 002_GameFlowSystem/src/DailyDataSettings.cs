@@ -1,10 +1,9 @@
-using System;
 using System.Collections.Generic;
 
 public class DailyDataSettings : ConfigPattern<DailyDataSettings, DailySettings>
 {
     public List<DailyData> GetDailyDataListToUse(DailyWeekTable.Day day)
     {
-        throw new NotImplementedException();
+        return Config.Days[(int)day].DailyDataList;
     }
 }

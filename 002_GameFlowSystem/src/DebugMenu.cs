@@ -11,6 +11,7 @@ public class DebugMenu : ManagerSingleton<DebugMenu>
 
     public void OpenPage(int index)
     {
+        gameObject.SetActive(true);
         for (int i = 0; i < Pages.Length; i++)
         {
             Pages[i].gameObject.SetActive(i == index);

@@ -38,15 +38,15 @@ class DebugMenuPage6 : DebugMenuPageBase
 		TokenValueLabel.text = FormatToken( pnService.GetToken());
 
         // Stashboard
-        StashboardDebugSlider.gameObject.SetActive(false);
+        StashboardDebugSlider.gameObject.SetActive(true);
         StashboardServerStatusValue.Deactivate();
 
         // Game Config
-        GameConfigDebugSlider.gameObject.SetActive(false);
+        GameConfigDebugSlider.gameObject.SetActive(true);
         GameConfigValidateIAPSlider.gameObject.SetActive(false);
 
         // Request
-        RequestDebugSlider.gameObject.SetActive(false);
+        RequestDebugSlider.gameObject.SetActive(true);
         RequestErrorValue.Deactivate();
         RequestFailToVerifyPurchaseSlider.gameObject.SetActive(false);
 	}
@@ -238,8 +238,8 @@ class DebugMenuPage6 : DebugMenuPageBase
 	}
 	
 	/// <summary>
-	/// Splits the hex token over three lines of 46, 46 and 48 characters, so it needs a hex string
-	/// of at least 140 characters; a shorter one makes Substring throw.
+	/// Splits the hex token over three lines of 46, 46 and 48 characters; a shorter token is padded
+	/// with spaces, a longer one shows its first 140 characters.
 	/// </summary>
 	string FormatToken(byte[] token)
 	{
@@ -249,7 +249,7 @@ class DebugMenuPage6 : DebugMenuPageBase
 			return "No token found.";
 		}
 		
-		string hexToken = tokenConverter.Convert(token);
+		string hexToken = tokenConverter.Convert(token).PadRight(140);
 		
 		StringBuilder builder = new StringBuilder();
 		builder.Append( hexToken.Substring(0,46));

@@ -59,8 +59,7 @@ public class DebugMenuPage7 : DebugMenuPageBase
 	{
         for (int i = 0; i < UnityService<DailyManager>.Instance.Dailies.Count; i++)
         {
-            // Acts only on dailies whose IsCompleted() is true, so incomplete ones are skipped.
-            if (UnityService<DailyManager>.Instance.Dailies[i].IsCompleted())
+            if (!UnityService<DailyManager>.Instance.Dailies[i].IsCompleted())
             {
                 UnityService<DailyManager>.Instance.CurrentDaily = UnityService<DailyManager>.Instance.Dailies[i];
                 UnityService<DailyManager>.Instance.Dailies[i].SetAllHoleHasCompleted(-1, 500, 1);

@@ -1,5 +1,7 @@
-using System;
-
+/// <summary>
+/// The drive's aiming view behind the ball, facing the hole; during the shot it follows the ball
+/// unless follow is off (the ball out of bounds).
+/// </summary>
 public class DriveCameraState : FollowCameraState
 {
     public override CameraState State
@@ -20,5 +22,20 @@ public class DriveCameraState : FollowCameraState
     public void ResetFollowMode(bool smooth)
     {
         SetFollowMode(Target, smooth ? CameraFollowMode.SnapSmoothFollow : CameraFollowMode.SnapFollow);
+    }
+
+    public override bool OnEnter()
+    {
+        FollowEnabled = true;
+        FrameBallToHole();
+        return true;
+    }
+
+    public override void LateExecute()
+    {
+        if (FollowEnabled)
+        {
+            base.LateExecute();
+        }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Records the hole being played and shares or edits the video.
 /// </summary>
@@ -10,13 +8,20 @@ public class EveryplayManager : UnityService<EveryplayManager>
         get { return Everyplay.IsRecordingSupported(); }
     }
 
+    /// <summary>
+    /// Shares the last recording with the hole's details.
+    /// </summary>
     public void ShareVideo(string gameName, string gameMode, string playerName, string scoreDescription)
     {
-        throw new NotImplementedException();
+        Everyplay.SetMetadata("game_name", gameName);
+        Everyplay.SetMetadata("game_mode", gameMode);
+        Everyplay.SetMetadata("player_name", playerName);
+        Everyplay.SetMetadata("score", scoreDescription);
+        Everyplay.ShowSharingModal();
     }
 
     public void EditVideo()
     {
-        throw new NotImplementedException();
+        Everyplay.PlayLastRecording();
     }
 }

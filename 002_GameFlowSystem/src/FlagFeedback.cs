@@ -1,14 +1,19 @@
-using System;
+using UnityEngine;
 
+/// <summary>
+/// The flag feedback shown over the hole while a putt waits and is pulled.
+/// </summary>
 public class FlagFeedback : ManagerSingleton<FlagFeedback>
 {
+    public GameObject Root;
+
     public void Open()
     {
-        throw new NotImplementedException();
+        Root.SetActive(true);
     }
 
     public void Close()
     {
-        throw new NotImplementedException();
+        Root.SetActive(false);
     }
 }

@@ -8,6 +8,6 @@ public class GameConfig : ConfigPattern<GameConfig, UnityGameConfig>
     /// </summary>
     public bool CanValidateIAP()
     {
-        return Config.ValidateIAP;
+        return Cheats.EnableGameConfigDebug ? Cheats.GameConfigValidateIAP : Config.ValidateIAP;
     }
 }

@@ -1,3 +1,5 @@
 public enum GolferGender
 {
+    Male,
+    Female
 }

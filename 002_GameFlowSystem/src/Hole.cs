@@ -1,8 +1,14 @@
-using System;
 using UnityEngine;
 
+/// <summary>
+/// The cup: its beam shows where it is from afar, its effect plays when the ball sinks.
+/// </summary>
 public class Hole : ManagerSingleton<Hole>
 {
+    public GameObject Beam;
+
+    public ParticleSystem SinkFX;
+
     private Transform _cachedTransform;
 
     public Transform CachedTransform
@@ -24,16 +30,19 @@ public class Hole : ManagerSingleton<Hole>
 
     public void ShowBeam(bool show)
     {
-        throw new NotImplementedException();
+        Beam.SetActive(show);
     }
 
     public void PlaySinkVFX()
     {
-        throw new NotImplementedException();
+        SinkFX.Play();
     }
 
+    /// <summary>
+    /// The beam is back for the next shot; a putt hides it while it waits for input.
+    /// </summary>
     public void PrepareForNextShot()
     {
-        throw new NotImplementedException();
+        ShowBeam(true);
     }
 }

@@ -1,9 +1,11 @@
-using System;
-
+/// <summary>
+/// The marker on the ground around the hole while putting.
+/// </summary>
 public class HoleTarget : BaseTarget<HoleTarget>
 {
     public void Show()
     {
-        throw new NotImplementedException();
+        Activate();
+        SetPosition(ManagerSingleton<Hole>.Instance.CachedTransform.position);
     }
 }

@@ -64,8 +64,9 @@ public class PlayerScore
     }
 
     /// <summary>
-    /// Records a hole reached on the map: its course becomes unlocked and the hole (a 1-based display
-    /// position) becomes the course's last unlocked one when it is further on.
+    /// Records a hole reached on the map: its course becomes unlocked, the hole (a 1-based display
+    /// position) becomes the course's last unlocked one when it is further on, and each hole up to it
+    /// has a best shot count (0 until played).
     /// </summary>
     public void UnlockHole(int courseIndex, int hole)
     {
@@ -76,6 +77,10 @@ public class PlayerScore
         while (LastUnlockedLevelList.Count <= courseIndex)
         {
             LastUnlockedLevelList.Add(0);
+        }
+        while (LevelShots.Count < courseIndex * 18 + hole)
+        {
+            LevelShots.Add(0);
         }
         UnlockedCourses[courseIndex] = true;
         LastUnlockedLevelList[courseIndex] = Math.Max(LastUnlockedLevelList[courseIndex], hole);

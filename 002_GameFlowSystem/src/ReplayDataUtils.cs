@@ -13,9 +13,29 @@ public static class ReplayDataUtils
         ThreeQuarters
     }
 
+    /// <summary>
+    /// A copy of the replay with fewer ball frames: ThreeQuarters drops every fourth frame, each
+    /// kept frame lasting 4/3 as long, so shots play in the same time.
+    /// </summary>
     public static LevelReplay CrunchData(LevelReplay replay, CrunchAlgorithm algorithm)
     {
-        throw new NotImplementedException();
+        LevelReplay crunched = GetReplayFromDeflatedBase64(GetDeflatedBase64(replay));
+        foreach (ShotReplay shot in crunched.ShotReplays)
+        {
+            for (int i = shot.BallFrames.Count - 1; i >= 0; i--)
+            {
+                if (i % 4 == 3)
+                {
+                    shot.BallFrames.RemoveAt(i);
+                }
+            }
+            foreach (ShotReplay.BallSpinFrameData spin in shot.SpinFrames)
+            {
+                spin.Frame -= (spin.Frame + 1) / 4;
+            }
+            shot.DeltaTime *= 4f / 3f;
+        }
+        return crunched;
     }
 
     private static readonly JsonSerializerOptions _jsonOptions = new JsonSerializerOptions

@@ -48,7 +48,7 @@ public class ReplayManager : ManagerSingleton<ReplayManager>
     }
 
     /// <summary>
-    /// The same LevelReplay instance is reused across levels; only its shot list is cleared.
+    /// The same LevelReplay instance is reused across levels; Reset clears its shots.
     /// </summary>
     public void StartNewLevelReplay()
     {
@@ -348,7 +348,7 @@ public class LevelReplay
     /// Saved replay of one hole: level settings, golfer look and a capped list of shots.
     /// </summary>
     public int LevelNum;
-    public ReplayGolferCustomization GolferCustomization;
+    public ReplayGolferCustomization GolferCustomization = new ReplayGolferCustomization();
     public System.Collections.Generic.List<ShotReplay> ShotReplays;
     public WWWSerializable.Vector3 WindDirection;
     public float WindForce;
@@ -369,6 +369,7 @@ public class LevelReplay
     public void Reset()
     {
         ShotReplays.Clear();
+        _saveMemoryMode = false;
     }
 
     /// <summary>
@@ -383,8 +384,7 @@ public class LevelReplay
         }
         else
         {
-            // Once set, the mode stays on until a new instance is created, because Reset does not
-            // clear it.
+            // Once set, the mode stays on until Reset.
             _saveMemoryMode = true;
             while (ShotReplays.Count > _strokesToSaveBeforeGap)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Strokes, points and golf score of the hole being played.
@@ -30,6 +31,34 @@ public class ScoreManager : UnityService<ScoreManager>
     public Score FinalScoreForLevel { get; private set; }
 
     public int FromParForLevel { get; private set; }
+
+    /// <summary>
+    /// A new hole: no stroke yet.
+    /// </summary>
+    public void ResetForLevel()
+    {
+        ShotsForLevel = 0;
+        LastShotsForLevel = 0;
+    }
+
+    /// <summary>
+    /// A stroke is played; the count before it is kept, so a stroke taken back can restore it.
+    /// </summary>
+    public void AddShot()
+    {
+        LastShotsForLevel = ShotsForLevel;
+        ShotsForLevel++;
+    }
+
+    /// <summary>
+    /// The ball is sunk: the strokes against par name the score (one stroke is a hole in one; four
+    /// or more over par is Plus).
+    /// </summary>
+    public void ComputeFinalScore(int levelNumber)
+    {
+        FromParForLevel = GetGolfScore(levelNumber, ShotsForLevel);
+        FinalScoreForLevel = ShotsForLevel == 1 ? Score.HoleInOne : (Score)Mathf.Clamp((int)Score.Par + FromParForLevel, (int)Score.Albatross, (int)Score.Plus);
+    }
 
     /// <summary>
     /// Strokes against the hole's par: below 0 under par.

@@ -21,6 +21,10 @@ public class ShotReplay
         public float AngularVelocity;
         public WWWSerializable.Vector3 Axis;
         public BallMovementState MovementState;
+        /// <summary>
+        /// The ball frame the spin starts at.
+        /// </summary>
+        public int Frame;
     }
 
     public float DeltaTime;
@@ -33,6 +37,9 @@ public class ShotReplay
     public Golfer.AnimState animState;
     public CameraData InitialCamera;
     public string Emote;
+    public int ClubIndex;
+    public List<WWWSerializable.Vector3> BallFrames = new List<WWWSerializable.Vector3>();
+    public List<WWWSerializable.Vector3> SwipeFrames = new List<WWWSerializable.Vector3>();
     public List<BallSpinFrameData> SpinFrames = new List<BallSpinFrameData>();
     public List<PowerUpType> FXFrames = new List<PowerUpType>();
 
@@ -45,12 +52,21 @@ public class ShotReplay
 
     public void SetInitialCamera(Camera camera)
     {
-        throw new NotImplementedException();
+        InitialCamera = new CameraData();
+        InitialCamera.Saved = true;
+        InitialCamera.Position = camera.transform.position;
+        InitialCamera.Rotation = camera.transform.rotation;
+        InitialCamera.LocalPosition = camera.transform.localPosition;
+        InitialCamera.LocalRotation = camera.transform.localRotation;
+        InitialCamera.LocalScale = camera.transform.localScale;
     }
 
+    /// <summary>
+    /// The player's clubs are the best level bought.
+    /// </summary>
     public void FindClubIndex()
     {
-        throw new NotImplementedException();
+        ClubIndex = UnityService<PersistentManager>.Instance.ProfilePlayerScore.GetClubsLevelBought();
     }
 
     public void SetEmoteForShot(string emote)
@@ -60,7 +76,7 @@ public class ShotReplay
 
     public void AddFrame(Ball ball)
     {
-        throw new NotImplementedException();
+        BallFrames.Add(new WWWSerializable.Vector3(ball.RawPosition));
     }
 
     public void AddFX(PowerUpType powerUp)
@@ -75,7 +91,7 @@ public class ShotReplay
 
     public void AddAirSpinSwipe(Vector2 direction)
     {
-        throw new NotImplementedException();
+        SwipeFrames.Add(new WWWSerializable.Vector3(direction));
     }
 
     public void AddSpin(BallMovementState state, float angularVelocity, Vector3 axis)
@@ -84,6 +100,7 @@ public class ShotReplay
         spin.MovementState = state;
         spin.AngularVelocity = angularVelocity;
         spin.Axis = new WWWSerializable.Vector3(axis);
+        spin.Frame = BallFrames.Count;
         SpinFrames.Add(spin);
     }
 }

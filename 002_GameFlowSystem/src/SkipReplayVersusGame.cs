@@ -1,10 +1,15 @@
-using System;
-
 public class SkipReplayVersusGame : ManagerSingleton<SkipReplayVersusGame>
 {
+    /// <summary>
+    /// Moves the versus tally past its results.
+    /// </summary>
     public void SkipReplayResult()
     {
-        throw new NotImplementedException();
+        EndOfHoleResultMenu tally = FindObjectOfType<EndOfHoleResultMenu>();
+        if (tally != null)
+        {
+            tally.SkipResult();
+        }
     }
 
     /// <summary>

@@ -36,6 +36,7 @@ public class UnityServiceManager : MonoBehaviour
             UnityService<FeedbackManager>.Instance,
             UnityService<DeepLinkListener>.Instance,
             UnityService<MarketingServices>.Instance,
+            UnityService<DailyManager>.Instance,
         };
     }
 

@@ -26,10 +26,18 @@ public class VideoShareButton : MonoBehaviour
                 }
             }
             ResetVideoCustomData();
+            Everyplay.WasClosed += WasClosed;
+            Everyplay.UploadDidStart += UploadDidStart;
+            Everyplay.UploadDidProgress += UploadDidProgress;
+            Everyplay.UploadDidComplete += UploadDidComplete;
         }
         
         void OnDestroy()
         {
+            Everyplay.WasClosed -= WasClosed;
+            Everyplay.UploadDidStart -= UploadDidStart;
+            Everyplay.UploadDidProgress -= UploadDidProgress;
+            Everyplay.UploadDidComplete -= UploadDidComplete;
         }
         
         void ResetVideoCustomData()

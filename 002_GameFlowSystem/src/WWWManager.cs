@@ -89,6 +89,11 @@ public class WWWManager : UnityService<WWWManager>
             FieldInfo field = request.GetType().GetField(member.Key);
             field.SetValue(request, member.Value.Deserialize(field.FieldType, _jsonOptions));
         }
+        if (request is PurchaseVerifyRequest && Cheats.EnableRequestDebug && Cheats.RequestFailToVerifyPurchase)
+        {
+            // The debug menu's purchase failure stands for the server's verdict on the receipt.
+            ((PurchaseVerifyRequest)request).ReceiptValidationValid = false;
+        }
         WWWCustom.DebugLog(name + ": " + RequestResult.Success, TAG);
         request.Complete(RequestResult.Success);
     }

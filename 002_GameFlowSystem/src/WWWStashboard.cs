@@ -9,7 +9,15 @@ public static class WWWStashboard
 
     public static ServerStatus ServerCurrentStatus
     {
-        get { return Cheats.EnableStashboardDebug ? Cheats.StashboardServerStatus : _serverStatus; }
+        get
+        {
+            // The debug menu's fake server down, once used, stands for the status page.
+            if (Cheats.UseFakeServerDownConnection)
+            {
+                return Cheats.FakeServerDownConnection ? ServerStatus.Down : ServerStatus.Up;
+            }
+            return Cheats.EnableStashboardDebug ? Cheats.StashboardServerStatus : _serverStatus;
+        }
     }
 
     public static bool IsConnectedToServer

@@ -1,5 +1,6 @@
-// Stand-in for the Unity 4 engine: input (set by the host through PlayerLoop.PressKey/SetMousePosition:
-// a key pressed counts as down for the next frame only) and Random.
+// Stand-in for the Unity 4 engine: input (set by the host through PlayerLoop.PressKey/SetMousePosition/
+// SetMouseButton: a key pressed counts as down for the next frame only, a mouse button stays held until
+// released) and Random.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,7 +15,15 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
+        internal static readonly HashSet<int> mouseButtonsHeld = new HashSet<int>();
+
         public static Vector3 mousePosition { get; internal set; }
+
+        /// <summary>True while the button (0 left, 1 right, 2 middle; a touch is 0) is held down.</summary>
+        public static bool GetMouseButton(int button)
+        {
+            return mouseButtonsHeld.Contains(button);
+        }
 
         public static bool GetKeyDown(KeyCode key)
         {

@@ -229,6 +229,9 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    // Like Unity, a script's clone gets only its serialized fields; the rest start afresh.
+                    if (from is MonoBehaviour && (f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))
+                        continue;
                     object value = f.GetValue(from);
                     object mapped;
                     if (value != null && map.TryGetValue(value, out mapped))

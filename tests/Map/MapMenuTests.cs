@@ -203,6 +203,7 @@ public class MapMenuTests : IClassFixture<GameServerFixture>, IDisposable
         TransientDataManager transient = UnityService<TransientDataManager>.Instance;
         transient.CurrentLevelInfo = new LevelInfo { LevelNumber = 3 };
         transient.FinishedSinglePlayerHole = true;
+        Score.LevelShots.Clear();
         Score.LevelShots.AddRange(new[] { 4, 5, 6 });
         map.SetReadyForNetworkRequests();
         PlayerLoop.Frame();

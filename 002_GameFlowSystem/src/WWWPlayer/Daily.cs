@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace WWWPlayer
@@ -21,6 +20,7 @@ namespace WWWPlayer
         public Leaderboard Leaderboard = new Leaderboard();
         public int BestPlayerScore;
         public int BestPlayerPoint;
+        public int BestPlayerObjectives;
         public List<int> RewardsAcquiredtIndex = new List<int>();
 
         public bool IsCompleted()
@@ -38,14 +38,35 @@ namespace WWWPlayer
             return CupPlacementIndex;
         }
 
+        /// <summary>
+        /// Completes the daily with this result, kept as the best one when it has more points.
+        /// </summary>
         public void SetAllHoleHasCompleted(int shots, int points, int objectives)
         {
-            throw new NotImplementedException();
+            if (!IsCompleted() || points > BestPlayerPoint)
+            {
+                BestPlayerScore = shots;
+                BestPlayerPoint = points;
+                BestPlayerObjectives = objectives;
+            }
+            CurrentState = State.Completed;
         }
 
+        /// <summary>
+        /// Pays the day's rewards not yet taken: one reward line for each objective of the best result.
+        /// </summary>
         public void ProcessDailyRewards()
         {
-            throw new NotImplementedException();
+            List<DailyData> rewards = ConfigPattern<DailyDataSettings, DailySettings>.Instance.GetDailyDataListToUse(CurrentDay);
+            for (int i = 0; i < rewards.Count && i < BestPlayerObjectives; i++)
+            {
+                if (!RewardsAcquiredtIndex.Contains(i))
+                {
+                    RewardsAcquiredtIndex.Add(i);
+                    UnityService<PersistentManager>.Instance.ProfileWallet.Deposit(WalletName.SoftCurrency, rewards[i].Reward, "Daily");
+                }
+            }
+            UnityService<PersistentManager>.Instance.Profile.FlagForSave(ProfileName.Wallet);
         }
     }
 }

@@ -1,0 +1,55 @@
+// The start's menu runs (--versus, --leaderboard, --map): an object kept across scenes that, once the
+// "bootstrap" scene's services have loaded the player, logs in under the name given (the server gives the
+// id), runs its part, then quits.
+using System;
+using System.Collections;
+using UnityEngine;
+
+public abstract class MenuHook : MonoBehaviour
+{
+    protected string PlayerName;
+
+    protected static T Create<T>(string playerName) where T : MenuHook
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        DontDestroyOnLoad(go);
+        T hook = go.AddComponent<T>();
+        hook.PlayerName = playerName;
+        return hook;
+    }
+
+    protected static PlayerHandler Players
+    {
+        get { return UnityService<PersistentManager>.Instance.Players; }
+    }
+
+    private IEnumerator Start()
+    {
+        yield return Until(() => UnityServiceManager.Instance != null && Players.ActivePlayer != null);
+        Players.SetActivePlayerName(PlayerName);
+        Players.UpdateActivePlayerInfo();
+        yield return Until(() => !string.IsNullOrEmpty(Players.ActivePlayer.Id));
+        WWWCache.Instance.LoginUserId = Players.ActivePlayer.Id;
+        Debug.Log(PlayerName + " is logged in, player id " + WWWCache.Instance.LoginUserId);
+        yield return Run();
+        Application.Quit();
+    }
+
+    protected abstract IEnumerator Run();
+
+    protected static IEnumerator Until(Func<bool> condition)
+    {
+        while (!condition())
+        {
+            yield return null;
+        }
+    }
+
+    protected static IEnumerator Send<T>(T request) where T : BaseRequest<T>
+    {
+        bool done = false;
+        request.OnCompleted += (result, completed) => done = true;
+        UnityService<WWWManager>.Instance.Commit(request);
+        return Until(() => done);
+    }
+}
