@@ -32,11 +32,18 @@ public class DebugServerTests : IClassFixture<GameServerFixture>, IDisposable
     {
         // One notice per match id: the mock has none, and an earlier test may have announced one without.
         TickerController.Instance.matchIdList.Remove(string.Empty);
+        // Notices wait while the map is shown, where an earlier test may have left the game.
+        GameFlowService flow = UnityService<GameFlowService>.Instance;
+        if (flow.GetCurrentContextUid() == (uint)GameFlowContextGroup.ContextID.Map)
+        {
+            GameFlowSystem.TaskHandle handle = flow.RequestTransition(flow.GetCurrentContextUid(), (uint)GameFlowContextGroup.ContextID.Main);
+            PlayerLoop.RunUntil(() => handle.IsDone, 5);
+        }
         _scene.Open(6);
         _scene.Click("OnShowTurnClicked");
         // Notices queued by earlier tests show first, 4 s each: frames of 2.5 s, in real time for the server.
         System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-        while (!(FeedbackPopup.Instance.Message != null && FeedbackPopup.Instance.Message.Type == FeedbackType.VersusGameYourTurn) && watch.Elapsed.TotalSeconds < 10)
+        while (!(FeedbackPopup.Instance.Message != null && FeedbackPopup.Instance.Message.Type == FeedbackType.VersusGameYourTurn) && watch.Elapsed.TotalSeconds < 20)
         {
             PlayerLoop.Frame(2.5f);
             System.Threading.Thread.Sleep(5);

@@ -43,6 +43,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.SinglePlayer;
         // My best hits per hole; 0: not played.
         _score = UnityService<PersistentManager>.Instance.ProfilePlayerScore;
+        _score.LevelShots.Clear();
         _score.LevelShots.AddRange(new[] { 5, 4, 5, 7, 4, 0, 0, 0 });
     }
 
