@@ -297,7 +297,8 @@ public class EffectsTests : IDisposable
             p.MaxDelay = 4f;
         });
 
-        PlayerLoop.Run(9, 0.1f);
+        // Start, which draws the first delay, runs in the first frame, 0.1 s in.
+        PlayerLoop.Run(10, 0.1f);
         Assert.False(particles.isPlaying);
         Assert.True(PlayerLoop.RunUntil(() => particles.isPlaying, 11, 0.1f));
         for (int repeat = 0; repeat < 2; repeat++)
