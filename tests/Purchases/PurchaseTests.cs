@@ -23,6 +23,10 @@ public class PurchaseTests : IClassFixture<GameServerFixture>, IDisposable
         new GameObject("UnityServiceManager", typeof(UnityServiceManager));
         _marketing = UnityService<MarketingServices>.Instance;
         PlayerLoop.Run(2);
+        // A purchase is verified only once the last exchange with the server was answered: start from this
+        // test's server answering, whatever the tests before left.
+        UnityService<WWWManager>.Instance.Start();
+        GameServerFixture.Pump(() => WWWStashboard.IsConnectedToServer);
         if (GoogleIAB.TestSkuInfos.Count == 0)
         {
             foreach (string id in new[] { "soft_currency_small", "soft_currency_large", "power_up_pack", "vip_membership" })
