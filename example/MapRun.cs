@@ -1,6 +1,6 @@
 // "--map <name> [<holes>]": logged in as <name> with the first <holes> (default 1) of course 1 unlocked, the
-// game flow goes from the main menu to the map, whose scene is built as its scene file would hold it (as
-// tests/Map/MapScene.cs, without friends' pictures); the map is logged, then the course selection opened and
+// game flow goes from the main menu to the map, which loads the map scene, built here as its scene file
+// would hold it (as tests/Map/MapScene.cs, without friends' pictures); the map is logged, then the course selection opened and
 // closed and the last unlocked hole picked, as a player taps them.
 using System;
 using System.Collections;
@@ -36,8 +36,8 @@ public class MapRun : MenuHook
         UnityService<TransientDataManager>.Instance.CurrentCourseInfo = GameProgressionMapSettings.Instance.Courses[0];
         yield return GoTo(GameFlowContextGroup.ContextID.Main);
         yield return GoTo(GameFlowContextGroup.ContextID.Map);
-        MapMenu map = Build();
         yield return null;
+        MapMenu map = FindObjectOfType<MapMenu>();
         map.SetReadyForNetworkRequests();
         yield return new WaitForSeconds(1f);
 
@@ -58,7 +58,10 @@ public class MapRun : MenuHook
             + (GameFlowContextGroup.ContextID)Context + ", single player " + transient.IsSinglePlayerGame());
     }
 
-    private static MapMenu Build()
+    /// <summary>
+    /// The map scene's content.
+    /// </summary>
+    public static MapMenu Build()
     {
         GameObject root = new GameObject("MapMenu");
         root.SetActive(false);

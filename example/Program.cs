@@ -1,6 +1,6 @@
 // The start: does the engine's part of booting the game. Scenes are not written, so this host creates the
-// first scene's Preloader object, registers the "bootstrap" scene's builder, and runs frames until the
-// program quits or the frame count given on the command line runs out.
+// first scene's Preloader object, registers the builders of the scenes the game loads, and runs frames
+// until the program quits or the frame count given on the command line runs out.
 using System;
 using System.IO;
 using UnityEngine;
@@ -16,10 +16,15 @@ public static class Program
             Environment.SetEnvironmentVariable("EXPANSION_STORE_PATH", Path.Combine(AppContext.BaseDirectory, "store"));
 
         PlayerLoop.RegisterScene("bootstrap", () => new GameObject("UnityServiceManager", typeof(UnityServiceManager)));
+        // The scenes the game flow loads (Resources/SceneLoaderConfig.json). The menus of these are not
+        // in this part of the game: their scenes are empty. The map's is built as its scene holds it.
+        foreach (string scene in new[] { "Main", "LevelInfo", "Tally", "IAPShop" })
+            PlayerLoop.RegisterScene(scene, () => { });
+        PlayerLoop.RegisterScene("Map", () => MapRun.Build());
 
         if (Array.IndexOf(args, "--course") >= 0)
         {
-            TestCourse.Register();
+            TestCourse.RegisterCourseRun();
             CameraRun.Register();
         }
         if (Array.IndexOf(args, "--debug") >= 0)

@@ -1,8 +1,8 @@
-// The replay of the start: with "--replay" (and "--course") on the command line, each shot of the test
-// course's hole is recorded as it is hit (ReplayManager.PrepareForRecording just before the shot, as
-// the game's shot states would), and once the ball is sunk the hole is replayed in Replay mode: the
-// shots in order, then the sink. The replay is then shared as the tally's share button does it (a
-// career hole, scored as level 1). The program logs each step.
+// The replay of the start: with "--replay" (and "--course") on the command line, the game records each
+// shot of the test course's hole; the program logs each recorded shot. Once the ball is sunk and the game
+// is at the tally, the player asks to watch the hole again: the game goes back to the golf course in
+// Replay mode and plays the recorded level back, the shots in order, then the sink. The replay is then
+// shared as the tally's share button does it (a career hole). The program logs each step.
 using UnityEngine;
 
 public static class ReplayRun
@@ -25,74 +25,46 @@ public static class ReplayRun
 
     private class Run : MonoBehaviour
     {
-        private ReplayManager _replays;
-        private int _strokes;
+        private readonly TransientDataManager _transient = UnityService<TransientDataManager>.Instance;
         private int _stored;
         private int _playing = -1;
-        private bool _started;
-
-        private void Awake()
-        {
-            _replays = ManagerSingleton<ReplayManager>.Instance;
-            _replays.StartNewLevelReplay();
-            PlayerCustomization golfer = UnityService<PersistentManager>.Instance.ProfileCustomization;
-            _replays.SetGolferCustomization(golfer.Gender, golfer.GetGolferParts());
-            ManagerSingleton<SimulationManager>.Instance.OnBeforeShot += Prepare;
-        }
-
-        private void OnDestroy()
-        {
-            if (ManagerSingleton<SimulationManager>.Instance != null)
-            {
-                ManagerSingleton<SimulationManager>.Instance.OnBeforeShot -= Prepare;
-            }
-        }
-
-        private void Prepare()
-        {
-            _strokes++;
-            _replays.PrepareForRecording(Time.fixedDeltaTime, ManagerSingleton<SimulationManager>.Instance.IsPutting() ? ShotReplay.Type.Putt : ShotReplay.Type.Drive);
-        }
 
         private void Update()
         {
-            int state = _replays.GetComponent<ReplayStateMachine>().CurrentState.GetId();
-            if (!_started)
+            ReplayManager replays = ManagerSingleton<ReplayManager>.Instance;
+            GameFlowService flow = UnityService<GameFlowService>.Instance;
+            int state = replays.GetComponent<ReplayStateMachine>().CurrentState.GetId();
+            if (!_transient.IsReplay())
             {
-                if (_replays.CurrentLevelReplay.ShotReplays.Count > _stored)
+                if (replays.CurrentLevelReplay != null && replays.CurrentLevelReplay.ShotReplays.Count > _stored)
                 {
-                    ShotReplay shot = _replays.CurrentLevelReplay.ShotReplays[_stored++];
+                    ShotReplay shot = replays.CurrentLevelReplay.ShotReplays[_stored++];
                     Debug.Log("Replay: recorded shot " + _stored + " (" + shot.ReplayType + ", " + shot.BallFrames.Count + " ball frames, " + shot.SpinFrames.Count + " spins)");
                 }
-                if (Ball.Instance.HasFallInHole && state == (int)ReplayStateMachine.States.StateReplayIdle)
+                if (flow.GetCurrentContextUid() == (uint)GameFlowContextGroup.ContextID.Tally && state == (int)ReplayStateMachine.States.StateReplayIdle)
                 {
-                    _started = true;
-                    UnityService<TransientDataManager>.Instance.CurrentLevelReplay = _replays.CurrentLevelReplay;
-                    UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Replay;
-                    _replays.OnGameStarted();
-                    _replays.InitializeReplay();
-                    Debug.Log("Replay: replaying the hole's " + _replays.CurrentLevelReplay.ShotReplays.Count + " shots");
+                    enabled = false;
+                    _transient.CurrentGameMode = TransientDataManager.GameMode.Replay;
+                    flow.RequestTransition(flow.GetCurrentContextUid(), FlowState.GolfCourse);
+                    Debug.Log("Replay: replaying the hole's " + _transient.CurrentLevelReplay.ShotReplays.Count + " shots");
                 }
             }
-            else if (_replays.ReplayDone)
+            else if (replays.ReplayDone)
             {
                 Debug.Log("Replay: done, the ball is back at " + Ball.Instance.RawPosition + ", sink sound playing: " + InGameSound.Instance.SinkSource.isPlaying);
-                UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.SinglePlayer;
+                _transient.CurrentGameMode = TransientDataManager.GameMode.SinglePlayer;
                 Share();
                 enabled = false;
             }
-            else if (state != (int)ReplayStateMachine.States.StateReplayIdle && _playing != _replays.CurrentShotReplayNum)
+            else if (state != (int)ReplayStateMachine.States.StateReplayIdle && _playing != replays.CurrentShotReplayNum)
             {
-                _playing = _replays.CurrentShotReplayNum;
-                Debug.Log("Replay: playing shot " + (_playing + 1) + " (" + (ReplayStateMachine.States)state + ") from " + _replays.CurrentShotReplay.BallFrames[0].ToUEVector3());
+                _playing = replays.CurrentShotReplayNum;
+                Debug.Log("Replay: playing shot " + (_playing + 1) + " (" + (ReplayStateMachine.States)state + ") from " + replays.CurrentShotReplay.BallFrames[0].ToUEVector3());
             }
         }
 
         private void Share()
         {
-            ScoreManager score = UnityService<ScoreManager>.Instance;
-            score.ShotsForLevel = _strokes;
-            score.ComputeFinalScore(1);
             GameObject root = new GameObject("VideoShareButton");
             root.SetActive(false);
             VideoShareButton button = root.AddComponent<VideoShareButton>();

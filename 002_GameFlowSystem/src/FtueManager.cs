@@ -287,6 +287,8 @@ public class FtueManager
     if (!_isFtueRewardsGiven)
     {
       _isFtueRewardsGiven = true;
+      UnityService<PersistentManager>.Instance.ProfilePlayerStats.HasCompletedFtue = true;
+      UnityService<PersistentManager>.Instance.Profile.FlagForSave(ProfileName.PlayerStats);
       // Give rewards for quitting the FTUE
       if (UnityService<PersistentManager>.Instance.ProfileWallet.GetValue(WalletName.SoftCurrency) == 0)
       {

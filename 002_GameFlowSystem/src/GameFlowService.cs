@@ -4,7 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Owns the game flow's Domain, pumped every frame, and runs each context change as a Task on it:
-/// the current context changes when that task is done. Transitions run one at a time, in order.
+/// the current context changes when that task is done, and its scenes load, as the scene loader config
+/// names them (the golf course loads the scene of the level being played). Transitions run one at a
+/// time, in order.
 /// </summary>
 public class GameFlowService : UnityService<GameFlowService>
 {
@@ -12,6 +14,7 @@ public class GameFlowService : UnityService<GameFlowService>
     private readonly TaskQueue _transitions;
     private readonly List<uint> _navigationStack = new List<uint>();
     private uint _currentContextUid = FlowState.TitleScreen;
+    private SceneLoaderConfig _sceneLoaderConfig;
 
     public GameFlowService()
     {
@@ -67,6 +70,32 @@ public class GameFlowService : UnityService<GameFlowService>
     {
         _navigationStack.Add(fromContextUid);
         _currentContextUid = toContextUid;
+        LoadScenes(toContextUid);
+    }
+
+    /// <summary>
+    /// A level's scene holds its course: it is named after the course.
+    /// </summary>
+    private void LoadScenes(uint contextUid)
+    {
+        if (contextUid == FlowState.GolfCourse)
+        {
+            Application.LoadLevel(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.CourseName);
+            return;
+        }
+        if (_sceneLoaderConfig == null)
+        {
+            _sceneLoaderConfig = (SceneLoaderConfig)Resources.Load("SceneLoaderConfig", typeof(SceneLoaderConfig));
+        }
+        SceneLoaderConfig.LoadingInfo info = _sceneLoaderConfig.AllContexts.Find(x => (uint)x.ContextId == contextUid);
+        if (info != null && !string.IsNullOrEmpty(info.MainSceneName))
+        {
+            Application.LoadLevel(info.MainSceneName);
+            foreach (string scene in info.AdditionalSceneNames)
+            {
+                Application.LoadLevelAdditive(scene);
+            }
+        }
     }
 
     /// <summary>

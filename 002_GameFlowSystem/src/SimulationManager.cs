@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the shots of a hole: launches a drive or a putt from the ball and tells when a shot begins;
-/// once the ball rests it keeps where the shot ended and how far the hole is. Whether the next shot
+/// once the ball rests it keeps where the shot ended and how far the hole is, and tells it. Whether the next shot
 /// is a putt is decided before it, from the ground under the ball.
 /// </summary>
 public class SimulationManager : ManagerSingleton<SimulationManager>
@@ -14,6 +14,8 @@ public class SimulationManager : ManagerSingleton<SimulationManager>
     public event SimulationEventHandler OnBeforeShot;
 
     public event SimulationEventHandler OnShotStarted;
+
+    public event SimulationEventHandler OnShotEnded;
 
     public bool DebugCamera;
 
@@ -51,6 +53,10 @@ public class SimulationManager : ManagerSingleton<SimulationManager>
             stats.EndPositionThisShot = Ball.Instance.RawPosition - Vector3.up * Ball.Instance.Radius;
             stats.BallIsSunk = Ball.Instance.HasFallInHole;
             stats.UpdateToHoleInfoThisShot();
+            if (OnShotEnded != null)
+            {
+                OnShotEnded();
+            }
         }
     }
 

@@ -66,6 +66,12 @@ namespace UnityEngine
             PlayerLoop.RequestLevel(name);
         }
 
+        /// <summary>Builds the scene beside the loaded one at the end of the frame, destroying nothing.</summary>
+        public static void LoadLevelAdditive(string name)
+        {
+            PlayerLoop.RequestLevelAdditive(name);
+        }
+
         public static void Quit()
         {
             PlayerLoop.RequestQuit();

@@ -164,7 +164,11 @@ namespace UnityEngine
                     if (f == null)
                         prop = t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
                 }
-                if (f != null)
+                // A serializable class the constructor already made is filled in place.
+                object current = f != null && p.Value.ValueKind == JsonValueKind.Object && !f.FieldType.IsValueType && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType) ? f.GetValue(target) : null;
+                if (current != null)
+                    Fill(current, p.Value, root);
+                else if (f != null)
                     f.SetValue(target, Convert(p.Value, f.FieldType, root));
                 else if (prop != null && prop.CanWrite)
                     prop.SetValue(target, Convert(p.Value, prop.PropertyType, root));
