@@ -50,7 +50,7 @@ public static class CameraRun
             CameraController cam = ManagerSingleton<CameraController>.Instance;
             Vector3 ball = Ball.Instance.CachedTransform.position;
             Debug.Log("The camera (" + cam.CurCamera.State + ") stands at " + cam.GetPosition() + ", "
-                + Vector3.Distance(cam.GetPosition(), ball).ToString("F1") + " m from the ball at " + ball);
+                + Vector3.Distance(cam.GetPosition(), ball).ToString("F1") + " m from the ball at " + ball + (cam.DriveCamera.FollowEnabled ? "" : ", not following"));
         }
     }
 }

@@ -36,12 +36,14 @@ public static class DebugRun
             while (play.enabled || Ball.Instance.IsMoving())
                 yield return null;
             _menu = ((GameObject)Object.Instantiate(Resources.Load("DebugMenu"))).GetComponent<DebugMenu>();
+            yield return Drive(new Vector3(80f, -1f, 100f), "out of bounds");
 
             Open(0, "ToHoleDistanceValue", "ReloadModeValue", "HolePositionValue", "WindSpeedValue", "WindOrientationValue");
-            Click("OnIncreaseWindSpeedClick");
-            Click("OnIncreaseWindOrientationClick");
+            Click("OnDecreaseWindSpeedClick");
+            Click("OnDecreaseWindOrientationClick");
             AmbianceManager.Wind wind = AmbianceManager.Instance.CurrentWind;
             Debug.Log("Debug page 3: wind " + Show("WindSpeedValue") + " " + Show("WindOrientationValue") + ", force " + wind.Force.ToString("F1") + " toward " + wind.Direction);
+            yield return Drive(new Vector3(0f, 0f, 100f), "100 m north, in the wind");
             Slide("ClubRangeSlider", 1f);
             Click("OnIncreaseClubRangeClick");
             Debug.Log("Debug page 3: club range override " + Cheats.OverwriteClubRange + " x" + Show("ClubRangeValue"));
@@ -116,6 +118,23 @@ public static class DebugRun
             Click("OnNextReloadModeClick");
             Debug.Log("Debug page 3: reloading the level in mode " + Show("ReloadModeValue"));
             Click("ReloadLevelButton");
+        }
+
+        /// <summary>
+        /// The player's drive from the tee, logged where it rests.
+        /// </summary>
+        private IEnumerator Drive(Vector3 target, string aim)
+        {
+            Ball.Instance.PrepareForNextShot(Vector3.zero);
+            TerrainManager.Instance.PrepareForNextShot();
+            ManagerSingleton<SimulationManager>.Instance.PrepareForNextShot();
+            ManagerSingleton<CameraController>.Instance.AimingView();
+            yield return new WaitForSeconds(2f);
+            ManagerSingleton<SimulationManager>.Instance.Shot(new Club().GetNoSpinSpeedByHeight(new Vector2(target.x, target.z).magnitude, target.y), target, 0f, 0f);
+            Debug.Log("A drive aimed " + aim + " at " + target + ", over " + ManagerSingleton<GolfTarget>.Instance.TargetGroundType);
+            while (Ball.Instance.IsMoving())
+                yield return null;
+            Debug.Log("The drive came to rest at " + Ball.Instance.RawPosition + " on " + TerrainManager.Instance.CurrentGround.type);
         }
 
         private Transform _page;

@@ -47,11 +47,6 @@ public class BallPhysics : MonoBehaviour
     public LayerMask VegetationLayers;
     public float VegetationSpeedRatio = 0.3f;
 
-    /// <summary>
-    /// The hole's wind, as the acceleration it gives the ball in the air.
-    /// </summary>
-    public Vector3 Wind;
-
     public bool _putting;
 
     protected BallMovementState _movementState = BallMovementState.None;
@@ -387,7 +382,8 @@ public class BallPhysics : MonoBehaviour
 
     /// <summary>
     /// launchSpeed is in the frame facing finalTargetPos across the ground (z forward, y up). A putt
-    /// rolls from the start; a shot flies, with the wind unless No Wind No Lie is on.
+    /// rolls from the start; a shot flies, with the wind unless No Wind No Lie is on, and the golf
+    /// target marks where it is aimed.
     /// </summary>
     public virtual void Shot(Vector3 launchSpeed, Vector3 finalTargetPos, float spinX, float spinY, bool putting)
     {
@@ -396,7 +392,11 @@ public class BallPhysics : MonoBehaviour
         _deepInGround = false;
         _vegetationPenaltyApplied = false;
         _contactType = TerrainManager.Instance.CurrentGround.type;
-        _shotWind = ManagerSingleton<PowerUpManager>.Instance.IsPowerUpActivated(PowerUpType.NoWindNoLie) ? Vector3.zero : Wind;
+        if (!putting)
+        {
+            ManagerSingleton<GolfTarget>.Instance.SetPosition(finalTargetPos);
+        }
+        _shotWind = ManagerSingleton<PowerUpManager>.Instance.IsPowerUpActivated(PowerUpType.NoWindNoLie) ? Vector3.zero : AmbianceManager.Instance.CurrentWind.Direction * AmbianceManager.Instance.CurrentWind.Force;
         ClearHole();
         PhysicsDebug.Clear();
 

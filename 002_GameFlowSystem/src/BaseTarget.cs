@@ -20,7 +20,7 @@ public abstract class BaseTarget<T> : ManagerSingleton<T> where T : BaseTarget<T
     /// <summary>
     /// How far above and below a vertex the ground is looked for.
     /// </summary>
-    private const float kGroundSearch = 10f;
+    protected const float kGroundSearch = 10f;
 
     private Transform _cachedTransform;
 

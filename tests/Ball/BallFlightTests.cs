@@ -81,6 +81,23 @@ public class BallFlightTests : IDisposable
     }
 
     [Fact]
+    public void TheHolesWindCarriesTheFlightUnlessNoWindNoLieIsOn()
+    {
+        Ball ball = Course.Build();
+        AmbianceManager.Instance.CurrentWind.Force = 2f;
+        AmbianceManager.Instance.CurrentWind.Direction = Vector3.right;
+        Course.Drive(new Vector3(0f, 0f, 100f));
+        Course.RunToRest();
+        Assert.True(ball.RawPosition.x > 3f);
+
+        Course.Place(Vector3.zero);
+        PowerUpManager.Instance.Activate(PowerUpType.NoWindNoLie);
+        Course.Drive(new Vector3(0f, 0f, 100f));
+        Course.RunToRest();
+        Assert.Equal(0f, ball.RawPosition.x, 3);
+    }
+
+    [Fact]
     public void InTheWaterTheBallSplashesTheDriveCameraResetsAndTheBallIsHiddenAndStopped()
     {
         Ball ball = Course.Build();

@@ -177,6 +177,15 @@ public class CameraTests : IDisposable
     }
 
     [Fact]
+    public void ADriveAimedOutOfBoundsStopsTheFollowHighAboveTheGround()
+    {
+        Ball ball = Course.Build();
+        Course.Drive(new Vector3(80f, -1f, 100f));
+        Assert.True(PlayerLoop.RunUntil(() => !Cam.DriveCamera.FollowEnabled, 300));
+        Assert.True(ball.RawPosition.y > 5f);
+    }
+
+    [Fact]
     public void BothTimersAreResetBeforeAShotAndTheAimingViewFollowsAgain()
     {
         Ball ball = Course.Build();
