@@ -67,18 +67,6 @@ public static class DebugRun
             Click("OnDeactivateAllPowerUpsClick");
 
             Open(2, "TokenValueLabel");
-            Slide("StashboardDebugSlider", 1f);
-            Click("OnNextStashboardServerStatus");
-            Debug.Log("Debug page 6: server status cheat " + Show("StashboardServerStatusValue") + ", the game sees " + WWWStashboard.ServerCurrentStatus);
-            Slide("StashboardDebugSlider", 0f);
-            Slide("GameConfigDebugSlider", 1f);
-            Slide("GameConfigValidateIAPSlider", 0f);
-            Debug.Log("Debug page 6: IAP validation " + ConfigPattern<GameConfig, UnityGameConfig>.Instance.CanValidateIAP());
-            Slide("GameConfigDebugSlider", 0f);
-            Slide("RequestDebugSlider", 1f);
-            Click("OnNextRequestError");
-            Debug.Log("Debug page 6: forced request error " + Show("RequestErrorValue"));
-            Slide("RequestDebugSlider", 0f);
             Click("OnShowTurnClicked");
             Click("OnDoRegister");
             Debug.Log("Debug page 6: turn push mocked, push registered " + UnityService<PNService>.Instance.IsRegistered);

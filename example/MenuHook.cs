@@ -31,7 +31,8 @@ public abstract class MenuHook : MonoBehaviour
         yield return Until(() => !string.IsNullOrEmpty(Players.ActivePlayer.Id));
         WWWCache.Instance.LoginUserId = Players.ActivePlayer.Id;
         Debug.Log(PlayerName + " is logged in, player id " + WWWCache.Instance.LoginUserId);
-        yield return Run();
+        // Its own coroutine: one that throws is logged and ends, and the program quits all the same.
+        yield return StartCoroutine(Run());
         Application.Quit();
     }
 

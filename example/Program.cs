@@ -34,6 +34,8 @@ public static class Program
             LeaderboardRun.Register(args);
         if (Array.IndexOf(args, "--map") >= 0)
             MapRun.Register(args);
+        if (Array.IndexOf(args, "--store") >= 0)
+            StoreRun.Register(args);
 
         GameObject preloader = new GameObject("Preloader");
         preloader.AddComponent<Preloader>().background = new Texture2D(1, 1) { name = "background" };

@@ -38,15 +38,15 @@ class DebugMenuPage6 : DebugMenuPageBase
 		TokenValueLabel.text = FormatToken( pnService.GetToken());
 
         // Stashboard
-        StashboardDebugSlider.gameObject.SetActive(true);
+        StashboardDebugSlider.gameObject.SetActive(false);
         StashboardServerStatusValue.Deactivate();
 
         // Game Config
-        GameConfigDebugSlider.gameObject.SetActive(true);
+        GameConfigDebugSlider.gameObject.SetActive(false);
         GameConfigValidateIAPSlider.gameObject.SetActive(false);
 
         // Request
-        RequestDebugSlider.gameObject.SetActive(true);
+        RequestDebugSlider.gameObject.SetActive(false);
         RequestErrorValue.Deactivate();
         RequestFailToVerifyPurchaseSlider.gameObject.SetActive(false);
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The popup showing one feedback notice at a time.
+/// The popup showing one feedback notice at a time, in the label of its view (GUI/Popup/FeedbackPopup).
 /// </summary>
 public class FeedbackPopup : MonoBehaviour
 {
@@ -13,7 +13,7 @@ public class FeedbackPopup : MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = new GameObject("FeedbackPopup").AddComponent<FeedbackPopup>();
+                _instance = ((GameObject)Instantiate(Resources.Load("GUI/Popup/FeedbackPopup", typeof(GameObject)))).GetComponent<FeedbackPopup>();
             }
             return _instance;
         }
@@ -48,14 +48,13 @@ public class FeedbackPopup : MonoBehaviour
     public void Show(FeedbackMessage message)
     {
         _message = message;
-        if (MessageLabel != null)
-        {
-            MessageLabel.text = message.MessageText;
-        }
+        MessageLabel.text = message.MessageText;
+        Debug.Log("Notice shown (" + message.Type + "): " + MessageLabel.text);
     }
 
     public void Hide()
     {
         _message = null;
+        MessageLabel.text = string.Empty;
     }
 }

@@ -146,13 +146,6 @@ public partial class GameServer
         return Answer(_matches.Values.Where(m => Text(m["MatchStatus"]) == status && Statuses(m).Any(s => Text(s["IdPlayer"]) == user)));
     }
 
-    // All the user's matches.
-    private JsonObject OVOSyncRequest(JsonObject request, string user)
-    {
-        Player(user);
-        return Answer(_matches.Values.Where(m => Statuses(m).Any(s => Text(s["IdPlayer"]) == user)));
-    }
-
     // A match nobody has played yet answers an empty container.
     private JsonObject OVOGetMatchDataRequest(JsonObject request, string user)
     {
@@ -225,27 +218,9 @@ public partial class GameServer
         return SetStatus(request, user, "Left");
     }
 
-    // Leaving on one's turn: the player leaves and the turn passes on.
-    private JsonObject OVOLeaveTurnRequest(JsonObject request, string user)
-    {
-        JsonObject answer = SetStatus(request, user, "Left");
-        HandTurn(Match(request["MatchId"]), user);
-        return answer;
-    }
-
     private JsonObject OVOFinishRequest(JsonObject request, string user)
     {
         return SetStatus(request, user, "Done");
-    }
-
-    // Gives the turn to the player's next participant.
-    private JsonObject OVOSetPendingParticipantRequest(JsonObject request, string user)
-    {
-        JsonObject match = Match(request["MatchId"]);
-        StatusOf(match, user);
-        HandTurn(match, user);
-        match["Timestamp"] = Now();
-        return Answer(match);
     }
 
     // The match is gone for every player.

@@ -152,7 +152,7 @@ public class DebugPageTests : DebugScene
     }
 
     [Fact]
-    public void Page6ShowsThePushTokenAndDrivesTheServerIapAndRequestCheats()
+    public void Page6ShowsThePushTokenWithTheServerIapAndRequestCheatsHidden()
     {
         Environment.SetEnvironmentVariable("PUSH_DEVICE_TOKEN", new string('a', 64));
         try
@@ -168,24 +168,7 @@ public class DebugPageTests : DebugScene
             Environment.SetEnvironmentVariable("PUSH_DEVICE_TOKEN", null);
         }
 
-        Assert.True(Shown("StashboardDebugSlider") && Shown("GameConfigDebugSlider") && Shown("RequestDebugSlider"));
-        Slide("StashboardDebugSlider", 1f);
-        Click("OnNextStashboardServerStatus");
-        Assert.Equal(WWWStashboard.ServerCurrentStatus.ToString(), Text("StashboardServerStatusValue"));
-        Slide("GameConfigDebugSlider", 1f);
-        Slide("GameConfigValidateIAPSlider", 1f);
-        Assert.True(ConfigPattern<GameConfig, UnityGameConfig>.Instance.CanValidateIAP());
-        Slide("GameConfigValidateIAPSlider", 0f);
-        Assert.False(ConfigPattern<GameConfig, UnityGameConfig>.Instance.CanValidateIAP());
-        Slide("RequestDebugSlider", 1f);
-        Click("OnPrevRequestError");
-        Assert.Equal("1", Text("RequestErrorValue"));
-        Click("OnPrevRequestError");
-        Assert.Equal("26", Text("RequestErrorValue"));
-        Slide("RequestFailToVerifyPurchaseSlider", 1f);
-        Assert.True(Cheats.RequestFailToVerifyPurchase);
-        Slide("RequestDebugSlider", 0f);
-        Assert.True(Cheats.RequestError == RequestErrorCode.None && !Cheats.RequestFailToVerifyPurchase && !Shown("RequestErrorValue"));
+        Assert.False(Shown("StashboardDebugSlider") || Shown("GameConfigDebugSlider") || Shown("RequestDebugSlider"));
     }
 
     [Fact]

@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// In-app purchases as the started program runs them: the services under the player loop, the IAP config
-/// shipped in Resources, the billing stand-in (unpaid unless a test queues a purchase) and the server stand-in.
+/// shipped in Resources, the billing stand-in (its catalogue; unpaid unless a test queues a purchase) and the server stand-in.
 /// </summary>
 public class PurchaseTests : IClassFixture<GameServerFixture>, IDisposable
 {
@@ -27,11 +27,6 @@ public class PurchaseTests : IClassFixture<GameServerFixture>, IDisposable
         // test's server answering, whatever the tests before left.
         UnityService<WWWManager>.Instance.Start();
         GameServerFixture.Pump(() => WWWStashboard.IsConnectedToServer);
-        if (GoogleIAB.TestSkuInfos.Count == 0)
-        {
-            foreach (string id in new[] { "soft_currency_small", "soft_currency_large", "power_up_pack", "vip_membership" })
-                GoogleIAB.TestSkuInfos.Add(new GoogleSkuInfo { productId = id, title = id + " title", price = "$1.99", priceCurrencyCode = "USD" });
-        }
     }
 
     public void Dispose()
@@ -168,10 +163,10 @@ public class PurchaseTests : IClassFixture<GameServerFixture>, IDisposable
             CultureInfo.CurrentCulture = culture;
         }
         StoreProduct coins = ProductList.Instance.GetStoreProduct("soft_currency_small");
-        Assert.Equal(new[] { "1.99", "$1.99", "USD" }, new[] { coins.Price, coins.FormattedPrice, coins.CurrencyCode });
+        Assert.Equal(new[] { "0.99", "$0.99", "USD" }, new[] { coins.Price, coins.FormattedPrice, coins.CurrencyCode });
         Assert.True(coins.IsConsumable);
         Assert.False(ProductList.Instance.GetStoreProduct("vip_membership").IsConsumable);
-        Assert.Equal("vip_membership title", ProductList.Instance.GetStoreProductName("vip_membership"));
+        Assert.Equal("VIP Membership", ProductList.Instance.GetStoreProductName("vip_membership"));
     }
 
     [Fact]

@@ -176,7 +176,7 @@ public class SupportTests : IClassFixture<GameServerFixture>, IDisposable
         for (int i = 0; i < 24; i++)
         {
             PlayerLoop.Frame(0.5f);
-            seen.Add(FeedbackPopup.Instance.IsShowing() ? FeedbackPopup.Instance.Message.MessageText : null);
+            seen.Add(FeedbackPopup.Instance.MessageLabel.text);
         }
         int shownFor = seen.FindAll(text => text == "first").Count;
         Assert.InRange(shownFor * 0.5f, 3.5f, 4.5f);

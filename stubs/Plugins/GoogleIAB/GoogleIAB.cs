@@ -1,17 +1,20 @@
 // Stand-in for the Prime31 Google Play in-app billing plug-in: nothing is bought. A purchase succeeds
 // only when a test has queued its result (TestPurchaseResults), else it fails (or is cancelled when a test
-// sets TestUserCancels); the store lists only TestSkuInfos.
+// sets TestUserCancels); the store lists the products of its catalogue (Catalogue.json beside this file).
 using System.Collections.Generic;
+using System.Text.Json;
 
 public static class GoogleIAB
 {
     public static string publicKey;
 
-    /// <summary>For tests only (the game never calls these): purchases the store will grant, in order, its products, and
+    /// <summary>For tests only (the game never calls these): purchases the store will grant, in order, and
     /// whether the player cancels a purchase the store does not grant.</summary>
     public static readonly Queue<GooglePurchase> TestPurchaseResults = new Queue<GooglePurchase>();
-    public static readonly List<GoogleSkuInfo> TestSkuInfos = new List<GoogleSkuInfo>();
     public static bool TestUserCancels;
+
+    private static readonly List<GoogleSkuInfo> _catalogue = JsonSerializer.Deserialize<List<GoogleSkuInfo>>(
+        typeof(GoogleIAB).Assembly.GetManifestResourceStream("GoogleIAB.Catalogue.json"), new JsonSerializerOptions { IncludeFields = true });
 
     private static readonly List<GooglePurchase> _owned = new List<GooglePurchase>();
 
@@ -25,7 +28,7 @@ public static class GoogleIAB
     {
         List<string> wanted = new List<string>(skus);
         List<GooglePurchase> purchases = _owned.FindAll(p => wanted.Contains(p.productId));
-        List<GoogleSkuInfo> skuInfos = TestSkuInfos.FindAll(s => wanted.Contains(s.productId));
+        List<GoogleSkuInfo> skuInfos = _catalogue.FindAll(s => wanted.Contains(s.productId));
         GoogleIABManager.QueryInventorySucceeded(purchases, skuInfos);
     }
 
