@@ -18,14 +18,14 @@ public class LeaderboardRun : MenuHook
 
     protected override IEnumerator Run()
     {
+        // The player's bests as kept after playing (one entry per hole, 0: not played), on hole 1 the hits given.
+        List<int> shots = UnityService<PersistentManager>.Instance.ProfilePlayerScore.LevelShots;
+        while (shots.Count < 18)
+        {
+            shots.Add(0);
+        }
         if (_hits > 0)
         {
-            // The player's best on hole 1, as kept after playing it (one entry per hole, 0: not played).
-            List<int> shots = UnityService<PersistentManager>.Instance.ProfilePlayerScore.LevelShots;
-            while (shots.Count < 18)
-            {
-                shots.Add(0);
-            }
             shots[0] = _hits;
             PostScoreRequest post = new PostScoreRequest();
             post.SetupRequest(LevelInfoExtension.RetrieveHoleLeaderboardName(1), LeaderboardLegacyConvertor.ToLbScore(_hits, 0), "");

@@ -1,7 +1,8 @@
 // "--map <name> [<holes>]": logged in as <name> with the first <holes> (default 1) of course 1 unlocked, the
 // game flow goes from the main menu to the map, whose scene is built as its scene file would hold it (as
 // tests/Map/MapScene.cs, without friends' pictures); the map is logged, then the course selection opened and
-// closed and the last unlocked hole picked, as a player taps them.
+// closed and the last unlocked hole picked, as a player taps them; backing out to the map, the profile goes online
+// too, where the friends' maps show it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -43,7 +44,9 @@ public class MapRun : MenuHook
 
         Debug.Log("Map of " + map.CourseSelectPopup.CourseNameLabel.text + ": holes unlocked "
             + string.Join(", ", map.LevelPrefabs.Where(x => x.IsUnlocked).Select(x => x.CurrentLevelInfo.LevelNumber))
-            + "; main menu badge " + (map.BackToMainMenuNotificationGO.activeSelf ? map.BackToMainMenuNotificationLabel.text : "hidden"));
+            + "; main menu badge " + (map.BackToMainMenuNotificationGO.activeSelf ? map.BackToMainMenuNotificationLabel.text : "hidden")
+            + "; pictures (player ids) " + string.Join(", ", Enumerable.Range(1, 18).SelectMany(hole => map.RetrieveHoleFriends(hole)
+                .Select(friend => "hole " + hole + " " + friend.Key + (friend.Key == WWWCache.Instance.LoginUserId ? " (me)" : "")))));
 
         map.BackToCourseSelectButtonGO.SendMessage("OnClick");
         Debug.Log("Course selection " + (map.CourseSelectPopup.IsOpened ? "opened on " + map.CourseSelectPopup.CourseNameLabel.text : "not opened"));
@@ -56,6 +59,14 @@ public class MapRun : MenuHook
         TransientDataManager transient = UnityService<TransientDataManager>.Instance;
         Debug.Log("Picked hole " + transient.CurrentLevelInfo.LevelNumber + " (par " + transient.CurrentLevelInfo.Par + "): context "
             + (GameFlowContextGroup.ContextID)Context + ", single player " + transient.IsSinglePlayerGame());
+
+        // The player backs out of the hole's info to the map, whose scene loads again: back from a hole, the
+        // map saves the profile, online too.
+        Destroy(map.gameObject);
+        yield return GoTo(GameFlowContextGroup.ContextID.Map);
+        Build();
+        yield return new WaitForSeconds(1f);
+        Debug.Log("Back on the map, online save " + (UnityService<PersistentManager>.Instance.Profile.IsSaveOnlineEnabled ? "on" : "off"));
     }
 
     private static MapMenu Build()

@@ -1,6 +1,6 @@
 // The start's menu runs (--versus, --leaderboard, --map): an object kept across scenes that, once the
-// "bootstrap" scene's services have loaded the player, logs in under the name given (the server gives the
-// id), runs its part, then quits.
+// "bootstrap" scene's services have loaded the player, types the name given, waits for the game to log in
+// (the server gives the id), runs its part, then quits.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -25,12 +25,10 @@ public abstract class MenuHook : MonoBehaviour
 
     private IEnumerator Start()
     {
+        // The name is typed once the players are loaded, before the game's log-in, which waits for the server.
         yield return Until(() => UnityServiceManager.Instance != null && Players.ActivePlayer != null);
         Players.SetActivePlayerName(PlayerName);
-        Players.UpdateActivePlayerInfo();
-        yield return Until(() => !string.IsNullOrEmpty(Players.ActivePlayer.Id));
-        WWWCache.Instance.LoginUserId = Players.ActivePlayer.Id;
-        Debug.Log(PlayerName + " is logged in, player id " + WWWCache.Instance.LoginUserId);
+        yield return Until(() => !string.IsNullOrEmpty(WWWCache.Instance.LoginUserId));
         yield return Run();
         Application.Quit();
     }

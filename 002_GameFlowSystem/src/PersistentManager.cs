@@ -1,7 +1,7 @@
 /// <summary>
 /// Owns the player list and the active player's saved profile sections. At start it loads the
 /// players, makes the signed-in platform account's player (else the local one) active and reads
-/// that player's sections.
+/// that player's sections, then logs that player in to the game server.
 /// </summary>
 public class PersistentManager : UnityService<PersistentManager>
 {
@@ -52,6 +52,7 @@ public class PersistentManager : UnityService<PersistentManager>
         _profileAchievementStats = _profile.Load<AchievementStats>(subFolder, ProfileName.AchievementStats);
         _profileFtue = _profile.Load<FtueProgress>(subFolder, ProfileName.FtueProgress);
         _profilePendingNetworkRequests = _profile.Load<PendingNetworkRequests>(subFolder, ProfileName.PendingNetworkRequests);
+        UnityServiceManager.Instance.StartCoroutine(LogInManager.Instance.LogIn(_players));
     }
 
     public override void Update()

@@ -14,6 +14,7 @@ public class PlayerHandler : BasePersistentHandler
     // Events
 
     public event Action OnLoadPlayersCompleted;
+    public event Action<RequestResult> OnActivePlayerInfoUpdated;
 
     //---------------------------------------------------------------//
     // Properties
@@ -177,6 +178,11 @@ public class PlayerHandler : BasePersistentHandler
             // Adopts the Id returned by the server into the player object sent with the request.
             request.RequestPlayer.Id = request.ResponsePlayer.Id;
             FlagForLocalSave();
+        }
+
+        if (OnActivePlayerInfoUpdated != null)
+        {
+            OnActivePlayerInfoUpdated(result);
         }
     }
 

@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 
 /// <summary>
 /// The save state of the profile sections: which are flagged for saving, and whether saving also
 /// goes to the server. Each section is one file in the active player's folder, written on the
-/// update after it was flagged.
+/// update after it was flagged; with the online save, the logged-in player's flagged sections also go
+/// to the server as the player's state.
 /// </summary>
 public class Profile : BasePersistentHandler
 {
@@ -45,10 +48,23 @@ public class Profile : BasePersistentHandler
             if (_sections.TryGetValue(profileName, out section))
             {
                 SaveToFile(section, _subFolder);
+                if (IsSaveOnlineEnabled && !string.IsNullOrEmpty(WWWCache.Instance.LoginUserId))
+                {
+                    SaveOnline(profileName, section);
+                }
             }
         }
         _flaggedForSave.Clear();
         FlagLocalSaved();
+    }
+
+    private static void SaveOnline(ProfileName profileName, object section)
+    {
+        StringWriter state = new StringWriter();
+        new XmlSerializer(section.GetType()).Serialize(state, section);
+        UpdatePlayerStateRequest request = new UpdatePlayerStateRequest();
+        request.SetupRequest(profileName, state.ToString());
+        UnityService<WWWManager>.Instance.Commit(request);
     }
 
     public void FlagForSave(ProfileName profileName)

@@ -165,11 +165,11 @@ public partial class GameServer
     }
 
     // The stand-in knows no social network: every other player is a friend. A friend comes with the saved
-    // section given by SetPlayerState (GameServer.Map.cs), else without State.
+    // section the request names (GameServer.Map.cs), else without State.
     private JsonObject GetFriendsRequest(JsonObject request, string user)
     {
         Player(user);
-        JsonArray friends = new JsonArray(_players.Values.Where(p => Text(p["Id"]) != user).Select(p => p.DeepClone()).ToArray());
+        JsonArray friends = new JsonArray(_players.Values.Where(p => Text(p["Id"]) != user).Select(p => Friend(p, (string)request["Profile"])).ToArray());
         return new JsonObject { ["RequestFriendsList"] = new JsonObject { ["Result"] = friends } };
     }
 

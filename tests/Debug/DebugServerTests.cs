@@ -13,11 +13,8 @@ public class DebugServerTests : IClassFixture<GameServerFixture>, IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
         _scene = new DebugScene();
-        WWWPlayer.Player me = UnityService<PersistentManager>.Instance.Players.ActivePlayer;
-        me.Id = null;
-        UnityService<PersistentManager>.Instance.Players.UpdateActivePlayerInfo();
-        GameServerFixture.Pump(() => !string.IsNullOrEmpty(me.Id));
-        WWWCache.Instance.LoginUserId = me.Id;
+        UnityService<PersistentManager>.Instance.Players.ActivePlayer.Id = null;
+        GameServerFixture.LogIn();
     }
 
     public void Dispose()

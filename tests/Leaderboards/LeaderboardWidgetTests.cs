@@ -36,10 +36,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         new GameObject("UnityServiceManager", typeof(UnityServiceManager));
         _button = new GameObject("FacebookButton").AddComponent<FacebookLoginButton>();
         PlayerLoop.Frame();
-        WWWPlayer.Player me = UnityService<PersistentManager>.Instance.Players.ActivePlayer;
-        UnityService<PersistentManager>.Instance.Players.UpdateActivePlayerInfo();
-        GameServerFixture.Pump(() => !string.IsNullOrEmpty(me.Id));
-        WWWCache.Instance.LoginUserId = me.Id;
+        GameServerFixture.LogIn();
         UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.SinglePlayer;
         // My best hits per hole; 0: not played.
         _score = UnityService<PersistentManager>.Instance.ProfilePlayerScore;

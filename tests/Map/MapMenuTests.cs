@@ -12,11 +12,8 @@ using Xunit;
 /// </summary>
 public class MapMenuTests : IClassFixture<GameServerFixture>, IDisposable
 {
-    private readonly GameServerFixture _server;
-
     public MapMenuTests(GameServerFixture server)
     {
-        _server = server;
         PlayerLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
         new GameObject("UnityServiceManager", typeof(UnityServiceManager));
@@ -35,6 +32,7 @@ public class MapMenuTests : IClassFixture<GameServerFixture>, IDisposable
         PlayerLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         Environment.SetEnvironmentVariable("FB_USER_ID", null);
+        UnityService<PersistentManager>.Instance.Players.RevertActivePlayerName();
         WWWCache.Instance.LoginUserId = string.Empty;
         UnityService<MenuBadgeManager>.Instance.NotifyBadgeCountChanged(BadgeCategory.OneVSOne, 0);
         UnityService<MenuBadgeManager>.Instance.NotifyBadgeCountChanged(BadgeCategory.Ranked, 0);
@@ -256,13 +254,12 @@ public class MapMenuTests : IClassFixture<GameServerFixture>, IDisposable
     public void FriendsLastHolesAreFetchedAndTheirPicturesPlacedOnTheHoles()
     {
         Environment.SetEnvironmentVariable("FB_USER_ID", "fb-me");
-        Player me = Register("Me");
         Player ann = Register("Ann");
         Player bob = Register("Bob");
         Register("NoState");
-        WWWCache.Instance.LoginUserId = me.Id;
-        _server.Server.SetPlayerState(ann.Id, Xml(new PlayerScore { UnlockedCourses = { true }, LastUnlockedLevelList = { 4 } }));
-        _server.Server.SetPlayerState(bob.Id, Xml(new PlayerScore { LastUnlockedCourse = 0, LastUnlockedLevel = 2 }));
+        SaveState(ann, new PlayerScore { UnlockedCourses = { true }, LastUnlockedLevelList = { 4 } });
+        SaveState(bob, new PlayerScore { LastUnlockedCourse = 0, LastUnlockedLevel = 2 });
+        string me = GameServerFixture.LogIn();
         Score.UnlockHole(0, 4);
         MapMenu map = EnterMapFrom(GameFlowContextGroup.ContextID.Main);
 
@@ -270,11 +267,39 @@ public class MapMenuTests : IClassFixture<GameServerFixture>, IDisposable
         Pump(() => map.RetrieveHoleFriends(4).Count == 2, 600);
         PlayerLoop.Run(20);
 
-        Assert.Equal(new[] { ann.Id, me.Id }, map.RetrieveHoleFriends(4).ConvertAll(x => x.Key).ToArray());
+        Assert.Equal(new[] { ann.Id, me }, map.RetrieveHoleFriends(4).ConvertAll(x => x.Key).ToArray());
         Assert.Equal(bob.Id, Assert.Single(map.RetrieveHoleFriends(3)).Key);
         Assert.True(map.LevelPrefabs[3].FriendPictures[1].gameObject.activeSelf);
         Assert.False(map.LevelPrefabs[3].FriendPictures[2].gameObject.activeSelf);
         Assert.True(map.LevelPrefabs[2].FriendPictures[0].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BackFromAHoleTheMapSavesMyProgressOnlineAsTheStateMyFriendsGet()
+    {
+        string me = GameServerFixture.LogIn();
+        Score.UnlockHole(0, 3);
+        EnterMapFrom(GameFlowContextGroup.ContextID.Loading);
+
+        // A friend's game asks for its friends until my saved progress is among them.
+        WWWCache.Instance.LoginUserId = Register("Friend").Id;
+        WWWTypes.GetFriendsRequest fetch = null;
+        bool answered = true;
+        Friend mine = null;
+        Pump(() =>
+        {
+            if (answered)
+            {
+                mine = fetch == null ? null : fetch.RequestFriendsList.Result.Find(f => f.Id == me && f.State != null);
+                answered = false;
+                fetch = new WWWTypes.GetFriendsRequest();
+                fetch.SetupRequest(ProfileName.PlayerScore);
+                fetch.OnCompleted += (result, completed) => answered = true;
+                UnityService<WWWManager>.Instance.Commit(fetch);
+            }
+            return mine != null;
+        }, 600);
+        Assert.Equal(3, mine.PlayerState<PlayerScore>().GetLastUnlockedHoleInCourse(0));
     }
 
     [Fact]
@@ -335,5 +360,17 @@ public class MapMenuTests : IClassFixture<GameServerFixture>, IDisposable
         UnityService<WWWManager>.Instance.Commit(request);
         Pump(() => done, 600);
         return request.ResponsePlayer;
+    }
+
+    // The player's progress as their own game saves it online.
+    private static void SaveState(Player player, PlayerScore score)
+    {
+        WWWCache.Instance.LoginUserId = player.Id;
+        UpdatePlayerStateRequest request = new UpdatePlayerStateRequest();
+        request.SetupRequest(ProfileName.PlayerScore, Xml(score));
+        bool done = false;
+        request.OnCompleted += (result, completed) => done = true;
+        UnityService<WWWManager>.Instance.Commit(request);
+        Pump(() => done, 600);
     }
 }

@@ -43,6 +43,33 @@ public class GameServerFixture : IDisposable
         }
         Assert.True(condition());
     }
+
+    /// <summary>
+    /// Before a log-in: the server's status read again, as the start does (an earlier test may have left the server
+    /// unreached), and a log-in under way ended (2 s at most: one cut short by an earlier test's end never ends).
+    /// </summary>
+    public static void PrepareLogIn()
+    {
+        UnityService<WWWManager>.Instance.Start();
+        Pump(() => WWWStashboard.IsConnectedToServer);
+        LogInManager.LoginStatistics login = LogInManager.Instance.LoginStats;
+        Stopwatch watch = Stopwatch.StartNew();
+        while (login.LoginEnd < login.LoginStart && watch.Elapsed < TimeSpan.FromSeconds(2))
+        {
+            PlayerLoop.Frame();
+            Thread.Sleep(1);
+        }
+    }
+
+    /// <summary>The game's log-in of its active player, once a log-in under way has ended; the id the server gave.</summary>
+    public static string LogIn()
+    {
+        PrepareLogIn();
+        WWWCache.Instance.LoginUserId = string.Empty;
+        UnityServiceManager.Instance.StartCoroutine(LogInManager.Instance.LogIn(UnityService<PersistentManager>.Instance.Players));
+        Pump(() => !string.IsNullOrEmpty(WWWCache.Instance.LoginUserId));
+        return WWWCache.Instance.LoginUserId;
+    }
 }
 
 public class NetworkTests : IClassFixture<GameServerFixture>, IDisposable

@@ -1,7 +1,7 @@
 using System;
-using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
-using System.Threading;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,30 +22,40 @@ public class PlayerInfoTests : IClassFixture<GameServerFixture>, IDisposable
         PlayerLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+        Environment.SetEnvironmentVariable("FB_USER_ID", null);
+        Environment.SetEnvironmentVariable("FB_USER_NAME", null);
+        WWWCache.Instance.LoginUserId = string.Empty;
         Directory.Delete(_data, true);
     }
 
     [Fact]
-    public void TheActivePlayersNameAndAvatarReachTheServerAndTheIdItAnswersIsSaved()
+    public void AtItsStartTheGameLogsInWithTheFacebookAccountsNameAndPictureAndKeepsTheIdTheServerGives()
     {
+        Environment.SetEnvironmentVariable("FB_USER_ID", "fb-ann");
+        Environment.SetEnvironmentVariable("FB_USER_NAME", "Ann");
+        LogInManager.LoginStatistics login = LogInManager.Instance.LoginStats;
+        PlayerLoop.Frame();
+        GameServerFixture.PrepareLogIn();
+        List<KeyValuePair<string, Dictionary<string, string>>> events = UnityService<MarketingServices>.Instance.SwrveService.SDK.Events;
+        int sent = events.Count;
         PersistentManager manager = new PersistentManager();
         manager.Start();
         WWWPlayer.Player me = manager.Players.ActivePlayer;
-        manager.Players.SetActivePlayerName("Ann");
-        manager.Players.SetActivePlayerImageURL("http://avatars/ann.png");
-
-        manager.Players.UpdateActivePlayerInfo();
-        GameServerFixture.Pump(() => !string.IsNullOrEmpty(me.Id));
+        GameServerFixture.Pump(() => login.LoginEnd >= login.LoginStart && !string.IsNullOrEmpty(WWWCache.Instance.LoginUserId));
         manager.Update();
 
+        Assert.Equal(me.Id, WWWCache.Instance.LoginUserId);
         FetchPlayerInfoRequest fetch = new FetchPlayerInfoRequest();
-        fetch.SetupRequest(me.Id);
+        fetch.SetupRequest();
         RequestResult? result = null;
         fetch.OnCompleted += (r, request) => result = r;
         UnityService<WWWManager>.Instance.Commit(fetch);
         GameServerFixture.Pump(() => result != null);
         Assert.Equal("Ann", fetch.ResponsePlayer.Name);
-        Assert.Equal("http://avatars/ann.png", fetch.ResponsePlayer.AvatarImageUrl);
+        Assert.EndsWith("facebook-picture-fb-ann.png", fetch.ResponsePlayer.AvatarImageUrl);
         Assert.Contains("<Id>" + me.Id + "</Id>", File.ReadAllText(Path.Combine(_data, "PlayerData.xml")));
+        Assert.Equal("ServerLogin", login.EndPoint);
+        Assert.Equal("Profile", login.FacebookStep);
+        Assert.Contains(events.Skip(sent), e => e.Key == "sellaria.login" && e.Value["End Point"] == "ServerLogin");
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the Facebook Unity SDK's FB class: logged in only when the FB_USER_ID setting is set (a
 // logout lasts until the next login; a login without the setting is cancelled); the account's name is the
-// FB_USER_NAME setting; the deep link it reports is the FB_DEEP_LINK setting (empty when unset).
+// FB_USER_NAME setting, its picture a blank placeholder file; the deep link it reports is the FB_DEEP_LINK
+// setting (empty when unset).
 using System;
+using System.IO;
+using System.Text.Json.Nodes;
 
 public static class FB
 {
@@ -25,12 +28,23 @@ public static class FB
         s_loggedOut = true;
     }
 
-    /// <summary>Answers "/me" with the account's id and name.</summary>
+    /// <summary>Answers "/me" with the account's id, name and picture.</summary>
     public static void API(string query, Action<FBResult> callback)
     {
+        string id = Environment.GetEnvironmentVariable("FB_USER_ID");
         callback(IsLoggedIn && query.StartsWith("/me", StringComparison.Ordinal)
-            ? new FBResult(new System.Text.Json.Nodes.JsonObject { ["id"] = Environment.GetEnvironmentVariable("FB_USER_ID"), ["name"] = Environment.GetEnvironmentVariable("FB_USER_NAME") }.ToJsonString())
+            ? new FBResult(new JsonObject { ["id"] = id, ["name"] = Environment.GetEnvironmentVariable("FB_USER_NAME"),
+                ["picture"] = new JsonObject { ["data"] = new JsonObject { ["url"] = Picture(id) } } }.ToJsonString())
             : new FBResult(string.Empty, "Not logged in"));
+    }
+
+    // The account's picture: a blank placeholder file in the temp directory, by its file:// address.
+    private static string Picture(string id)
+    {
+        string path = Path.Combine(Path.GetTempPath(), "facebook-picture-" + id + ".png");
+        if (!File.Exists(path))
+            File.WriteAllBytes(path, new byte[0]);
+        return new Uri(path).AbsoluteUri;
     }
 
     public static void Init(Action onInitComplete)
