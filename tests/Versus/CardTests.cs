@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A card of the "new quick play" window, built with its widgets the way the window's scene holds it.
+/// A card of the "new quick play" window, as its view holds it; taps are clicks on its buttons.
 /// </summary>
 public class CardTests : VersusTest
 {
@@ -10,39 +10,9 @@ public class CardTests : VersusTest
     {
     }
 
-    private static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child.AddComponent<T>();
-    }
-
     private static VersusNewGameSlot Card()
     {
-        GameObject card = new GameObject("VersusNewGameSlot");
-        card.SetActive(false);
-        VersusNewGameSlot slot = card.AddComponent<VersusNewGameSlot>();
-        slot.TransitionTime = 0.1f;
-        slot.FrontInfo = new GameObject("FrontInfo");
-        slot.BackInfo = new GameObject("BackInfo");
-        slot.FeeLabelGroup = new GameObject("FeeLabelGroup");
-        slot.LoadingIcon = new GameObject("LoadingIcon");
-        slot.NbHolesLabel = Child<UILabel>(card, "NbHoles");
-        slot.PrizeLabel = Child<UILabel>(card, "Prize");
-        slot.FeeLabel = Child<UILabel>(card, "Fee");
-        slot.InfoLabel = Child<UILabel>(card, "Info");
-        slot.VIPBiggerPrizeLabel = Child<UILabel>(card, "VIPBiggerPrize");
-        slot.VIPBiggerPrizeLabel.gameObject.SetActive(false);
-        slot.BackTitleLabel = Child<UILabel>(card, "BackTitle");
-        slot.DownloadErrorLabel = Child<UILabel>(card, "DownloadError");
-        slot.RibbonSprite = Child<UISprite>(card, "Ribbon");
-        slot.BackgroundSprite = Child<UISprite>(card, "Background");
-        slot.BackRibbonSprite = Child<UISprite>(card, "BackRibbon");
-        slot.BackIconVersus = Child<UISprite>(card, "BackIcon");
-        slot.IllustrationTexture = Child<UITexture>(card, "Illustration");
-        slot.IllustrationTexture.material = Resources.Load("Materials/VersusIllustration", typeof(Material)) as Material;
-        card.SetActive(true);
-        return slot;
+        return ((GameObject)Object.Instantiate(Resources.Load("GUI/VersusNewGameSlot"))).GetComponent<VersusNewGameSlot>();
     }
 
     [Fact]
@@ -88,17 +58,17 @@ public class CardTests : VersusTest
         // and a tap on the front picks the game type.
         int picked = -1;
         card.OnEnterSelected = id => picked = id;
-        card.gameObject.SendMessage("SlotSelected");
+        card.FrontInfo.SendMessage("OnClick");
         Assert.Equal(-1, picked);
         card.SetClickable(true);
-        card.gameObject.SendMessage("OnInfoSelected");
+        card.FrontInfo.transform.Find("InfoButton").SendMessage("OnClick");
         Pump(() => card.BackInfo.activeSelf && !card.FrontInfo.activeSelf);
         PlayerLoop.Run(10);
-        card.gameObject.SendMessage("SlotSelected");
+        card.BackInfo.SendMessage("OnClick");
         Pump(() => card.FrontInfo.activeSelf && !card.BackInfo.activeSelf);
         Assert.Equal(-1, picked);
         PlayerLoop.Run(10);
-        card.gameObject.SendMessage("SlotSelected");
+        card.FrontInfo.SendMessage("OnClick");
         Assert.Equal(2, picked);
     }
 }

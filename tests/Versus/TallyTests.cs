@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using WWWPlayer;
 using Xunit;
@@ -28,38 +26,6 @@ public class TallyTests : VersusTest
         base.Dispose();
     }
 
-    // Fills each widget field left empty with a new child holding it (arrays: one per layout, small and large).
-    private static void Wire(Component target)
-    {
-        foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-            if (field.GetValue(target) != null || !(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
-            {
-                continue;
-            }
-            Func<object> make = () =>
-            {
-                GameObject child = new GameObject(field.Name);
-                child.transform.parent = target.transform;
-                return type == typeof(GameObject) ? (object)child : child.AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type);
-            };
-            if (field.FieldType.IsArray)
-            {
-                Array array = Array.CreateInstance(type, 2);
-                for (int i = 0; i < 2; i++)
-                {
-                    array.SetValue(make(), i);
-                }
-                field.SetValue(target, array);
-            }
-            else
-            {
-                field.SetValue(target, make());
-            }
-        }
-    }
-
     private EndOfHoleResultMenu Tally(int level, bool ballSunk, int strokes)
     {
         GameFlowService flow = UnityService<GameFlowService>.Instance;
@@ -72,25 +38,8 @@ public class TallyTests : VersusTest
         InGameSound sound = new GameObject("InGameSound").AddComponent<InGameSound>();
         sound.MusicSource = sound.gameObject.AddComponent<AudioSource>();
 
-        GameObject slotObject = new GameObject("ResultSlot");
-        slotObject.SetActive(false);
-        VersusStrokesLevelResultLine slot = slotObject.AddComponent<VersusStrokesLevelResultLine>();
-        Wire(slot);
-        slot.LeadingColor = Color.green;
-        slotObject.SetActive(true);
-
-        GameObject root = new GameObject("EndOfHoleResultMenu");
-        root.SetActive(false);
-        EndOfHoleResultMenu tally = root.AddComponent<EndOfHoleResultMenu>();
-        tally.ResultSlot = slot;
-        tally.VideoSharedButton = new GameObject("VideoShare").AddComponent<VideoShareButton>();
-        tally.VideoSharedButton.BtnCollider = tally.VideoSharedButton.gameObject.AddComponent<BoxCollider>();
-        Wire(tally);
-        tally.LeadingColor = Color.green;
-        tally.ContinueButtonMessage.target = root;
-        tally.ContinueButtonMessage.functionName = "OnContinueSelected";
-        root.SetActive(true);
-        return tally;
+        // The tally scene, loaded over the course scene.
+        return ((GameObject)Object.Instantiate(Resources.Load("Tally"))).GetComponent<EndOfHoleResultMenu>();
     }
 
     // The logged-in player's value on this week's versus leaderboard (posted scores land in the server's order).
