@@ -15,6 +15,7 @@ public class PersistentManager : UnityService<PersistentManager>
     private FtueProgress _profileFtue = new FtueProgress();
     private PlayerCustomization _profileCustomization = new PlayerCustomization();
     private PendingNetworkRequests _profilePendingNetworkRequests = new PendingNetworkRequests();
+    private VersusMatchData _profileVersusMatchData = new VersusMatchData();
 
     public PlayerHandler Players { get { return _players; } }
     public Profile Profile { get { return _profile; } }
@@ -26,6 +27,7 @@ public class PersistentManager : UnityService<PersistentManager>
     public FtueProgress ProfileFtue { get { return _profileFtue; } }
     public PlayerCustomization ProfileCustomization { get { return _profileCustomization; } }
     public PendingNetworkRequests ProfilePendingNetworkRequests { get { return _profilePendingNetworkRequests; } }
+    public VersusMatchData ProfileVersusMatchData { get { return _profileVersusMatchData; } }
 
     public override void Start()
     {
@@ -52,6 +54,7 @@ public class PersistentManager : UnityService<PersistentManager>
         _profileAchievementStats = _profile.Load<AchievementStats>(subFolder, ProfileName.AchievementStats);
         _profileFtue = _profile.Load<FtueProgress>(subFolder, ProfileName.FtueProgress);
         _profilePendingNetworkRequests = _profile.Load<PendingNetworkRequests>(subFolder, ProfileName.PendingNetworkRequests);
+        _profileVersusMatchData = _profile.Load<VersusMatchData>(subFolder, ProfileName.VersusMatchData);
     }
 
     public override void Update()

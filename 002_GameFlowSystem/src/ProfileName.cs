@@ -9,5 +9,6 @@ public enum ProfileName
     PowerUpInventory,
     FtueProgress,
     AchievementStats,
-    PendingNetworkRequests
+    PendingNetworkRequests,
+    VersusMatchData
 }

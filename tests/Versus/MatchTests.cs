@@ -237,7 +237,7 @@ public class MatchTests : VersusTest
     }
 
     [Fact]
-    public void TheGhostSweepPaysEachGhostMatchsEntryFeeBackOnce()
+    public void TheGhostSweepOnALaterStartPaysEachGhostMatchsEntryFeeBackOnce()
     {
         string ivy = NewPlayer("Ivy");
         string jack = NewPlayer("Jack");
@@ -246,9 +246,13 @@ public class MatchTests : VersusTest
         Matches.LeaveMatch(matchId);
         Pump(() => Matches.GetMatch(matchId) == null);
 
+        Login(ivy);
+        // A new start: nothing of this run is left in memory, the profile is read back from its files.
+        VersusMatchData.Instance.matchData.Clear();
+        UnityService<PersistentManager>.Instance.Start();
+
         // Listing the matches and sweeping the ghosts at once, as a menu would on entry: the listing's
         // data fetches also reach the sweep.
-        Login(ivy);
         bool processed = false;
         TurnBasedMatchManager.GhostMatchesProcessedHandler onProcessed = total => processed = true;
         Matches.GhostMatchesProcessed += onProcessed;
