@@ -18,7 +18,7 @@ public static class Program
         PlayerLoop.RegisterScene("bootstrap", () => new GameObject("UnityServiceManager", typeof(UnityServiceManager)));
         // The scenes the game flow loads (Resources/SceneLoaderConfig.json). The menus of these are not
         // in this part of the game: their scenes are empty. The map's is built as its scene holds it.
-        foreach (string scene in new[] { "Main", "LevelInfo", "Tally", "IAPShop" })
+        foreach (string scene in new[] { "Main", "LevelInfo", "Tally", "VersusBettingMain", "IAPShop" })
             PlayerLoop.RegisterScene(scene, () => { });
         PlayerLoop.RegisterScene("Map", () => MapRun.Build());
 

@@ -1,7 +1,7 @@
 // "--versus <name> <friend>": logged in as <name>, challenges <friend> to 3 random holes of course 1 once the
 // server lists that friend; "--versus <name>": joins the first challenge sent. Then lists the matches every
-// second as the versus menu does, plays each turn as the tally sends a sunk ball (a random score), and once
-// the match is over finishes it and quits.
+// second as the versus menu does, plays each turn on the test course (the game ends it in the tally, which
+// sends the turn), and once the match is over finishes it and quits.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -18,6 +18,11 @@ public class VersusRun : MenuHook
     {
         int i = Array.IndexOf(args, "--versus");
         Create<VersusRun>(args[i + 1])._friend = i + 2 < args.Length && !args[i + 2].StartsWith("--") ? args[i + 2] : null;
+        TestCourse.Register();
+        TestCourse.Drives.Add(new Vector3(0f, 0f, 140f));
+        TestCourse.Drives.Add(new Vector3(0f, 0f, 170f));
+        // The tally scene holds the versus tally (the single player's is not in this part).
+        PlayerLoop.RegisterScene("Tally", () => UnityEngine.Object.Instantiate(Resources.Load("Tally")));
     }
 
     private static TurnBasedMatchManager Matches
@@ -31,7 +36,6 @@ public class VersusRun : MenuHook
         {
             yield return Challenge();
         }
-        System.Random random = new System.Random();
         MatchState shown = MatchState.None;
         while (true)
         {
@@ -63,13 +67,7 @@ public class VersusRun : MenuHook
             }
             else if (state == MatchState.MyTurn)
             {
-                int level = Matches.GetNextLevelToPlay(_matchId, WWWCache.Instance.LoginUserId);
-                int par = GameProgressionMapSettings.Instance.GetLevelInfoByLevelNumber(level).Par;
-                int strokes = par + random.Next(-1, 3);
-                Matches.SelectMatch(_matchId);
-                Debug.Log(PlayerName + " sinks hole " + level + " (par " + par + ") in " + strokes + " strokes");
-                Matches.AddAndSendTurnData(_matchId, level, strokes, 0, null, true, new LevelReplay());
-                yield return Until(() => UnityService<PersistentManager>.Instance.ProfilePendingNetworkRequests.GetPendingNetworkRequest(_matchId) == null);
+                yield return PlayTurn();
                 shown = MatchState.None;
             }
             else if (state == MatchState.GameComplete)
@@ -90,6 +88,38 @@ public class VersusRun : MenuHook
             {
                 yield return new WaitForSeconds(1f);
             }
+        }
+    }
+
+    // As the match list's Play does: the turn's hole set up as the match's, then the golf course; the course's
+    // player plays it, the game goes on to the tally, which sends the turn; the player taps Continue until the
+    // game is back at the versus menu.
+    private IEnumerator PlayTurn()
+    {
+        GameFlowService flow = UnityService<GameFlowService>.Instance;
+        TransientDataManager transient = UnityService<TransientDataManager>.Instance;
+        int level = Matches.GetNextLevelToPlay(_matchId, WWWCache.Instance.LoginUserId);
+        Matches.SelectMatch(_matchId);
+        transient.SetupLevel(new LevelInfo(GameProgressionMapSettings.Instance.GetLevelInfoByLevelNumber(level)), TransientDataManager.GameMode.Versus);
+        Matches.ConfigureLevelWithCurrentSlotSettings(transient.CurrentLevelInfo);
+        flow.RequestTransition(flow.GetCurrentContextUid(), FlowState.GolfCourse);
+        Debug.Log(PlayerName + " plays hole " + level + " (par " + transient.CurrentLevelInfo.Par + ")");
+        yield return Until(() => FindObjectOfType<EndOfHoleResultMenu>() != null);
+        yield return Until(() => UnityService<PersistentManager>.Instance.ProfilePendingNetworkRequests.GetPendingNetworkRequest(_matchId) == null);
+        yield return new WaitForSeconds(1f);
+        EndOfHoleResultMenu tally = FindObjectOfType<EndOfHoleResultMenu>();
+        foreach (VersusStrokesLevelResultLine line in FindObjectsOfType<VersusStrokesLevelResultLine>())
+        {
+            Debug.Log(PlayerName + "'s tally: hole " + line.LevelNumLabel.text + ", " + line.P1ScoreLabel.text + " against " + line.P2ScoreLabel.text);
+        }
+        while (flow.GetCurrentContextUid() != FlowState.VersusMainMenu)
+        {
+            GameObject button = tally == null ? null : tally.transform.Find("Continue").gameObject;
+            if (button != null && button.activeInHierarchy)
+            {
+                button.SendMessage("OnClick");
+            }
+            yield return new WaitForSeconds(1f);
         }
     }
 
@@ -115,5 +145,10 @@ public class VersusRun : MenuHook
         yield return Until(() => Matches.TurnBasedMatches.Exists(m => m.GetPlayer2Id() == friend.Id));
         _matchId = Matches.TurnBasedMatches.Find(m => m.GetPlayer2Id() == friend.Id).Id;
         Debug.Log(PlayerName + " challenged " + _friend + " to holes " + string.Join(", ", creationData.LevelsToPlay) + ": match " + _matchId);
+
+        // The match list's card of the game type: the three-hole game.
+        VersusNewGameSlot card = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/VersusNewGameSlot"))).GetComponent<VersusNewGameSlot>();
+        card.Init(VersusGameDataSettings.Instance.GetVersusGameData(1), Vector3.zero);
+        Debug.Log(PlayerName + "'s game card: " + card.BackTitleLabel.text + ", " + card.NbHolesLabel.text + ", prize " + card.PrizeLabel.text + ", fee " + card.FeeLabel.text);
     }
 }

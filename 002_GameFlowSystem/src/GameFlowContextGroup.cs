@@ -1,17 +1,17 @@
 /// <summary>
-/// The menu contexts of the title-screen flow; a context's uid is its ContextID value, numbered after
-/// the flow states' uids (FlowState) so that no uid names two contexts.
+/// The menu contexts of the title-screen flow; a context's uid is its ContextID value, none of them the
+/// golf course's (FlowState.GolfCourse).
 /// </summary>
 public class GameFlowContextGroup
 {
     public enum ContextID : uint
     {
-        Boot = 100,
+        Boot,
         Map,
         LevelInfo,
         GearUp,
         Loading,
-        Tally,
+        Tally = FlowState.GolfCourse + 1,
         MyGolfer,
         Settings,
         Clubhouse,

@@ -88,13 +88,17 @@ public class GameFlowService : UnityService<GameFlowService>
             _sceneLoaderConfig = (SceneLoaderConfig)Resources.Load("SceneLoaderConfig", typeof(SceneLoaderConfig));
         }
         SceneLoaderConfig.LoadingInfo info = _sceneLoaderConfig.AllContexts.Find(x => (uint)x.ContextId == contextUid);
-        if (info != null && !string.IsNullOrEmpty(info.MainSceneName))
+        if (info == null)
+        {
+            return;
+        }
+        if (!string.IsNullOrEmpty(info.MainSceneName))
         {
             Application.LoadLevel(info.MainSceneName);
-            foreach (string scene in info.AdditionalSceneNames)
-            {
-                Application.LoadLevelAdditive(scene);
-            }
+        }
+        foreach (string scene in info.AdditionalSceneNames)
+        {
+            Application.LoadLevelAdditive(scene);
         }
     }
 

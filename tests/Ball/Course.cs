@@ -8,9 +8,18 @@ internal static class Course
 {
     public static Ball Build()
     {
-        Object.Instantiate(Resources.Load("TestCourse"));
+        Load();
         PlayerLoop.Frame();
         return Ball.Instance;
+    }
+
+    /// <summary>
+    /// The course's scene with its hole's flow (LevelManager) off: the tests play the shots themselves.
+    /// </summary>
+    public static void Load()
+    {
+        GameObject course = (GameObject)Object.Instantiate(Resources.Load("TestCourse"));
+        course.GetComponentInChildren<LevelManager>().enabled = false;
     }
 
     /// <summary>

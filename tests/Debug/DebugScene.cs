@@ -17,7 +17,7 @@ public class DebugScene : IDisposable
         PlayerLoop.Reset();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _data);
         new GameObject("UnityServiceManager", typeof(UnityServiceManager));
-        UnityEngine.Object.Instantiate(Resources.Load("TestCourse"));
+        Course.Load();
         Menu = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("DebugMenu"))).GetComponent<DebugMenu>();
         PlayerLoop.Frame();
         // The week's dailies afresh: the service lives on from test to test.

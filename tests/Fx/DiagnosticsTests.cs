@@ -50,7 +50,7 @@ public class DiagnosticsTests : IDisposable
     [Fact]
     public void SpaceInThePlaygroundStopsTheBall()
     {
-        UnityEngine.Object.Instantiate(Resources.Load("TestCourse"));
+        Course.Load();
         GameObject.Find("Fairway").AddComponent<TerrainPlayground>();
         PlayerLoop.Frame();
         Ball ball = Ball.Instance;

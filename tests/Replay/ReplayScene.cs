@@ -1,14 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The test course (Resources/TestCourse.json) with a new level replay, recorded as the started program
-/// records it (example/ReplayRun.cs): each shot is prepared for recording just before it is hit.
+/// The test course (Resources/TestCourse.json) with a new level replay, recorded as the hole
+/// (LevelManager) records it: each shot is prepared for recording just before it is hit.
 /// </summary>
 internal static class ReplayScene
 {
     public static ReplayManager Build()
     {
-        Object.Instantiate(Resources.Load("TestCourse"));
+        Course.Load();
         PlayerLoop.Frame();
         ReplayManager replays = ManagerSingleton<ReplayManager>.Instance;
         replays.StartNewLevelReplay();

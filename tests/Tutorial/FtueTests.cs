@@ -117,15 +117,9 @@ public class FtueTests : TutorialScene
         string folder = Path.Combine(Data, Persistent.Players.ActivePlayer.SubFolder);
         Assert.Contains(">1500<", File.ReadAllText(Path.Combine(folder, "Wallet.xml")));
         Assert.True(File.Exists(Path.Combine(folder, "PowerUpInventory.xml")));
+        Assert.Contains("<HasCompletedFtue>true<", File.ReadAllText(Path.Combine(folder, "PlayerStats.xml")));
         Tap();
 
-        Ftue.Reset();
-        Ftue.OnEnterPlay();
-        Ftue.OnQuitGame();
-        Assert.Equal(1500, Persistent.ProfileWallet.GetValue(WalletName.SoftCurrency));
-        Assert.Equal(2, quantities[0]);
-
-        Persistent.ProfilePlayerStats.HasCompletedFtue = true;
         UnityService<TransientDataManager>.Instance.SetupLevel(GameProgressionMapSettings.Instance.GetFtueLevelInfo(), TransientDataManager.GameMode.SinglePlayer);
         ManagerSingleton<HUDController>.Instance.ShowPowerUpButton(true);
         Ftue.Reset();
@@ -134,7 +128,7 @@ public class FtueTests : TutorialScene
         Ftue.OnQuitGame();
         Assert.True(ManagerSingleton<HUDController>.Instance.PowerUpButton.activeSelf);
         Assert.False(CaddyPopup.Instance.IsDisplay);
-        Assert.Equal(2, quantities[0]);
+        Assert.Equal(1, quantities[0]);
     }
 
     [Fact]

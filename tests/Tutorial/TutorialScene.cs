@@ -71,7 +71,7 @@ public abstract class TutorialScene : IDisposable
 
     protected static void BuildCourse()
     {
-        UnityEngine.Object.Instantiate(Resources.Load("TestCourse"));
+        Course.Load();
         PlayerLoop.Frame();
     }
 
