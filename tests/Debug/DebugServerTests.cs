@@ -29,11 +29,12 @@ public class DebugServerTests : IClassFixture<GameServerFixture>, IDisposable
     {
         // One notice per match id: the mock has none, and an earlier test may have announced one without.
         TickerController.Instance.matchIdList.Remove(string.Empty);
-        // Notices wait while the map is shown, where an earlier test may have left the game.
+        // Notices wait while the map is shown, where an earlier test may have left the game: back to the
+        // title screen, which loads no scene over the debug menu.
         GameFlowService flow = UnityService<GameFlowService>.Instance;
         if (flow.GetCurrentContextUid() == (uint)GameFlowContextGroup.ContextID.Map)
         {
-            GameFlowSystem.TaskHandle handle = flow.RequestTransition(flow.GetCurrentContextUid(), (uint)GameFlowContextGroup.ContextID.Main);
+            GameFlowSystem.TaskHandle handle = flow.RequestTransition(flow.GetCurrentContextUid(), FlowState.TitleScreen);
             PlayerLoop.RunUntil(() => handle.IsDone, 5);
         }
         _scene.Open(6);

@@ -82,6 +82,8 @@ public class NetworkTests : IClassFixture<GameServerFixture>, IDisposable
         PlayerLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
         new GameObject("UnityServiceManager", typeof(UnityServiceManager));
+        // The game's own log-in at its start ends before a test logs in as its players.
+        GameServerFixture.PrepareLogIn();
     }
 
     public void Dispose()
@@ -107,8 +109,10 @@ public class NetworkTests : IClassFixture<GameServerFixture>, IDisposable
         return result.Value;
     }
 
+    // A new device's first info: no player logged in yet.
     private static Player Register(string name)
     {
+        WWWCache.Instance.LoginUserId = string.Empty;
         UpdatePlayerInfoRequest request = new UpdatePlayerInfoRequest();
         request.SetupRequest(new Player { Name = name });
         Send(request);

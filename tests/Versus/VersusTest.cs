@@ -24,7 +24,8 @@ public abstract class VersusTest : IClassFixture<GameServerFixture>, IDisposable
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _data);
         new GameObject("UnityServiceManager", typeof(UnityServiceManager));
-        PlayerLoop.Frame();
+        // The game's own log-in at its start ends before a test logs in as its players.
+        GameServerFixture.PrepareLogIn();
     }
 
     public virtual void Dispose()
