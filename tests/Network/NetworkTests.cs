@@ -52,6 +52,11 @@ public class GameServerFixture : IDisposable
     {
         UnityService<WWWManager>.Instance.Start();
         Pump(() => WWWStashboard.IsConnectedToServer);
+        AwaitLogIn();
+    }
+
+    public static void AwaitLogIn()
+    {
         LogInManager.LoginStatistics login = LogInManager.Instance.LoginStats;
         Stopwatch watch = Stopwatch.StartNew();
         while (login.LoginEnd < login.LoginStart && watch.Elapsed < TimeSpan.FromSeconds(2))
@@ -83,7 +88,8 @@ public class NetworkTests : IClassFixture<GameServerFixture>, IDisposable
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
         new GameObject("UnityServiceManager", typeof(UnityServiceManager));
         // The game's own log-in at its start ends before a test logs in as its players.
-        GameServerFixture.PrepareLogIn();
+        PlayerLoop.Frame();
+        GameServerFixture.AwaitLogIn();
     }
 
     public void Dispose()
