@@ -1,4 +1,4 @@
-// The start's menu runs (--versus, --leaderboard, --map): an object kept across scenes that, once the
+// The start's menu runs (--versus, --leaderboard, --map, --store): an object kept across scenes that, once the
 // "bootstrap" scene's services have loaded the player, types the name given, waits for the game to log in
 // (the server gives the id), runs its part, then quits.
 using System;

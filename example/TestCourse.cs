@@ -15,9 +15,10 @@ public static class TestCourse
     public const string SceneName = "id_course_1";
 
     /// <summary>
-    /// Where the player aims its drives, in turn; past them it aims halfway to the cup.
+    /// Where the player aims its drives, in turn (onto the fairway, then onto the green); past them it aims
+    /// halfway to the cup.
     /// </summary>
-    public static readonly List<Vector3> Drives = new List<Vector3>();
+    public static readonly List<Vector3> Drives = new List<Vector3> { new Vector3(0f, 0f, 140f), new Vector3(0f, 0f, 170f) };
 
     public static void Register()
     {
@@ -27,8 +28,6 @@ public static class TestCourse
     public static void RegisterCourseRun()
     {
         Register();
-        Drives.Add(new Vector3(0f, 0f, 140f));
-        Drives.Add(new Vector3(0f, 0f, 170f));
         Object.DontDestroyOnLoad(new GameObject("TestCourseLoader", typeof(Loader)));
     }
 

@@ -12,9 +12,7 @@ public static class TutorialRun
     public static void Register()
     {
         TestCourse.Register();
-        TestCourse.Drives.Add(new Vector3(-50f, 0f, 100f));
-        TestCourse.Drives.Add(new Vector3(0f, 0f, 140f));
-        TestCourse.Drives.Add(new Vector3(0f, 0f, 170f));
+        TestCourse.Drives.Insert(0, new Vector3(-50f, 0f, 100f));
         Object.DontDestroyOnLoad(new GameObject("TutorialLoader", typeof(Loader)));
     }
 

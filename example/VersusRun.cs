@@ -19,8 +19,6 @@ public class VersusRun : MenuHook
         int i = Array.IndexOf(args, "--versus");
         Create<VersusRun>(args[i + 1])._friend = i + 2 < args.Length && !args[i + 2].StartsWith("--") ? args[i + 2] : null;
         TestCourse.Register();
-        TestCourse.Drives.Add(new Vector3(0f, 0f, 140f));
-        TestCourse.Drives.Add(new Vector3(0f, 0f, 170f));
         // The tally scene holds the versus tally (the single player's is not in this part).
         PlayerLoop.RegisterScene("Tally", () => UnityEngine.Object.Instantiate(Resources.Load("Tally")));
     }

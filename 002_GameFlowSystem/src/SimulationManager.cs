@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the shots of a hole: launches a drive or a putt from the ball and tells when a shot begins;
-/// once the ball rests it keeps where the shot ended and how far the hole is, and tells it. Whether the next shot
-/// is a putt is decided before it, from the ground under the ball.
+/// once the ball rests it keeps where the shot ended and how far the hole is, and tells it. Whether the
+/// next shot is a putt is decided before it, from the ground under the ball.
 /// </summary>
 public class SimulationManager : ManagerSingleton<SimulationManager>
 {
