@@ -17,9 +17,10 @@ public static class Program
 
         PlayerLoop.RegisterScene("bootstrap", () => new GameObject("UnityServiceManager", typeof(UnityServiceManager)));
         // The scenes the game flow loads (Resources/SceneLoaderConfig.json). The menus of these are not
-        // in this part of the game: their scenes are empty. The map's is built as its scene holds it.
+        // in this part of the game: their scenes are empty (each says when it loads, an additional scene
+        // too). The map's is built as its scene holds it.
         foreach (string scene in new[] { "Main", "LevelInfo", "Tally", "VersusBettingMain", "IAPShop" })
-            PlayerLoop.RegisterScene(scene, () => { });
+            PlayerLoop.RegisterScene(scene, () => Console.WriteLine("Built the empty scene " + scene + " at frame " + Time.frameCount));
         PlayerLoop.RegisterScene("Map", () => MapRun.Build());
 
         if (Array.IndexOf(args, "--course") >= 0)

@@ -330,13 +330,14 @@ public class BallPhysics : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts a projectile from the ball with a velocity in world space.
+    /// Starts a projectile from the ball with a velocity in world space. The wind carries the flight
+    /// only: pushing each bounce again would keep a ball hopping for ever in a strong wind.
     /// </summary>
     private void Launch(GolfProjectile projectile, Vector3 velocity, Vector2 spin)
     {
         Vector3 ground = new Vector3(velocity.x, 0f, velocity.z);
         projectile.RetrieveGameInfo(this);
-        projectile.InitGolf(RawPosition, RawPosition + ground, new Vector3(0f, velocity.y, ground.magnitude), Time.time, _shotWind, spin.x, spin.y);
+        projectile.InitGolf(RawPosition, RawPosition + ground, new Vector3(0f, velocity.y, ground.magnitude), Time.time, projectile == _flightProjectile ? _shotWind : Vector3.zero, spin.x, spin.y);
     }
 
     private void ClearHole()

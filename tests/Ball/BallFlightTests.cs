@@ -98,6 +98,22 @@ public class BallFlightTests : IDisposable
     }
 
     [Fact]
+    public void ADriveComesToRestOnTheCourseInTheStrongestWindFromEveryOrientation()
+    {
+        Ball ball = Course.Build();
+        AmbianceManager.Instance.CurrentWind.Force = 15f;
+        for (int orientation = 0; orientation < 8; orientation++)
+        {
+            float angle = orientation * Mathf.PI / 4f;
+            AmbianceManager.Instance.CurrentWind.Direction = new Vector3(Mathf.Sin(angle), 0f, Mathf.Cos(angle));
+            Course.Place(Vector3.zero);
+            Course.Drive(new Vector3(0f, 0f, 100f));
+            Assert.True(Course.RunToRest(), "wind " + orientation);
+            Assert.InRange(ball.RawPosition.y, -1f, 0.1f);
+        }
+    }
+
+    [Fact]
     public void InTheWaterTheBallSplashesTheDriveCameraResetsAndTheBallIsHiddenAndStopped()
     {
         Ball ball = Course.Build();
