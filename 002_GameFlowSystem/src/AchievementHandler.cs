@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Counts the progress of the local achievements and announces the ones completed.
@@ -27,14 +28,18 @@ public class AchievementHandler : UnityService<AchievementHandler>
     public event Action<string> AchievementNotificationUpdate;
 
     /// <summary>
-    /// One record for each achievement the game names, completed at its first step.
+    /// One record for each achievement of the shipped data (Resources/AchievementSettings.json).
     /// </summary>
     public AchievementHandler()
     {
-        foreach (AchievementIdentifier identifier in Enum.GetValues(typeof(AchievementIdentifier)))
+        AchievementSettings settings = (AchievementSettings)Resources.Load("AchievementSettings", typeof(AchievementSettings));
+        foreach (LocalAchievementRecord shipped in settings.Achievements)
         {
             LocalAchievementRecord achievement = new LocalAchievementRecord();
-            achievement.Identifier = identifier.ToString();
+            achievement.Identifier = shipped.Identifier;
+            achievement.AchievedDescription = shipped.AchievedDescription;
+            achievement.RewardAmount = shipped.RewardAmount;
+            achievement.Goal = shipped.Goal;
             Achievements.Add(achievement);
         }
     }

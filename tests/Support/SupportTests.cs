@@ -203,6 +203,7 @@ public class SupportTests : IClassFixture<GameServerFixture>, IDisposable
         List<FeedbackMessage> notices = Notices(16);
         Assert.Equal(new[] { FeedbackType.AchievementEarned, FeedbackType.NewGearAvailable, FeedbackType.NewGearAvailable, FeedbackType.NewClubhouseAvailable, FeedbackType.VersusGameEnd, FeedbackType.UnlockItem },
             notices.ConvertAll(n => n.Type));
+        Assert.Equal(new object[] { "First friendly match played", 100 }, new object[] { notices[0].MessageText, notices[0].RewardAmount });
         Assert.Equal(new[] { "New gear available: Driver 2", "New gear available: Distance Ball 1" }, new[] { notices[1].MessageText, notices[2].MessageText });
         Assert.Equal("club_driver_2", notices[1].GearDetailSpriteName);
         Assert.Equal("You lost against Bob!", notices[4].MessageText);
