@@ -14,7 +14,6 @@ public class GameFlowService : UnityService<GameFlowService>
     private readonly TaskQueue _transitions;
     private readonly List<uint> _navigationStack = new List<uint>();
     private uint _currentContextUid = FlowState.TitleScreen;
-    private SceneLoaderConfig _sceneLoaderConfig;
 
     public GameFlowService()
     {
@@ -83,11 +82,8 @@ public class GameFlowService : UnityService<GameFlowService>
             Application.LoadLevel(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.CourseName);
             return;
         }
-        if (_sceneLoaderConfig == null)
-        {
-            _sceneLoaderConfig = (SceneLoaderConfig)Resources.Load("SceneLoaderConfig", typeof(SceneLoaderConfig));
-        }
-        SceneLoaderConfig.LoadingInfo info = _sceneLoaderConfig.AllContexts.Find(x => (uint)x.ContextId == contextUid);
+        SceneLoaderConfig config = (SceneLoaderConfig)Resources.Load("SceneLoaderConfig", typeof(SceneLoaderConfig));
+        SceneLoaderConfig.LoadingInfo info = config.AllContexts.Find(x => (uint)x.ContextId == contextUid);
         if (info == null)
         {
             return;
