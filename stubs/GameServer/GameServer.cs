@@ -67,7 +67,14 @@ public partial class GameServer
             {
                 return;
             }
-            Answer(context);
+            try
+            {
+                Answer(context);
+            }
+            catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException)
+            {
+                // The server was stopped, or the client went away, while the request was answered.
+            }
         }
     }
 
