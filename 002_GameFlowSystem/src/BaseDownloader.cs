@@ -102,14 +102,18 @@ public class BaseDownloader<T> : UnityService<T> where T : class, IUnityService
         // must resubscribe per download.
         if (OnDownloadCompleted != null)
         {
-            // A throwing listener is swallowed so the state still reaches Completed and the event
-            // is still cleared.
-            try
+            // A throwing listener is logged and the next one still runs, so the state still
+            // reaches Completed and every listener gets the result before the event is cleared.
+            foreach (Action<DownloadResult> listener in OnDownloadCompleted.GetInvocationList())
             {
-                OnDownloadCompleted(result);
-            }
-            catch (Exception)
-            {
+                try
+                {
+                    listener(result);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
 
             OnDownloadCompleted = null;
@@ -137,9 +141,10 @@ public class BaseDownloader<T> : UnityService<T> where T : class, IUnityService
 
     protected virtual bool IsDictionaryReady()
     {
-        // Stricter than CheckDictionaryStatus: lookups below need the remote dictionary too unless
-        // remote dictionaries are disabled.
-        return IsLocalDictionaryReady() && IsRemoteDctionaryReady();
+        // As CheckDictionaryStatus: lookups below need the remote dictionary too unless remote
+        // dictionaries are disabled, or it can't be had (offline, or its wait timed out, which
+        // marks the internet unreachable).
+        return IsLocalDictionaryReady() && (IsRemoteDctionaryReady() || UnityService<InternetChecker>.Instance.IsInternetNotReachable);
     }
 
     protected virtual bool IsLocalDictionaryReady()

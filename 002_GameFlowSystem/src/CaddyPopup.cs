@@ -133,16 +133,17 @@ public class CaddyPopup : BasePopup
     /// <param name="displayPosition">where on the screen should the popup be, at which height</param>
     public void ShowMessage(string msg, DisplayHeightPosition displayPosition = DisplayHeightPosition.Center, bool hideOnClick = true, float delay = 0f)
     {
+        // Queue the message to be displayed: one shown while another is displayed waits its turn.
+        if (_isDisplayed)
+        {
+            Messages.Enqueue(msg);
+            return;
+        }
+
         string text = Localization.instance.Get(msg);
         _hideOnClick = hideOnClick;
 
         Display(delay);
-
-        // Queue the message to be displayed
-        if (_isDisplayed)
-        {
-            Messages.Enqueue(msg);
-        }
 
         // Calculate the number of line
         Vector2 printedSize = MessageLabel.font.CalculatePrintedSize(text, false, UIFont.SymbolStyle.None);
@@ -204,12 +205,14 @@ public class CaddyPopup : BasePopup
 
     /// <summary>
     /// The panel is enabled only after the delay, and scale is reset so the open tween always
-    /// starts from zero.
+    /// starts from zero. Taps are ignored until then, so they can't hide a popup not yet open.
     /// </summary>
     private IEnumerator ShowPopupEnum(float delay)
     {
+        _blockInput = true;
         if (delay > 0)
             yield return new WaitForSeconds(delay);
+        _blockInput = false;
         Panel.enabled = true;
         transform.localScale = Vector3.zero;
         HOTween.To(transform, TransitionTime, new TweenParms().Prop("localScale", Vector3.one).Ease(TransitionEaseOpen));
@@ -227,19 +230,14 @@ public class CaddyPopup : BasePopup
             Callback = null;
         }
 
-        // The head is dropped before closing; once closed, the next queued key is shown centred
-        // with hideOnClick.
-        if (Messages.Count > 0)
-        {
-            Messages.Dequeue();
-        }
-
+        // Once closed, the next queued key is taken from the queue and shown centred with
+        // hideOnClick.
         HOTween.To(transform, TransitionTime, new TweenParms().Prop("localScale", Vector3.zero).Ease(TransitionEaseClose).OnComplete(() => 
         {
 
             if (Messages.Count > 0)
             {
-                ShowMessage(Messages.Peek(), CaddyPopup.DisplayHeightPosition.Center, true);
+                ShowMessage(Messages.Dequeue(), CaddyPopup.DisplayHeightPosition.Center, true);
                 Log("Show_cb: " + Messages.Count);
             }
             else if (!_isDisplayed)

@@ -27,12 +27,12 @@ class DebugMenuPage6 : DebugMenuPageBase
 	#region Debug menu
 	
     /// <summary>
-    /// Subscribes to token updates on every open and never unsubscribes here, so reopening the page
-    /// adds another handler each time.
+    /// Subscribes to token updates on open, once however often the page is reopened.
     /// </summary>
     public override void OnOpen()
     {
 		PNService pnService = UnityService<PNService>.Instance;
+		pnService.OnDeviceTokenReceived -= OnTokenReceived;
 		pnService.OnDeviceTokenReceived += OnTokenReceived;
 		
 		TokenValueLabel.text = FormatToken( pnService.GetToken());

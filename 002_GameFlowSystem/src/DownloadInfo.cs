@@ -79,8 +79,8 @@ public class DownloadInfo
         for (int index = 0; index < _downloadInfo.Count; index++)
         {
             // Ratios are recomputed on every Add so they always sum to 1; example: sizes 30 and 70
-            // give 0.3 and 0.7. A total of zero makes them NaN or infinity.
-            _downloadInfo[index].DownloadSizeRatio = (float)_downloadInfo[index].DownloadBundleInfo.RemoteSize / totalSize;
+            // give 0.3 and 0.7. Sizes not yet known (a total of zero) weigh the bundles equally.
+            _downloadInfo[index].DownloadSizeRatio = totalSize > 0 ? (float)_downloadInfo[index].DownloadBundleInfo.RemoteSize / totalSize : 1f / _downloadInfo.Count;
         }
     }
 

@@ -138,8 +138,9 @@ public class LeaderboardWidget : LeaderboardWidgetBase<ShortLeaderboardDisplayIt
 		ConvertFromLeaderboardScore(myEntry.Value, out score, out points);
 
 
-        // Only done for a hole, where _level is set; course view from a menu leaves it null.
-        if (_level != null)
+        // Only done for a hole's leaderboard, where _level is set; a course's total hits are not
+        // one hole's.
+        if (_level != null && !LoadCourseLb)
         {
             GOLF1676Fix(score, _level.LevelNumber);
         }

@@ -427,8 +427,8 @@ public abstract class LeaderboardWidgetBase<T> : MonoBehaviour
             
             // Linear estimate: the score gap divided by the score per remaining rank. E.g. last
             // value 1000, our 400, max 10, list count 4: 1000/(10-3)=142, 600/142=4, clamped to
-            // 4..10. Integer division throws when the divisor is 0.
-            _mySlot.rank = (lastTopEntryValue - lbScore) / (lastTopEntryValue / (playerRankMax - (_playerSlots.Count - 1)));
+            // 4..10. A score per rank below 1 counts as 1.
+            _mySlot.rank = (lastTopEntryValue - lbScore) / Mathf.Max(1, lastTopEntryValue / (playerRankMax - (_playerSlots.Count - 1)));
 			// The result always lies between one past the last listed rank and the estimated
 			// total.
 			_mySlot.rank = Mathf.Clamp(_mySlot.rank.Value, playerRankMin, playerRankMax);

@@ -107,6 +107,10 @@ public class MapMenu : TopMenu
 	{
 		base.OnDestroy();
 		_instance = null;
+		// An interstitial still loading when the map goes must not call back into it.
+		Chartboost.didFailToLoadInterstitial -= ChartboostInterstitialFailedToLoad;
+		Chartboost.didDismissInterstitial -= ChartboostInterstitialDismissed;
+		Chartboost.didDisplayInterstitial -= ChartboostInterstitialDisplay;
 
 		for(int i = 0; i < LevelPrefabs.Count; i++)
 		{

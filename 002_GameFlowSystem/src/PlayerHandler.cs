@@ -98,8 +98,7 @@ public class PlayerHandler : BasePersistentHandler
         }
         else
         {
-            // UpdatePlayer does not flag a save, so an Id or Name change here is written only if
-            // another step flags one.
+            // UpdatePlayer flags a save when the Id or Name changes.
             this.UpdatePlayer(ref player, id, name);
         }
 
@@ -155,11 +154,13 @@ public class PlayerHandler : BasePersistentHandler
         if (!string.IsNullOrEmpty(id) && player.Id != id)
         {
             player.Id = id;
+            this.FlagForLocalSave();
         }
 
         if (!string.IsNullOrEmpty(name) && player.Name != name)
         {
             player.Name = name;
+            this.FlagForLocalSave();
         }
     }
 

@@ -295,6 +295,12 @@ public static class Util {
 					break;
 				}
 			}
+			catch (AmbiguousMatchException) {
+				// Overloads with this name: the name alone can't choose one, and a base type's
+				// method would be the wrong one.
+				Debug.LogError("Method '" + methodName + "' is ambiguous on " + metype);
+				return null;
+			}
 			catch (Exception) {
 	
 			}

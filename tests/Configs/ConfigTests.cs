@@ -170,6 +170,8 @@ public class ConfigTests : IDisposable
             Assert.True(RunUntil(() => results.Count == 3, 3 * 30));
             Assert.Equal(DownloadResult.Success, results[2]);
             Assert.True(internet.IsInternetNotReachable);
+            // Without the remote dictionary, the local one answers.
+            Assert.True(downloader.IsFileExisted("UnityClubConfig"));
         }
     }
 

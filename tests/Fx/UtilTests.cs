@@ -35,6 +35,17 @@ public class UtilTests : IDisposable
     {
     }
 
+    private class Overloaded : Base
+    {
+        private void Hidden(int times)
+        {
+        }
+
+        private void Hidden(string name)
+        {
+        }
+    }
+
     public UtilTests()
     {
         PlayerLoop.Reset();
@@ -138,6 +149,7 @@ public class UtilTests : IDisposable
     {
         Assert.Equal("Hidden", Util.GetMethod<Derived>("Hidden").Name);
         Assert.Null(Util.GetMethod<Derived>("Missing"));
+        Assert.Null(Util.GetMethod<Overloaded>("Hidden"));
 
         GameObject root = new GameObject("Root");
         GameObject mid = Node("Mid", root.transform, Vector3.zero);

@@ -6,7 +6,7 @@ namespace GameFlowSystem.Tests
     public class RunnableListTests
     {
         [Fact]
-        public void AddsRunFromTheNextFrameStopsInsideRunAreAllowedAndNestingThrows()
+        public void AddsRunFromTheNextFrameStopsInsideRunAreAllowedAndNestingThrowsOnlyOnce()
         {
             var domain = new Domain();
             var first = new RunnableProbe { RunnableList = domain.RunnableList };
@@ -21,6 +21,10 @@ namespace GameFlowSystem.Tests
 
             added.OnRun = () => domain.Run(0.02f);
             Assert.Throws<InvalidOperationException>(() => domain.Run(0.02f));
+            // The frame that threw has ended: the next one runs the list again.
+            added.OnRun = null;
+            domain.Run(0.02f);
+            Assert.Equal(3, added.Runs);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace GameFlowSystem.Tests
         }
 
         [Fact]
-        public void TwoFailingMembersFailTheGroupOnce()
+        public void TwoFailingMembersOrOneFailingBeforeCreationEndsFailTheGroupOnce()
         {
             var domain = new Domain();
             var group = new TaskHandleGroup(domain);
@@ -52,6 +52,14 @@ namespace GameFlowSystem.Tests
             second.TerminateTask(false);
             domain.Run(Frame);
             Assert.Equal(TaskHandle.Status.eFailed, group.TaskStatus);
+
+            var early = new TaskHandleGroup(domain);
+            var member = new MasterTaskHandle(domain);
+            early.Add(member);
+            member.TerminateTask(false);
+            domain.Run(Frame);
+            early.TerminateCreation();
+            Assert.Equal(TaskHandle.Status.eFailed, early.TaskStatus);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace GameFlowSystem.Tests
         private const float Frame = 0.02f;
 
         [Fact]
-        public void RunsOneTaskAtATimeHoldsWhilePausedAndFailsFlushedEntries()
+        public void RunsOneTaskAtATimeHoldsWhilePausedAndFailsFlushedEntriesAndFailedTasks()
         {
             var domain = new Domain();
             var queue = new TaskQueue(domain);
@@ -35,9 +35,9 @@ namespace GameFlowSystem.Tests
 
             queue.FlushPendingTasks();
             Assert.Equal(TaskHandle.Status.eFailed, thirdHandle.TaskStatus);
-            second.Handle.TerminateTask(true);
+            second.Handle.TerminateTask(false);
             domain.Run(Frame);
-            Assert.True(secondHandle.IsDone);
+            Assert.Equal(TaskHandle.Status.eFailed, secondHandle.TaskStatus);
             Assert.False(queue.AreTasksPending());
         }
     }

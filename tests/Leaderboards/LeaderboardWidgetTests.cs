@@ -77,12 +77,13 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
     }
 
     // The player's best on the hole, as the game posts it (0 hits: no score).
-    private static void Post(string playerId, int level, int hits, int points)
+    private static void Post(string playerId, int level, int hits, int points, bool course = false)
     {
         string me = WWWCache.Instance.LoginUserId;
         WWWCache.Instance.LoginUserId = playerId;
         PostScoreRequest post = new PostScoreRequest();
-        post.SetupRequest(LevelInfoExtension.RetrieveHoleLeaderboardName(level), LeaderboardLegacyConvertor.ToLbScore(hits, points), "");
+        post.SetupRequest(course ? CourseInfoExtension.RetrieveCourseLeaderboardName(GameProgressionMapSettings.Instance.GetCourseIndexByLevelNumber(level))
+            : LevelInfoExtension.RetrieveHoleLeaderboardName(level), LeaderboardLegacyConvertor.ToLbScore(hits, points), "");
         RequestResult? result = null;
         post.OnCompleted += (r, completed) => result = r;
         UnityService<WWWManager>.Instance.Commit(post);
@@ -107,10 +108,10 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         return widget;
     }
 
-    private LeaderboardWidget Show(int level, int nbSlots = 4)
+    private LeaderboardWidget Show(int level, int nbSlots = 4, bool course = false)
     {
         int fetches = _fetches.Count;
-        LeaderboardWidget widget = Open(level, nbSlots);
+        LeaderboardWidget widget = Open(level, nbSlots, course);
         GameServerFixture.Pump(() => _fetches.Count > fetches);
         return widget;
     }
@@ -211,7 +212,7 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
     }
 
     [Fact]
-    public void AHoleWithoutStoredHitsTakesThemFromMyOnlineScoreInTheSinglePlayerGameOnly()
+    public void AHoleWithoutStoredHitsTakesThemFromMyOnlineHoleScoreInTheSinglePlayerGameOnly()
     {
         Post(WWWCache.Instance.LoginUserId, 7, 6, 0);
         UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Daily;
@@ -219,6 +220,10 @@ public class LeaderboardWidgetTests : IClassFixture<GameServerFixture>, IDisposa
         Assert.Equal(0, _score.LevelShots[6]);
 
         UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.SinglePlayer;
+        // The course's leaderboard, open on the hole, holds the course's hits, not the hole's.
+        Post(WWWCache.Instance.LoginUserId, 7, 40, 0, true);
+        Show(7, course: true);
+        Assert.Equal(0, _score.LevelShots[6]);
         Show(7);
         Assert.Equal(6, _score.LevelShots[6]);
     }

@@ -7,7 +7,7 @@ using Xunit;
 public class CaddyPopupTests : TutorialScene
 {
     [Fact]
-    public void TheCaddySaysTheLocalizedMessageAfterItsDelayAndATapHidesItCallsBackAndShowsTheNextOne()
+    public void TheCaddySaysTheLocalizedMessageAfterItsDelayAndATapHidesItCallsBackAndShowsTheNextInTurn()
     {
         BuildCourse();
         CaddyPopup caddy = CaddyPopup.Instance;
@@ -21,24 +21,30 @@ public class CaddyPopupTests : TutorialScene
         Assert.Equal(2 * 32 + 280, caddy.Background.transform.localScale.y);
         Assert.Equal(1136 / 2 - 280, caddy.transform.localPosition.y);
 
-        PlayerLoop.Run(15);
+        PlayerLoop.Run(11);
+        // A tap before it opens is ignored.
+        Tap();
         Assert.False(caddy.IsPanelEnable);
         PlayerLoop.Run(9);
         Assert.True(caddy.IsPanelEnable);
+        Assert.Equal(0, calls);
         Assert.InRange(caddy.transform.localScale.x, 0.05f, 0.95f);
         PlayerLoop.Run(10);
         Assert.Equal(Vector3.one, caddy.transform.localScale);
 
-        // A message while one is shown replaces its text and waits its turn; a tap shows it again, centred.
+        // Messages while one is shown wait their turn; each tap shows the next one, centred.
         caddy.ShowMessage("id_ftue_keep_going", CaddyPopup.DisplayHeightPosition.None);
         caddy.ShowMessage("id_ftue_pull_use_grid", CaddyPopup.DisplayHeightPosition.None);
-        Assert.Equal(Text("id_ftue_pull_use_grid"), caddy.MessageLabel.text);
+        Assert.Equal(Text("id_ftue_pull_aim_fairway"), caddy.MessageLabel.text);
         Tap();
         Assert.Equal(1, calls);
         PlayerLoop.Run(20);
         Assert.True(caddy.IsDisplay);
-        Assert.Equal(Text("id_ftue_pull_use_grid"), caddy.MessageLabel.text);
+        Assert.Equal(Text("id_ftue_keep_going"), caddy.MessageLabel.text);
         Assert.Equal(40f, caddy.transform.localPosition.y);
+        Tap();
+        PlayerLoop.Run(20);
+        Assert.Equal(Text("id_ftue_pull_use_grid"), caddy.MessageLabel.text);
         Tap();
         PlayerLoop.Run(20);
         Assert.False(caddy.IsPopupShowing);

@@ -118,6 +118,7 @@ public class FtueTests : TutorialScene
         Assert.Contains(">1500<", File.ReadAllText(Path.Combine(folder, "Wallet.xml")));
         Assert.True(File.Exists(Path.Combine(folder, "PowerUpInventory.xml")));
         Assert.Contains("<HasCompletedFtue>true<", File.ReadAllText(Path.Combine(folder, "PlayerStats.xml")));
+        Assert.Equal(Text("id_ftue_tutorial_complete"), Says());
         Tap();
 
         UnityService<TransientDataManager>.Instance.SetupLevel(GameProgressionMapSettings.Instance.GetFtueLevelInfo(), TransientDataManager.GameMode.SinglePlayer);

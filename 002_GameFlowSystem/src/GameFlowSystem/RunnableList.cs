@@ -36,8 +36,13 @@ namespace GameFlowSystem {
                 mNullPointerCount = 0;
             }
             
-            RunList (mMainRunnableList);
-            mIsRunning = false;
+            // A runnable that throws still ends the pass, so the next frame runs the list again.
+            try {
+                RunList (mMainRunnableList);
+            }
+            finally {
+                mIsRunning = false;
+            }
         }
 
         /**

@@ -48,8 +48,9 @@ namespace GameFlowSystem {
             if (!mIsCreationDone) {
                 mIsCreationDone = true;
                 // Without this branch, a group whose members were all done before
-                // TerminateCreation would never finish, because no event would arrive.
-                if (mPendingTaskCount == 0) {
+                // TerminateCreation would never finish, because no event would arrive. A group
+                // that a member has already failed stays failed.
+                if (mPendingTaskCount == 0 && TaskStatus == TaskHandle.Status.eActive) {
                     SetDone ();
                 }
             }

@@ -88,9 +88,8 @@ namespace GameFlowSystem {
         }
 
         private void OnTaskStatusChanged (TaskHandle aTask) {
-            // The task *must* be done, if not, then something seriously went wrong,
-            // the task should not have called SetFailed ().
-            mClientTask.TerminateTask (true);
+            // The caller's handle ends as the task did, done or failed.
+            mClientTask.TerminateTask (aTask.IsDone);
             mClientTask = null;
             // A task that ends while the queue is paused gets back the pauses the queue gave it.
             for (uint i = 0; i < mPauseCounter; ++i) {
