@@ -92,8 +92,7 @@ public class BallCurve : MonoBehaviour
 	public void AdjustCurveSetting(float factor)
 	{
 		TrajectoryDeltaTime *= factor;
-		// Integer division truncates the factor, so a factor below 1 divides by zero.
-		VertexCountMin /= (int)factor;
+		VertexCountMin = (int)(VertexCountMin / factor);
 	}
 
 	// Return true if curve can be changed
@@ -140,8 +139,8 @@ public class BallCurve : MonoBehaviour
 			vertex = Mathf.CeilToInt(_airTime / TrajectoryDeltaTime);
 			deltaTime = TrajectoryDeltaTime;
 
-			// In segment mode each vertex maps to one pooled renderer, so the count cannot exceed
-			// the pool size.
+			// In segment mode each segment between two vertices maps to one pooled renderer, so the
+			// count is capped by the pool size.
 			if ( _useOptimalTarget && vertex > MaxVertexCount ) {
 				vertex = MaxVertexCount;
 			}
@@ -177,9 +176,9 @@ public class BallCurve : MonoBehaviour
 			// skips the rising part of the arc, which also starts below that height.
 			if (_trajectory.ApexReached && nextPos.y < _targetAboveGroundPos.y)
 			{
-				// Storing j here makes the disable loop below switch off every segment from this
-				// one onward.
-				vertex = j;
+				// The landing point becomes vertex j, so the disable loop below switches off every
+				// segment after the one ending there.
+				vertex = j + 1;
 				Vector3 groundInterPos;
 				Vector3 normalizedDir = (oldPos - nextPos).normalized;
 				// The last point is snapped to where the segment crosses the horizontal plane at
@@ -198,8 +197,8 @@ public class BallCurve : MonoBehaviour
 
 				/* Set vertex & position */
 				if (!_useOptimalTarget) {
-					_lineRenderer.Keys.ElementAt(0).SetPosition(j - 1, groundInterPos);
-					_lineRenderer.Values.ElementAt(0).SetPosition(j - 1, groundInterPos);
+					_lineRenderer.Keys.ElementAt(0).SetPosition(j, groundInterPos);
+					_lineRenderer.Values.ElementAt(0).SetPosition(j, groundInterPos);
 					_lineRenderer.Keys.ElementAt(0).SetVertexCount(vertex);
 					_lineRenderer.Values.ElementAt(0).SetVertexCount(vertex);
 				}
@@ -237,10 +236,10 @@ public class BallCurve : MonoBehaviour
 			oldPos = nextPos;
 		}
 
-		// Disable other lineRender
+		// Disable other lineRender: vertex points make vertex - 1 segments
 		if (_useOptimalTarget) {
 			for (int i = 0; i < _lineRenderer.Count; i++) {
-				if (i < vertex) {
+				if (i < vertex - 1) {
 					_lineRenderer.Keys.ElementAt(i).enabled = true;
 				} else {
 					_lineRenderer.Keys.ElementAt(i).enabled = false;

@@ -5,14 +5,15 @@ public class ButtonInfo
     public UIImageButton Button;
     public UILabel Label;
     public Vector3 LabelPos = Vector3.zero;
+    public float LabelMaxScale;
     public UISprite Icon;
     public int Index;
 
     private Transform _buttonTransform;
 
     /// <summary>
-    /// Label and icon are optional; LabelPos keeps the authored label position so ShowButton can
-    /// restore it.
+    /// Label and icon are optional; LabelPos and LabelMaxScale keep the authored label position and
+    /// maximum scale so ShowButton can restore them.
     /// </summary>
     public void Init(Transform transform, string buttonName)
     {
@@ -23,6 +24,7 @@ public class ButtonInfo
         if (Label != null)
         {
             LabelPos = Label.transform.localPosition;
+            LabelMaxScale = Label.maxScaleWhenShrinkToFit;
         }
 
         Transform iconTransform = Button.transform.FindChild("Icon");
@@ -49,9 +51,7 @@ public class ButtonInfo
             if (buttontextOnTwoLine)
             {
                 Label.maxLineCount = 2;
-                // The scale halves on every two-line call, e.g. 40, then 20, then 10; nothing here
-                // restores it.
-                Label.maxScaleWhenShrinkToFit /= 2;
+                Label.maxScaleWhenShrinkToFit = LabelMaxScale / 2;
             }
 
             Label.text = buttonText.ToUpper( );

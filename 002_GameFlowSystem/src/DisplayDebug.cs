@@ -13,6 +13,11 @@ public class DisplayDebug : MonoBehaviour
         Application.RegisterLogCallback(HandleLog);
     }
 
+    void OnDestroy()
+    {
+        Application.RegisterLogCallback(null);
+    }
+
     void HandleLog(string logString, string stackTrace, LogType type)
     {
         debugText.text = Time.time + " " + logString + " " + type.ToString() + "\n" + stackTrace;

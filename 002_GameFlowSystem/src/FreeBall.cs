@@ -69,11 +69,9 @@ public class FreeBall : MonoBehaviour
 
 	public bool IsMoving()
 	{
-		// Only positive velocity components count, so a ball moving in a negative direction
-		// reports false.
-		return rigidbody.velocity.x >= .2f ||
-				rigidbody.velocity.y >= .2f ||
-				rigidbody.velocity.z >= .2f;
+		return Mathf.Abs(rigidbody.velocity.x) >= .2f ||
+				Mathf.Abs(rigidbody.velocity.y) >= .2f ||
+				Mathf.Abs(rigidbody.velocity.z) >= .2f;
 	}
 
 	public void Reset()

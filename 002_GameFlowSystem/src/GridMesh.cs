@@ -253,8 +253,8 @@ public class GridMesh : MonoBehaviour
 		_currentSettingIndex = currentSettingIndex;
 		// Uses UnitSize from the last build of the chosen setting, which Start has already made.
 		// For example, distance 2.5 with UnitSize.y 0.1 and ExtendedHeight 1 gives 25 + 1 = 26
-		// rows.
-		GridHeight = Mathf.CeilToInt(distance / (UnitSize.y)) + ExtendedHeight;
+		// rows. At least two rows are kept, as InitGrid divides by GridHeight - 1.
+		GridHeight = Mathf.Max(Mathf.CeilToInt(distance / (UnitSize.y)) + ExtendedHeight, 2);
 		
 		InitGrid();
 	}

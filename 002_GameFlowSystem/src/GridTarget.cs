@@ -80,14 +80,12 @@ public class GridTarget : BaseTarget<GridTarget>
 		int segmentSize = 2 + 2 * _gridMesh.GridSmoothingFactor;
 		int currentParticleIndex = 0;
 
-		for(int j = 0; j < _gridMesh.GridHeight; j++)
+		for(int j = 0; j < _gridMesh.GridWidth; j++)
 		{
 			for(int i = 0; i < maxVertices; i += segmentSize)
 			{
 				int index = j * maxVertices + i;
-				int nextIndex = index + segmentSize;
-				if(index >= _worldCoordMeshVertices.Length || nextIndex >= _worldCoordMeshVertices.Length ||
-				   currentParticleIndex >= particles.Length)
+				if(index >= _worldCoordMeshVertices.Length || currentParticleIndex >= particles.Length)
 				{
 					break;
 				}

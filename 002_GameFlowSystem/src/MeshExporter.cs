@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -30,15 +31,15 @@ public class MeshExporter : MonoBehaviour
 			
 			sb.Append("g ").Append(mf.name).Append("\n");
 			foreach(Vector3 v in m.vertices) {
-					sb.Append(string.Format("v {0} {1} {2}\n",v.x,v.y,v.z));
+					sb.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n",v.x,v.y,v.z));
 			}
 			sb.Append("\n");
 			foreach(Vector3 v in m.normals) {
-					sb.Append(string.Format("vn {0} {1} {2}\n",v.x,v.y,v.z));
+					sb.Append(string.Format(CultureInfo.InvariantCulture, "vn {0} {1} {2}\n",v.x,v.y,v.z));
 			}
 			sb.Append("\n");
 			foreach(Vector3 v in m.uv) {
-					sb.Append(string.Format("vt {0} {1}\n",v.x,v.y));
+					sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n",v.x,v.y));
 			}
 			for (int material=0; material < m.subMeshCount; material ++) {
 					sb.Append("\n");

@@ -18,9 +18,9 @@ public class TextureScroller : MonoBehaviour {
 	private Vector2 _uvOffset = Vector2.zero;
 
 	void Update() {
-		// When the slide time runs out, this snaps to the exact target and stops the repeating
-		// UpdateUvOffset.
-		if (_slideTimeRemain > 0f) {
+		// When the slide time runs out (at once for a zero duration), this snaps to the exact
+		// target and stops the repeating UpdateUvOffset.
+		if (IsInvoking("UpdateUvOffset")) {
 			_slideTimeRemain -= Time.deltaTime;
 			if (_slideTimeRemain <= 0f) {
 				_slideTimeRemain = 0;

@@ -12,11 +12,9 @@ public class TintMirrorWater : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	    if (renderer != null) {
-			// Unlike TintMirrorUnlitElements, CurrentLevelInfo is not null-checked here, and the
-			// course lookup runs even on non-mirror levels.
 			LevelInfo levelInfo = UnityService<TransientDataManager>.Instance.CurrentLevelInfo;
-			CourseInfo courseInfo = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetCourseInfoByLevelNumber(levelInfo.LevelNumber);
-			if (levelInfo.IsMirror) {
+			if (levelInfo != null && levelInfo.IsMirror) {
+				CourseInfo courseInfo = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetCourseInfoByLevelNumber(levelInfo.LevelNumber);
 				// An all-zero OverwriteTint means no override, so the course WaterTint is used.
 				if (OverwriteTint != new Vector4(0f,0f,0f,0f)) {
 					renderer.sharedMaterials[MaterialIndex].SetVector("_WaterColor", OverwriteTint);

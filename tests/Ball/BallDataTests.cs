@@ -99,8 +99,9 @@ public class BallDataTests : IDisposable
         ManagerSingleton<PowerUpManager>.Instance.Activate(PowerUpType.PowerShot);
         Assert.True(curve.SetupCurve(Vector3.zero, new Vector3(0f, 7f, 100f), 0.5f, club, 100f));
         points = Field<Vector3[]>(line, "positions");
-        Assert.Equal(6, points.Length);
-        Assert.Equal(7.5f, points[5].y, 3);
+        Assert.Equal(7, points.Length);
+        Assert.True(points[5].y > 7.5f);
+        Assert.Equal(7.5f, points[6].y, 3);
         Assert.Equal(Color.red, Field<Color>(line, "startColor"));
     }
 
@@ -119,11 +120,11 @@ public class BallDataTests : IDisposable
             Assert.Equal(15, segments.Length);
 
             curve.SetupCurve(Vector3.zero, new Vector3(0f, 0f, 150f), 0.5f, new Club(), 150f);
-            // 4.2 s in the air at a 2.75 s step: two segments shown, the others hidden and cleared.
-            Assert.Equal(2, segments.Count(s => s.enabled));
+            // 4.2 s in the air at a 2.75 s step: two points, so one segment shown, the others hidden and cleared.
+            Assert.Equal(1, segments.Count(s => s.enabled));
             Assert.Equal(Vector3.zero, Field<Vector3[]>(segments[0], "positions")[0]);
             Assert.True(Field<Vector3[]>(segments[0], "positions")[1].z > 50f);
-            Assert.All(segments.Skip(2), s => Assert.Equal(new[] { Vector3.zero, Vector3.zero }, Field<Vector3[]>(s, "positions")));
+            Assert.All(segments.Skip(1), s => Assert.Equal(new[] { Vector3.zero, Vector3.zero }, Field<Vector3[]>(s, "positions")));
         }
         finally
         {

@@ -41,6 +41,7 @@ public class GroundAndPowerUpTests : IDisposable
         ball.Reset();
         ball.Up();
         PlayerLoop.Frame(0.02f);
+        Assert.True(ball.IsMoving());
         TerrainManager.Instance.TouchGround(TerrainManager.GroundType.Water, go.transform.position);
         Assert.True(body.isKinematic);
         Assert.False(ball.IsMoving());

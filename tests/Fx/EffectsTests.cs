@@ -269,19 +269,24 @@ public class EffectsTests : IDisposable
             p.Y_Pos_Min = 0f;
             p.Y_Pos_Max = 10f;
         });
+        // Without a target it switches its own object off, and keeps checking while off.
+        GameObject self = new GameObject("Self");
+        Placed<PlayFXOnlyInRange>(self, p => p.Y_Pos_Max = 10f);
 
-        go.transform.position = new Vector3(0f, 5f, 0f);
+        go.transform.position = self.transform.position = new Vector3(0f, 5f, 0f);
         PlayerLoop.Frame(0.1f);
         Assert.True(particles.isPlaying);
         Assert.True(target.activeSelf);
-        go.transform.position = new Vector3(0f, 10f, 0f);
+        go.transform.position = self.transform.position = new Vector3(0f, 10f, 0f);
         PlayerLoop.Frame(0.1f);
         Assert.False(particles.isPlaying);
         Assert.False(target.activeSelf);
-        go.transform.position = new Vector3(0f, 9f, 0f);
+        Assert.False(self.activeSelf);
+        go.transform.position = self.transform.position = new Vector3(0f, 9f, 0f);
         PlayerLoop.Frame(0.1f);
         Assert.True(particles.isPlaying);
         Assert.True(target.activeSelf);
+        Assert.True(self.activeSelf);
     }
 
     [Fact]

@@ -67,6 +67,12 @@ public class GuidesTests : IDisposable
         ManagerSingleton<SimulationStats>.Instance.UpdateToHoleInfoThisShot();
         grid.Show();
         Assert.Same(mesh.RegularGridSettings[1], mesh.CurrentSetting);
+
+        // A zero distance still builds two rows, so the next build is sized by its distance again.
+        mesh.UpdateGridMesh(0f);
+        Assert.Equal(2, mesh.GridHeight);
+        mesh.UpdateGridMesh(4f);
+        Assert.True(mesh.GridHeight > 2);
     }
 
     [Fact]

@@ -95,6 +95,8 @@ public class CaddyPopupTests : TutorialScene
         Assert.Equal(new Vector3(5f, 0f, 0f), label.transform.localPosition);
         Assert.Equal(2, label.maxLineCount);
         Assert.Equal(20f, label.maxScaleWhenShrinkToFit);
+        info.ShowButton("ok", 2, true);
+        Assert.Equal(20f, label.maxScaleWhenShrinkToFit);
         Assert.False(icon.activeSelf);
         info.ShowIcon("coin");
         Assert.True(icon.activeSelf);
