@@ -837,12 +837,12 @@ public class EndOfHoleResultMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades the results panel but continues into the medal panel via OnHideRewardComplete.
+    /// Fades the reward panel and continues into the medal panel via OnHideRewardComplete.
     /// </summary>
     private void OnContinueToMedalSelected()
     {
         this.ContinueButtonMessage.enabled = false;
-        HOTween.To(this.GameResultsPanel, 0.5f, new TweenParms().Prop("alpha", 0f).OnComplete(new TweenDelegate.TweenCallback(this.OnHideRewardComplete)));
+        HOTween.To(this.GameBettingRewardPanel, 0.5f, new TweenParms().Prop("alpha", 0f).OnComplete(new TweenDelegate.TweenCallback(this.OnHideRewardComplete)));
     }
 
     private void OnScoreInformationSelected()

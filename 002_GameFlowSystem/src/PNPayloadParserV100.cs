@@ -317,11 +317,11 @@ public class PNPayloadParserV100 : MenuBadgeManager.PayloadParser
 						}
 						else
 						{
-							// With a message present, the ranked completion feedback is used for
-							// friendly matches as well.
-							UnityService<FeedbackManager>.Instance.AddRankedMatchCompleteFeedback(responsePlayer, message);
+							UnityService<FeedbackManager>.Instance.AddFriendlyMatchCompleteFeedback(responsePlayer, message);
 						}
 					}
+
+					result.Finish();
 				});
 
 			RetrievePlayerInfo(daction, opponentId);

@@ -480,6 +480,8 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
         // This flag has to be set before SetMatchList runs, so that it skips cancelling matches
         // and pending-request upkeep during the sweep.
         _processingGhostMatches = true;
+        _ghostMatchesLastRetrieval = 0.0f;
+        _ghostMatchesTotalRefund = 0;
 
         if (result == RequestResult.Success && request.RequestTurnBasedMatches.Content != null)
         {

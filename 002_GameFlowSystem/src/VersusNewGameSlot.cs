@@ -140,6 +140,7 @@ public class VersusNewGameSlot : MonoBehaviour
 
         // Init always leaves the card front side up.
         BackInfo.SetActive(false);
+        FrontInfo.SetActive(true);
 
         // Instantiate specific material when needed (avoid modifying illustration of the other slots).
         if (_specificMaterial == null)

@@ -70,5 +70,14 @@ public class CardTests : VersusTest
         PlayerLoop.Run(10);
         card.FrontInfo.SendMessage("OnClick");
         Assert.Equal(2, picked);
+
+        // Set up again while flipped to its back: the card is front side up and a tap picks it.
+        card.FrontInfo.transform.Find("InfoButton").SendMessage("OnClick");
+        Pump(() => card.BackInfo.activeSelf && !card.FrontInfo.activeSelf);
+        PlayerLoop.Run(10);
+        card.Init(vip, Vector3.zero);
+        picked = -1;
+        card.FrontInfo.SendMessage("OnClick");
+        Assert.Equal(2, picked);
     }
 }

@@ -260,8 +260,19 @@ public class MatchTests : VersusTest
         Matches.GetAllMatches();
         Matches.GetAndProcessActiveGhostMatches();
         Pump(() => processed);
-        Matches.GhostMatchesProcessed -= onProcessed;
         Assert.Equal(coins + 100, Coins);
+
+        // A second sweep in the same session waits for its own match data: the new ghost is paid back too.
+        string second = Challenge(ivy, jack, Holes(8));
+        Join(jack, second);
+        Matches.LeaveMatch(second);
+        Pump(() => Matches.GetMatch(second) == null);
+        Login(ivy);
+        processed = false;
+        Matches.GetAndProcessActiveGhostMatches();
+        Pump(() => processed);
+        Matches.GhostMatchesProcessed -= onProcessed;
+        Assert.Equal(coins + 200, Coins);
     }
 
     [Fact]
