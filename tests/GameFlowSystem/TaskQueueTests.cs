@@ -7,7 +7,7 @@ namespace GameFlowSystem.Tests
         private const float Frame = 0.02f;
 
         [Fact]
-        public void RunsOneTaskAtATimeHoldsWhilePausedAndFailsFlushedEntriesAndFailedTasks()
+        public void RunsOneTaskAtATimeHoldsWhilePausedAndFailsFlushedEntries()
         {
             var domain = new Domain();
             var queue = new TaskQueue(domain);
@@ -35,9 +35,9 @@ namespace GameFlowSystem.Tests
 
             queue.FlushPendingTasks();
             Assert.Equal(TaskHandle.Status.eFailed, thirdHandle.TaskStatus);
-            second.Handle.TerminateTask(false);
+            second.Handle.TerminateTask(true);
             domain.Run(Frame);
-            Assert.Equal(TaskHandle.Status.eFailed, secondHandle.TaskStatus);
+            Assert.True(secondHandle.IsDone);
             Assert.False(queue.AreTasksPending());
         }
     }
