@@ -2,6 +2,7 @@
 #define TERRAIN_DEBUG_ON
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -89,16 +90,21 @@ public class DiagnosticsTests : IDisposable
         {
             GameObject rock = new GameObject("Rock");
             Mesh mesh = new Mesh();
-            mesh.vertices = new[] { Vector3.zero, Vector3.right, Vector3.up };
+            mesh.vertices = new[] { Vector3.zero, new Vector3(0.5f, 0f, 0f), Vector3.up };
             mesh.normals = new[] { Vector3.back, Vector3.back, Vector3.back };
             mesh.uv = new[] { Vector2.zero, Vector2.right, Vector2.up };
             mesh.triangles = new[] { 0, 2, 1 };
             rock.AddComponent<MeshFilter>().sharedMesh = mesh;
             rock.AddComponent<MeshRenderer>().sharedMaterial = (Material)Resources.Load("Fx/Stone", typeof(Material));
 
+            // A device whose numbers use a decimal comma still writes the file's points.
+            CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            CultureInfo.CurrentCulture = comma;
             rock.AddComponent<MeshExporter>().ExportMesh();
+            CultureInfo.CurrentCulture = culture;
 
-            Assert.Equal("g Rock\nv 0 0 0\nv 1 0 0\nv 0 1 0\n\nvn 0 0 -1\nvn 0 0 -1\nvn 0 0 -1\n\nvt 0 0\nvt 1 0\nvt 0 1\n"
+            Assert.Equal("g Rock\nv 0 0 0\nv 0.5 0 0\nv 0 1 0\n\nvn 0 0 -1\nvn 0 0 -1\nvn 0 0 -1\n\nvt 0 0\nvt 1 0\nvt 0 1\n"
                 + "\nusemtl Stone\nusemap Stone\nf 1/1/1 3/3/3 2/2/2\n", File.ReadAllText(Path.Combine(folder, "Rock.obj")));
         }
         finally
