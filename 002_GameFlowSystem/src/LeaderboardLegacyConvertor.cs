@@ -26,11 +26,6 @@ public static class LeaderboardLegacyConvertor
         return new KeyValuePair<int, int>(hits - (isCourse ? CoursePar(course) : level.Par), lbScore % PointsRange);
     }
 
-    public static int GolfScoreToCourseHits(int? golfScore, CourseInfo course)
-    {
-        return golfScore != null ? golfScore.Value + CoursePar(course) : 0;
-    }
-
     public static int GolfScoreToLevelHits(int? golfScore, LevelInfo level)
     {
         return golfScore != null ? golfScore.Value + level.Par : 0;

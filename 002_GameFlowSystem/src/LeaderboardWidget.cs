@@ -194,7 +194,7 @@ public class LeaderboardWidget : LeaderboardWidgetBase<ShortLeaderboardDisplayIt
         // In Classic mode, a hole with no stored shot count is backfilled from the online score.
         if (UnityService<TransientDataManager>.Instance.CurrentGameMode == TransientDataManager.GameMode.SinglePlayer && UnityService<PersistentManager>.Instance.ProfilePlayerScore.LevelShots[levelNumber - 1] == 0)
         {
-            int shots = LoadCourseLb ? LeaderboardLegacyConvertor.GolfScoreToCourseHits(score, _course) : LeaderboardLegacyConvertor.GolfScoreToLevelHits(score, _level);
+            int shots = LeaderboardLegacyConvertor.GolfScoreToLevelHits(score, _level);
             UnityService<PersistentManager>.Instance.ProfilePlayerScore.LevelShots[levelNumber - 1] = shots;
         }
 	}
