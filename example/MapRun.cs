@@ -1,6 +1,6 @@
 // "--map <name> [<holes>]": logged in as <name> with the first <holes> (default 1) of course 1 unlocked, the
 // game flow goes from the main menu to the map, which loads the map scene, built here as its scene file would
-// hold it (as tests/Map/MapScene.cs, without friends' pictures); the map is logged, then the course selection opened and
+// hold it (the map tests build it too); the map is logged, then the course selection opened and
 // closed and the last unlocked hole picked, as a player taps them; backing out to the map, the profile goes online
 // too, where the friends' maps show it.
 using System;
@@ -104,6 +104,11 @@ public class MapRun : MenuHook
             MapLevelController level = hole.AddComponent<MapLevelController>();
             level.LockedGO = Child(hole, "Lock");
             level.Stars = new[] { Child(hole, "Star1"), Child(hole, "Star2"), Child(hole, "Star3") };
+            level.FriendPictures = new WebImageDisplay[3];
+            for (int j = 0; j < 3; j++)
+            {
+                level.FriendPictures[j] = Child(hole, "Friend" + j).AddComponent<WebImageDisplay>();
+            }
             menu.LevelPrefabs.Add(level);
         }
         root.SetActive(true);

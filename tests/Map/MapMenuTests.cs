@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// The course map as the program runs it: a UnityServiceManager with the game's services, the map scene
-/// (MapScene) entered from a context of the game flow, frames run by the player loop.
+/// (the example's MapRun.Build) entered from a context of the game flow, frames run by the player loop.
 /// </summary>
 public class MapMenuTests : IClassFixture<GameServerFixture>, IDisposable
 {
@@ -81,7 +81,7 @@ public class MapMenuTests : IClassFixture<GameServerFixture>, IDisposable
         UnityService<GameFlowService>.Instance.ClearNavigationStack();
         GoTo(previous);
         GoTo(GameFlowContextGroup.ContextID.Map);
-        MapMenu map = MapScene.Build();
+        MapMenu map = MapRun.Build();
         PlayerLoop.Frame();
         return map;
     }
