@@ -31,8 +31,7 @@ namespace U3DXT.iOS.Native.UIKit
             {
                 // Unchecked cast: native values other than 0 or 1 become unnamed enum values, so
                 // switches need a default case.
-                int value = UP_UIDevice_get_userInterfaceIdiom(Uuid);
-                return (UIUserInterfaceIdiom) value;
+                return (UIUserInterfaceIdiom) UP_UIDevice_get_userInterfaceIdiom(Uuid);
             }
         }
 
