@@ -198,10 +198,10 @@ namespace UnityEngine
                 return false;
             Vector3 n = Vector3.zero;
             n[axis] = d[axis] > 0f ? -1f : 1f;
-            Vector3 s3 = transform.lossyScale;
+            Vector3 scale = transform.lossyScale;
             hit.distance = near;
             hit.point = ray.GetPoint(near);
-            hit.normal = transform.TransformDirection(new Vector3(n.x / s3.x, n.y / s3.y, n.z / s3.z)).normalized;
+            hit.normal = transform.TransformDirection(new Vector3(n.x / scale.x, n.y / scale.y, n.z / scale.z)).normalized;
             return true;
         }
     }
