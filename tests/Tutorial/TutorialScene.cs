@@ -76,7 +76,7 @@ public abstract class TutorialScene : IDisposable
     }
 
     /// <summary>
-    /// A press on the screen, held for one frame.
+    /// A press on the screen, held for two frames.
     /// </summary>
     protected static void Tap()
     {
