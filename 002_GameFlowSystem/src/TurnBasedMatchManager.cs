@@ -109,7 +109,7 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
     private int _ghostMatchesTotalRefund = 0;
     private float _ghostMatchesLastRetrieval = 0.0f;
     private float _ghostMatchesNextClearTime = 0.0f;
-    private int counter;
+    private int _matchDataReplyCount;
     private List<TurnBasedMatch> _ghostMatchesToClear = new List<TurnBasedMatch>();
 
     #region Events
@@ -746,7 +746,7 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
         List<string> matchesToRemove = new List<string>();
         foreach (TurnBasedMatch match in matchList.Result)
         {
-            bool removeMatch = true;
+            bool keepMatch = true;
             // Here the flag is true for matches that are kept. Matches the local player declined,
             // left or finished are removed instead.
             if (match.MatchStatus == "Closed" || match.MatchStatus == "Opened" || match.MatchStatus == "WaitingInvitees")
@@ -756,10 +756,10 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
                     state == TurnBasedMatchManager.MatchState.ILeft ||
                     state == TurnBasedMatchManager.MatchState.IFinished)
                 {
-                    removeMatch = false;
+                    keepMatch = false;
                 }
 
-                if (removeMatch)
+                if (keepMatch)
                 {
                     UpdateMatch(match, false);
                     OnMatchScoresChanged(match);
@@ -803,7 +803,7 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
 
     void OnGetMatchDataCompleted(RequestResult result, OVOGetMatchDataRequest request)
     {
-        counter++;
+        _matchDataReplyCount++;
 
         if (result == RequestResult.Success)
         {
@@ -1097,9 +1097,9 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
             match.Data.Data.LastLevelReplayDeflatedInBase64 = ReplayDataUtils.GetDeflatedBase64(dehydratedReplay);
         }
 
-        string playerId = match.GetNextParticipantIdFromPlayerId(WWWCache.Instance.LoginUserId);
+        string nextParticipantId = match.GetNextParticipantIdFromPlayerId(WWWCache.Instance.LoginUserId);
         TurnBasedMatchSummary summary = new TurnBasedMatchSummary();
-        string opponentId = match.GetPlayerIdFromParticipantId(playerId);
+        string opponentId = match.GetPlayerIdFromParticipantId(nextParticipantId);
         // The relative score is taken for the next participant, who becomes the pending player in
         // the summary.
         int pendingRelativeScore = match.Data.Data.GetRelativeScoreForPlayerId(opponentId);
@@ -1124,10 +1124,10 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
         }
         else
         {
-            int pendingNextTurn = GetNextLevelToPlay(slotNum, opponentId);
+            int pendingNextLevel = GetNextLevelToPlay(slotNum, opponentId);
             summary.PendingParticipantNumLevelsInRound = match.CustomData.LevelsToPlay.Count;
             // this will be -1 if we are ending early! GetLevelOrderInMatch() for -1 == 0
-            summary.PendingParticipantLevelOrdinalToPlay = match.GetLevelOrderInMatch(pendingNextTurn); 
+            summary.PendingParticipantLevelOrdinalToPlay = match.GetLevelOrderInMatch(pendingNextLevel); 
         }
 
         summary.PendingParticipantRelativeScore = pendingRelativeScore;
@@ -1850,8 +1850,8 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
 
     public List<int> GetLevelsForMatch(VersusGameHoleSettings availableHoleSettings)
     {
-        List<int> retVal = new List<int>();
-        List<int> coursesNumber = new List<int>();
+        List<int> matchLevels = new List<int>();
+        List<int> courseIndexPool = new List<int>();
         List<ParType> parPool = new List<ParType>();
 
         // create a list for number of holes in each course
@@ -1864,7 +1864,7 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
             // of range.
             for (int j = 0; j < availableHoleSettings.HoleAmountPerCourse[i]; ++j)
             {
-                coursesNumber.Add(availableHoleSettings.AvailableCourses[i] - 1);
+                courseIndexPool.Add(availableHoleSettings.AvailableCourses[i] - 1);
             }
         }
 
@@ -1877,22 +1877,22 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
             }
         }
 
-        Utilities.Shuffle(coursesNumber);
+        Utilities.Shuffle(courseIndexPool);
         Utilities.Shuffle(parPool);
 
-        for (int i = 0; i < coursesNumber.Count; i++)
+        for (int i = 0; i < courseIndexPool.Count; i++)
         {
-            // find levels that are in the par type range and that are not already in retVal
-            List<LevelInfo> levelsThatMatchParType = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetCourseInfoByCourseIndex(coursesNumber[i]).Levels.FindAll(x => x.Par == (int)parPool[i] && (!retVal.Contains(x.LevelNumber)));
+            // find levels that are in the par type range and that are not already in matchLevels
+            List<LevelInfo> levelsThatMatchParType = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetCourseInfoByCourseIndex(courseIndexPool[i]).Levels.FindAll(x => x.Par == (int)parPool[i] && (!matchLevels.Contains(x.LevelNumber)));
             // select random level from that pool
-            retVal.Add(levelsThatMatchParType[UnityEngine.Random.Range(0, levelsThatMatchParType.Count)].LevelNumber);
+            matchLevels.Add(levelsThatMatchParType[UnityEngine.Random.Range(0, levelsThatMatchParType.Count)].LevelNumber);
         }
 
         // Levels are chosen in random order but stored in ascending order, so play goes through
         // them in level-number order.
-        retVal.Sort();
+        matchLevels.Sort();
 
-        return retVal;
+        return matchLevels;
     }
 
     public void ConfigureLevelWithSlotSettings(int slotNum, LevelInfo levelInfo)
