@@ -260,7 +260,7 @@ public class MarketingServices : UnityService<MarketingServices>
         LogEvent("monetization.store.complete_restore_purchase.all_items");
     }
 
-    public void LogVipMemebership()
+    public void LogVipMembership()
     {
         Dictionary<string, string> eventParams = new Dictionary<string, string>();
         eventParams.Add("VIP Membership", UnityService<PersistentManager>.Instance.ProfilePlayerStats.HasVipMembership.ToString());
@@ -311,10 +311,10 @@ public class MarketingServices : UnityService<MarketingServices>
     public bool LogFtueIfNotCompleted(FtueProgress.FunnelEvent step)
     {	
 		Dictionary<string,bool> progress = UnityService<PersistentManager>.Instance.ProfileFtue.SwrveEvents;
-		string step_str = step.ToString();
+		string stepName = step.ToString();
 		
 		// The indexer throws if the profile dictionary has no entry for this step name.
-		if(NFtueManager.Instance.InFtue && progress[step_str] == false)
+		if(NFtueManager.Instance.InFtue && progress[stepName] == false)
 		{
 			switch(step)
 			{
@@ -369,7 +369,7 @@ public class MarketingServices : UnityService<MarketingServices>
 			
 			// The flag is set even for steps with no matching case, so they are consumed without
 			// an event.
-			progress[step_str] = true;
+			progress[stepName] = true;
 			UnityService<PersistentManager>.Instance.Profile.FlagForSave(ProfileName.FtueProgress);
 			return true;
 		}
@@ -476,7 +476,7 @@ public class MarketingServices : UnityService<MarketingServices>
     }
 
     // Called when a single player game has been played - on game completed or failed screens
-    public void LogSinglePayerGamePlayed()
+    public void LogSinglePlayerGamePlayed()
     {
         Dictionary<string, string> eventParams = new Dictionary<string, string>();
         eventParams.Add("Single Player Games Played", UnityService<PersistentManager>.Instance.ProfilePlayerStats.GetSinglePlayerGamePlayed().ToString());
@@ -486,12 +486,12 @@ public class MarketingServices : UnityService<MarketingServices>
     // Called after each game mode has finished playing (no matter won or lost)
     public void LogGamePlayed()
     {
-        Dictionary<string, string> eventParams = new Dictionary<string, string>();
-
-        eventParams.Add("Games Played", UnityService<PersistentManager>.Instance.ProfilePlayerStats.GetTotalGamePlayed().ToString());
-        LogAttributes(eventParams);
-
         Dictionary<string, string> eventAttributes = new Dictionary<string, string>();
+
+        eventAttributes.Add("Games Played", UnityService<PersistentManager>.Instance.ProfilePlayerStats.GetTotalGamePlayed().ToString());
+        LogAttributes(eventAttributes);
+
+        Dictionary<string, string> eventParams = new Dictionary<string, string>();
         string gameModeName = UnityService<TransientDataManager>.Instance.CurrentGameMode.ToString();
 
         // Versus is reported as Friendly or Ranked. Other modes use the enum name.
@@ -507,9 +507,9 @@ public class MarketingServices : UnityService<MarketingServices>
             }
         }
 
-        eventAttributes.Add("Game Mode", gameModeName);
-        eventAttributes.Add("# Game Played", UnityService<PersistentManager>.Instance.ProfilePlayerStats.GetTotalGamePlayed().ToString());
-        LogEventWithParams("gameplay.game_played", eventAttributes);
+        eventParams.Add("Game Mode", gameModeName);
+        eventParams.Add("# Game Played", UnityService<PersistentManager>.Instance.ProfilePlayerStats.GetTotalGamePlayed().ToString());
+        LogEventWithParams("gameplay.game_played", eventParams);
 
     }
 
@@ -601,7 +601,7 @@ public class MarketingServices : UnityService<MarketingServices>
         LogAttributes(eventAttributes);
 
         // Load rewards acquired for each day
-        var betResults = new Dictionary<string, string>();
+        var rewardResults = new Dictionary<string, string>();
 
         DailyWeekTable.Day day = UnityService<DailyManager>.Instance.CurrentDaily.CurrentDay;
         List<DailyData> dailyDataListToUse = ConfigPattern<DailyDataSettings, DailySettings>.Instance.GetDailyDataListToUse(day);
@@ -610,10 +610,10 @@ public class MarketingServices : UnityService<MarketingServices>
         for (int i = 0; i < dailyDataListToUse.Count; i++)
         {
             bool rewardAcquired = UnityService<DailyManager>.Instance.CurrentDaily.RewardsAcquiredtIndex.Contains(i);
-            betResults.Add(dailyDataListToUse[i].TextLabelID, rewardAcquired ? "true" : "false");
+            rewardResults.Add(dailyDataListToUse[i].TextLabelID, rewardAcquired ? "true" : "false");
         }
 
-        LogEventWithParams("gameplay.daily_complete." + UnityService<DailyManager>.Instance.CurrentDaily.CurrentDay, betResults);
+        LogEventWithParams("gameplay.daily_complete." + UnityService<DailyManager>.Instance.CurrentDaily.CurrentDay, rewardResults);
     }
 
     /// <summary>
@@ -664,98 +664,98 @@ public class MarketingServices : UnityService<MarketingServices>
 
     public void LogBettingGamePaid(int gameTypeId)
     {
-        string paymentType = string.Empty;
+        string eventName = string.Empty;
         switch (gameTypeId)
         {
             // Only the hundreds from 100 to 1400 map to events. Any other id logs nothing.
             case 100:
                 {
-                    paymentType = "gameplay.betting.1_Blitz_Club";
+                    eventName = "gameplay.betting.1_Blitz_Club";
                     break;
                 }
 
             case 200:
                 {
-                    paymentType = "gameplay.betting.2_Knock_Out_Round";
+                    eventName = "gameplay.betting.2_Knock_Out_Round";
                     break;
                 }
 
             case 300:
                 {
-                    paymentType = "gameplay.betting.3_Rookie_Wagglers";
+                    eventName = "gameplay.betting.3_Rookie_Wagglers";
                     break;
                 }
 
             case 400:
                 {
-                    paymentType = "gameplay.betting.4_Coast_Circuit";
+                    eventName = "gameplay.betting.4_Coast_Circuit";
                     break;
                 }
 
             case 500:
                 {
-                    paymentType = "gameplay.betting.5_Highland_Cup";
+                    eventName = "gameplay.betting.5_Highland_Cup";
                     break;
                 }
 
             case 600:
                 {
-                    paymentType = "gameplay.betting.6_VIP_Highland_Cup";
+                    eventName = "gameplay.betting.6_VIP_Highland_Cup";
                     break;
                 }
 
             case 700:
                 {
-                    paymentType = "gameplay.betting.7_Trinity_Tour";
+                    eventName = "gameplay.betting.7_Trinity_Tour";
                     break;
                 }
 
             case 800:
                 {
-                    paymentType = "gameplay.betting.8_Tropic_Hotshots";
+                    eventName = "gameplay.betting.8_Tropic_Hotshots";
                     break;
                 }
 
             case 900:
                 {
-                    paymentType = "gameplay.betting.9_VIP_Tropic_Hotshots";
+                    eventName = "gameplay.betting.9_VIP_Tropic_Hotshots";
                     break;
                 }
 
             case 1000:
                 {
-                    paymentType = "gameplay.betting.10_Ireland_Eagles";
+                    eventName = "gameplay.betting.10_Ireland_Eagles";
                     break;
                 }
 
             case 1100:
                 {
-                    paymentType = "gameplay.betting.11_World_Aces";
+                    eventName = "gameplay.betting.11_World_Aces";
                     break;
                 }
 
             case 1200:
                 {
-                    paymentType = "gameplay.betting.12_VIP_World_Aces";
+                    eventName = "gameplay.betting.12_VIP_World_Aces";
                     break;
                 }
 
             case 1300:
                 {
-                    paymentType = "gameplay.betting.13_Global_Circuit";
+                    eventName = "gameplay.betting.13_Global_Circuit";
                     break;
                 }
 
             case 1400:
                 {
-                    paymentType = "gameplay.betting.14_VIP_Global_Circuit";
+                    eventName = "gameplay.betting.14_VIP_Global_Circuit";
                     break;
                 }
         }
 
-        if (!string.IsNullOrEmpty(paymentType))
+        if (!string.IsNullOrEmpty(eventName))
         {
-            LogEvent(paymentType);
+            LogEvent(eventName);
         }
     }
 
@@ -1024,10 +1024,10 @@ public class MarketingServices : UnityService<MarketingServices>
     #region ITEMS
     public void LogPowerUpUsed(PowerUpType powerUpType)
     {
-        string pName = powerUpType.ToString();
+        string powerUpName = powerUpType.ToString();
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("Name", pName);
+        param.Add("Name", powerUpName);
         LogEventWithParams("usage.power_up", param);
 
         Dictionary<string, string> eventAttributes = new Dictionary<string, string>();
@@ -1269,7 +1269,7 @@ public class MarketingServices : UnityService<MarketingServices>
         }
 
         // These attributes trigger campaigns and they have to be logged after a new campaign arrives from SWRVE server, that's why they are logged in the first menu where this happens
-        LogVipMemebership();
+        LogVipMembership();
         LogNotificationsEnabled();
         LogInFtue();
     }
@@ -1700,7 +1700,7 @@ public class MarketingServices : UnityService<MarketingServices>
     private void InitSwrve()
     {
         var swrveServiceObject = new GameObject("SwrveService");
-        _swrveService = swrveServiceObject.AddComponent<SwrveService>() as SwrveService;
+        _swrveService = swrveServiceObject.AddComponent<SwrveService>();
 
         swrveServiceObject.transform.parent = UnityServiceManager.Instance.transform;
 
@@ -1724,8 +1724,8 @@ public class MarketingServices : UnityService<MarketingServices>
 
     private void InitChartBoost()
     {
-        GameObject sc = Instantiate(Resources.Load("Chartboost")) as GameObject;
-        sc.transform.parent = UnityServiceManager.Instance.transform;
+        GameObject chartboostObject = Instantiate(Resources.Load("Chartboost")) as GameObject;
+        chartboostObject.transform.parent = UnityServiceManager.Instance.transform;
     }
 
     #endregion CHARTBOOST INIT
