@@ -39,7 +39,7 @@ public abstract class BasePopup : MonoBehaviour
             if (highestUICam == null)
                 highestUICam = cam;
 
-            if ((cam.gameObject.activeInHierarchy) && (cam.gameObject.layer == GameConst.kGameUILayerMask) && (cam.depth > highestUICam.depth))
+            if ((cam.gameObject.activeInHierarchy) && (cam.gameObject.layer == GameConst.kGameUILayer) && (cam.depth > highestUICam.depth))
                 highestUICam = cam;
         }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CurrentGroundInfo
 {
-    public int layer = GameConst.kFloorLayerMask;
+    public int layer = GameConst.kFloorLayer;
     public TerrainManager.GroundType type = TerrainManager.GroundType.Unknown;
     /// <summary>
     /// Reset leaves hit and forwardHit holding the previous raycast results, so check colliding and
@@ -44,7 +44,7 @@ public class CurrentGroundInfo
 
     public void Reset()
     {
-        layer = GameConst.kFloorLayerMask;
+        layer = GameConst.kFloorLayer;
         type = TerrainManager.GroundType.Unknown;
 
         colliding = false;

@@ -3,8 +3,8 @@
 /// </summary>
 public static class GameConst
 {
-    public const int kGameUILayerMask = 5;
-    public const int kFloorLayerMask = 8;
+    public const int kGameUILayer = 5;
+    public const int kFloorLayer = 8;
 
     /// <summary>
     /// The ball's fall, in m/s².

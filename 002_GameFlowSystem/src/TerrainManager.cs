@@ -53,7 +53,7 @@ public class TerrainManager : ManagerSingleton<TerrainManager>
     /// </summary>
     private const float kContactTolerance = 0.005f;
 
-    private const int kGroundMask = 1 << GameConst.kFloorLayerMask;
+    private const int kGroundMask = 1 << GameConst.kFloorLayer;
 
     private Dictionary<GroundType, GroundData> _groundData = new Dictionary<GroundType, GroundData>();
 
@@ -221,7 +221,7 @@ public class TerrainManager : ManagerSingleton<TerrainManager>
         foreach (Collider groundCollider in FindObjectsOfType<Collider>())
         {
             RaycastHit hit;
-            if (groundCollider.gameObject.layer == GameConst.kFloorLayerMask && GetGroundType(groundCollider) == groundType
+            if (groundCollider.gameObject.layer == GameConst.kFloorLayer && GetGroundType(groundCollider) == groundType
                 && Physics.Raycast(groundCollider.transform.position + Vector3.up * kProbeHeight, Vector3.down, out hit, 2f * kProbeHeight, kGroundMask)
                 && hit.collider == groundCollider)
             {

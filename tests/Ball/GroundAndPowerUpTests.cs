@@ -119,7 +119,7 @@ public class GroundAndPowerUpTests : IDisposable
         Assert.Equal(TerrainManager.GroundType.Unknown, info.type);
         Assert.Equal(0, info.touchCountThisShot);
         Assert.False(info.colliding);
-        Assert.Equal(GameConst.kFloorLayerMask, info.layer);
+        Assert.Equal(GameConst.kFloorLayer, info.layer);
 
         Assert.Equal("Unknown", GroundTypeInfo.DefaultValue.ToString());
         GroundTypeInfo rough = new GroundTypeInfo { groundType = TerrainManager.GroundType.Rough };

@@ -48,7 +48,7 @@ public class GuidesTests : IDisposable
         Mesh built = mesh.GetComponent<MeshFilter>().mesh;
         Assert.All(built.vertices, v => Assert.Equal(0f, mesh.transform.TransformPoint(v).y, 3));
         Assert.All(built.colors, c => Assert.True(c.b > 0f && c.r == 0f));
-        Ground("Mound", "Green", GameConst.kFloorLayerMask, new Vector3(5.01f, 0f, 180f), new Vector3(10f, 0.6f, 20f));
+        Ground("Mound", "Green", GameConst.kFloorLayer, new Vector3(5.01f, 0f, 180f), new Vector3(10f, 0.6f, 20f));
         grid.Show();
         PlayerLoop.Frame();
         Assert.Contains(built.colors, c => c.r > 0f && c.b == 0f);

@@ -67,7 +67,7 @@ public class CaddyPopupTests : TutorialScene
         GameObject root = new GameObject("UI Root", typeof(UIRoot));
         root.GetComponent<UIRoot>().manualHeight = 768;
         GameObject uiCam = new GameObject("UICamera", typeof(Camera));
-        uiCam.layer = GameConst.kGameUILayerMask;
+        uiCam.layer = GameConst.kGameUILayer;
         uiCam.transform.parent = root.transform;
         uiCam.GetComponent<Camera>().depth = 1;
         GameObject popup = new GameObject("Popup", typeof(CaddyPopup));
