@@ -212,7 +212,7 @@ public class BaseDownloader<T> : UnityService<T> where T : class, IUnityService
         // Re-entering WaitForDictionary also restarts the remote timeout clock.
         ChangeDownloadState(DownloadState.WaitForDictionary);
 
-        UnityService<BundleLibrary>.Instance.RefreshRemoteBundleDictionnary();
+        UnityService<BundleLibrary>.Instance.RefreshRemoteBundleDictionary();
         _downloaderFeedback.ShowRefreshPopup();
     }
 

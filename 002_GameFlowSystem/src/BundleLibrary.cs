@@ -58,7 +58,7 @@ public class BundleLibrary : UnityService<BundleLibrary>
 
         if (BundleConfig.Instance.UseRemoteDictionary)
         {
-            RefreshRemoteBundleDictionnary();
+            RefreshRemoteBundleDictionary();
         }
     }
 
@@ -80,7 +80,7 @@ public class BundleLibrary : UnityService<BundleLibrary>
         return null;
     }
 
-    public void RefreshRemoteBundleDictionnary()
+    public void RefreshRemoteBundleDictionary()
     {
         RemoteBundleDictionaryDownloaded = false;
         UnityServiceManager.Instance.StartCoroutine(DownloadRemoteBundleDictionary());

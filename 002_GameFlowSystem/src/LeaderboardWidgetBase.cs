@@ -588,7 +588,7 @@ public abstract class LeaderboardWidgetBase<T> : MonoBehaviour
 			_playerDisplayItems.Add(comp);
 			DisplayPlayerSlotProgression(_playerSlots[i], comp, _playerSlots[i].value1 != null, _playerSlots[i].value2 != null);
 			comp.DisplayPlayerName(_playerSlots[i]);
-			comp.DisplayerPlayerAvatar(_playerSlots[i]);
+			comp.DisplayPlayerAvatar(_playerSlots[i]);
 			comp.DisplayPlayerHighlighted(_playerSlots[i].id == _mySlot.id);
 
 			if(DontDisplayMark == false)

@@ -134,7 +134,7 @@ public class PlayerStats
         VersusMatchInProgressId = matchId;
     }
 
-    public void RegisterRankdedGamesPlayed()
+    public void RegisterRankedGamesPlayed()
     {
         RankdedGamesPlayed++;
     }

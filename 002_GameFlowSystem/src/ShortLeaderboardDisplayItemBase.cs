@@ -24,7 +24,7 @@ public class ShortLeaderboardDisplayItemBase : MonoBehaviour
     /// <summary>
     /// The picture at the player's address replaces the default one; a player without one keeps it.
     /// </summary>
-    public void DisplayerPlayerAvatar(LeaderboardPlayerSlot slot)
+    public void DisplayPlayerAvatar(LeaderboardPlayerSlot slot)
     {
         if (!string.IsNullOrEmpty(slot.avatarURI))
         {

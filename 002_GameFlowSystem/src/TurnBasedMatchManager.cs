@@ -974,7 +974,7 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
                 TurnBasedMatchManager.TurnBasedMatchWinning outcomeFinished = UnityService<TurnBasedMatchManager>.Instance.GetWinningOrLosing(match.Id);
                 if (match.IsRankedMatch())
                 {
-                    UnityService<PersistentManager>.Instance.ProfilePlayerStats.RegisterRankdedGamesPlayed();
+                    UnityService<PersistentManager>.Instance.ProfilePlayerStats.RegisterRankedGamesPlayed();
                 }
                 else
                 {
