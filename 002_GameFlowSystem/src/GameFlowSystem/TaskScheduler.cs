@@ -128,7 +128,7 @@ namespace GameFlowSystem {
                 mOwner = aOwner;
             }
 
-            public override string Name { get { string n = "TaskScheduler"; return n; } }
+            public override string Name { get { return "TaskScheduler"; } }
             //=============================================================================
 
             protected override TaskHandle OnStart() {
