@@ -9,7 +9,7 @@ namespace GameFlowSystem {
     /// </summary>
     public class TaskQueue {
         public bool AreTasksPending () {
-            return mClientTask != null || mQueue.Count > 0;
+            return mClientTaskHandle != null || mQueue.Count > 0;
         }
 
         public void FlushPendingTasks () {
@@ -70,7 +70,7 @@ namespace GameFlowSystem {
             // At most one task runs at a time, and nothing is dequeued while the queue is paused.
             if (!IsExecutionInProgress () && mPauseCounter == 0 && mQueue.Count > 0) {
                 TaskInfo taskInfo = mQueue.Dequeue ();
-                mClientTask = taskInfo.mClientTaskHandle;
+                mClientTaskHandle = taskInfo.mClientTaskHandle;
                 mCurrentTask = taskInfo.mTask;
                 TaskHandle currentTaskExecutionHandle = mCurrentTask.Execute ();
                 
@@ -84,13 +84,13 @@ namespace GameFlowSystem {
         }
 
         private bool IsExecutionInProgress () {
-            return mClientTask != null && !mClientTask.IsDone;
+            return mClientTaskHandle != null && !mClientTaskHandle.IsDone;
         }
 
         private void OnTaskStatusChanged (TaskHandle aTask) {
             // The caller's handle ends as the task did, done or failed.
-            mClientTask.TerminateTask (aTask.IsDone);
-            mClientTask = null;
+            mClientTaskHandle.TerminateTask (aTask.IsDone);
+            mClientTaskHandle = null;
             // A task that ends while the queue is paused gets back the pauses the queue gave it.
             for (uint i = 0; i < mPauseCounter; ++i) {
                 mCurrentTask.DecrementPauseCounter ();
@@ -131,7 +131,7 @@ namespace GameFlowSystem {
         //==============
         // PRIVATE DATA          
         private Queue<TaskInfo> mQueue = new Queue<TaskInfo>();
-        private MasterTaskHandle mClientTask;
+        private MasterTaskHandle mClientTaskHandle;
         private Task mCurrentTask;
         private uint mPauseCounter;
         private Domain mDomain;
