@@ -14,7 +14,7 @@ namespace GameFlowSystem {
 	    //=============================================================================
 
         public interface IEventHandler {
-            void OnTaskStatusChanged (TaskHandle aTask); 
+            void OnTaskStatusChanged (TaskHandle aTaskHandle); 
         }
 
         public enum Status {

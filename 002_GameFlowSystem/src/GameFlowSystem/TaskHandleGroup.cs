@@ -60,10 +60,10 @@ namespace GameFlowSystem {
          * The task event handler class calls this method when a task status changes
          * for any of the task owned by this group.
          **/
-        private void OnTaskStatusChanged(TaskHandle aTask) {
+        private void OnTaskStatusChanged(TaskHandle aTaskHandle) {
             --mPendingTaskCount;
             
-            if (aTask.IsDone) {
+            if (aTaskHandle.IsDone) {
                 // The creation check stops the group from finishing while members are still being
                 // added. The status check stops a second SetDone after an earlier failure.
                 if(mPendingTaskCount == 0 && mIsCreationDone && 
@@ -86,8 +86,8 @@ namespace GameFlowSystem {
                 mOwner = aOwner;
             }
             
-            public void OnTaskStatusChanged(TaskHandle aTask) {
-                mOwner.OnTaskStatusChanged (aTask);
+            public void OnTaskStatusChanged(TaskHandle aTaskHandle) {
+                mOwner.OnTaskStatusChanged (aTaskHandle);
             }
 
             //==============

@@ -87,9 +87,9 @@ namespace GameFlowSystem {
             return mClientTaskHandle != null && !mClientTaskHandle.IsDone;
         }
 
-        private void OnTaskStatusChanged (TaskHandle aTask) {
+        private void OnTaskStatusChanged (TaskHandle aTaskHandle) {
             // The caller's handle ends as the task did, done or failed.
-            mClientTaskHandle.TerminateTask (aTask.IsDone);
+            mClientTaskHandle.TerminateTask (aTaskHandle.IsDone);
             mClientTaskHandle = null;
             // A task that ends while the queue is paused gets back the pauses the queue gave it.
             for (uint i = 0; i < mPauseCounter; ++i) {
@@ -106,8 +106,8 @@ namespace GameFlowSystem {
                 mOwner = aOwner;
             }
             
-            public void OnTaskStatusChanged (TaskHandle aTask) {
-                mOwner.OnTaskStatusChanged (aTask);
+            public void OnTaskStatusChanged (TaskHandle aTaskHandle) {
+                mOwner.OnTaskStatusChanged (aTaskHandle);
             }
 
             //==============

@@ -238,8 +238,8 @@ namespace GameFlowSystem {
                 mOwner = aOwner;
             }
             
-            public void OnTaskStatusChanged(TaskHandle aTask) {
-                mOwner.OnTaskStatusChanged (aTask);
+            public void OnTaskStatusChanged(TaskHandle aTaskHandle) {
+                mOwner.OnTaskStatusChanged (aTaskHandle);
             }
 
              //==============
