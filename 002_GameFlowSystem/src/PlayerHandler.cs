@@ -73,7 +73,7 @@ public class PlayerHandler : BasePersistentHandler
     public override void LoadLocally()
     {
         this.FlagLocalLoading();
-        this._playerData = (this.LoadFromFile<PlayerData>());
+        this._playerData = this.LoadFromFile<PlayerData>();
         this.FlagLocalLoaded();
     }
 
@@ -227,7 +227,7 @@ public class PlayerHandler : BasePersistentHandler
             // Assumes ActivePlayerSubFolder is non-null; a null value throws here.
             if (!_playerData.ActivePlayerSubFolder.Equals(player.SubFolder))
             {
-                _playerData.ActivePlayerSubFolder = (player.SubFolder);
+                _playerData.ActivePlayerSubFolder = player.SubFolder;
                 FlagForLocalSave();
             }
 
@@ -263,11 +263,11 @@ public class PlayerHandler : BasePersistentHandler
         // The list entry for the source folder is dropped only when the folder move succeeds.
         if (this.ReplaceFolder(fromSubFolder, toSubFolder))
         {
-            WWWPlayer.Player playerData = _playerData.FindPlayerBySubFolder(fromSubFolder);
+            WWWPlayer.Player player = _playerData.FindPlayerBySubFolder(fromSubFolder);
 
-            if (playerData != null)
+            if (player != null)
             {
-                _playerData.PlayerList.Remove(playerData);
+                _playerData.PlayerList.Remove(player);
             }
 
             FlagForLocalSave();
