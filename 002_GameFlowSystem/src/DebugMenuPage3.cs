@@ -186,11 +186,10 @@ public class DebugMenuPage3 : DebugMenuPageBase
 		// A green position is used only to get a direction; the ball is placed on the line from
 		// that point through the hole, _toHoleDistance beyond the hole. Nothing spawns if no green
 		// is found, but the menu still closes.
-		bool flag = TerrainManager.Instance.FindPositionByGroundType(TerrainManager.GroundType.Green, out foundPosition);
-		if (flag)
+		if (TerrainManager.Instance.FindPositionByGroundType(TerrainManager.GroundType.Green, out foundPosition))
 		{
-			Vector3 normalized = (Hole.Instance.CachedTransform.position - foundPosition).normalized;
-			Vector3 position = Hole.Instance.CachedTransform.position + normalized * _toHoleDistance;
+			Vector3 direction = (Hole.Instance.CachedTransform.position - foundPosition).normalized;
+			Vector3 position = Hole.Instance.CachedTransform.position + direction * _toHoleDistance;
 			SpawnTo("hole at distance " + _toHoleDistance, position);
 		}
 		CloseDebugMenu();
@@ -257,19 +256,19 @@ public class DebugMenuPage3 : DebugMenuPageBase
 
 	public void OnPrevHolePositionClick()
 	{
-		int num = FindHoleIndex(HolePositionManager.Instance.GetChosenHoleDifficulty(), HolePositionManager.Instance.GetChosenHoleIndex());
+		int holeIndex = FindHoleIndex(HolePositionManager.Instance.GetChosenHoleDifficulty(), HolePositionManager.Instance.GetChosenHoleIndex());
 		// Wraps around the combined list of all difficulties.
-		num = GetPrevIndex(num, _holeList.Count);
-		HolePositionManager.Instance.SetChosenHole(_holeList[num].Difficulty, _holeList[num].Index, _holeList[num].Position);
+		holeIndex = GetPrevIndex(holeIndex, _holeList.Count);
+		HolePositionManager.Instance.SetChosenHole(_holeList[holeIndex].Difficulty, _holeList[holeIndex].Index, _holeList[holeIndex].Position);
 		HolePositionValue.SetValue(HolePositionManager.Instance.GetChosenHoleName());
 		DebugHud.Instance.LevelName.SetDirty();
 	}
 
 	public void OnNextHolePositionClick()
 	{
-		int num = FindHoleIndex(HolePositionManager.Instance.GetChosenHoleDifficulty(), HolePositionManager.Instance.GetChosenHoleIndex());
-		num = GetNextIndex(num, _holeList.Count);
-		HolePositionManager.Instance.SetChosenHole(_holeList[num].Difficulty, _holeList[num].Index, _holeList[num].Position);
+		int holeIndex = FindHoleIndex(HolePositionManager.Instance.GetChosenHoleDifficulty(), HolePositionManager.Instance.GetChosenHoleIndex());
+		holeIndex = GetNextIndex(holeIndex, _holeList.Count);
+		HolePositionManager.Instance.SetChosenHole(_holeList[holeIndex].Difficulty, _holeList[holeIndex].Index, _holeList[holeIndex].Position);
 		HolePositionValue.SetValue(HolePositionManager.Instance.GetChosenHoleName());
 		DebugHud.Instance.LevelName.SetDirty();
 	}
@@ -283,16 +282,16 @@ public class DebugMenuPage3 : DebugMenuPageBase
 
 	public void OnDecreaseClubRangeClick()
 	{
-		Cheats.ClubRangeMultiplier -= 0.1f;
+		Cheats.ClubRangeMultiplier -= kDeltaClubRangeMultiplier;
 		// Multiplier moves in 0.1 steps and stays within 0.5 to 2.
-		Cheats.ClubRangeMultiplier = Mathf.Clamp(Cheats.ClubRangeMultiplier, 0.5f, 2f);
+		Cheats.ClubRangeMultiplier = Mathf.Clamp(Cheats.ClubRangeMultiplier, kMinClubRangeMultiplier, kMaxClubRangeMultiplier);
 		UpdateClubRangeValue();
 	}
 
 	public void OnIncreaseClubRangeClick()
 	{
-		Cheats.ClubRangeMultiplier += 0.1f;
-		Cheats.ClubRangeMultiplier = Mathf.Clamp(Cheats.ClubRangeMultiplier, 0.5f, 2f);
+		Cheats.ClubRangeMultiplier += kDeltaClubRangeMultiplier;
+		Cheats.ClubRangeMultiplier = Mathf.Clamp(Cheats.ClubRangeMultiplier, kMinClubRangeMultiplier, kMaxClubRangeMultiplier);
 		UpdateClubRangeValue();
 	}
 
