@@ -270,17 +270,17 @@ class DebugMenuPage6 : DebugMenuPageBase
     void OnPrevStashboardServerStatus()
     {
         // Cycles over indices 0 to 3, so only the first four ServerStatus values can be chosen.
-        int currentIndex = GetPrevIndex((int)Cheats.StashboardServerStatus, 4, 0);
+        int prevIndex = GetPrevIndex((int)Cheats.StashboardServerStatus, 4, 0);
 
-        Cheats.StashboardServerStatus = (ServerStatus)currentIndex;
+        Cheats.StashboardServerStatus = (ServerStatus)prevIndex;
         UpdateStashboardServerStatusValue();
     }
 
     void OnNextStashboardServerStatus()
     {
-        int currentIndex = GetNextIndex((int)Cheats.StashboardServerStatus, 4, 0);
+        int nextIndex = GetNextIndex((int)Cheats.StashboardServerStatus, 4, 0);
 
-        Cheats.StashboardServerStatus = (ServerStatus)currentIndex;
+        Cheats.StashboardServerStatus = (ServerStatus)nextIndex;
         UpdateStashboardServerStatusValue();
     }
 
@@ -306,17 +306,17 @@ class DebugMenuPage6 : DebugMenuPageBase
     void OnPrevRequestError()
     {
         // Start index 1 skips value 0, so cycling never selects it; the range is 1 to 26.
-        int currentIndex = GetPrevIndex((int)Cheats.RequestError, 27, 1);
+        int prevIndex = GetPrevIndex((int)Cheats.RequestError, 27, 1);
 
-        Cheats.RequestError = (RequestErrorCode)currentIndex;
+        Cheats.RequestError = (RequestErrorCode)prevIndex;
         UpdateRequestErrorValue();
     }
 
     void OnNextRequestError()
     {
-        int currentIndex = GetNextIndex((int)Cheats.RequestError, 27, 1);
+        int nextIndex = GetNextIndex((int)Cheats.RequestError, 27, 1);
 
-        Cheats.RequestError = (RequestErrorCode)currentIndex;
+        Cheats.RequestError = (RequestErrorCode)nextIndex;
         UpdateRequestErrorValue();
     }
 
