@@ -15,10 +15,10 @@ public class DebugMenuPage8 : DebugMenuPageBase
         // Browsing starts at FtueJobCount, so indices below it are never shown or added from this
         // page.
         jobIndexDescription = BonusJobsManager.FtueJobCount;
-        UpdatejobDescription();
+        UpdateJobDescription();
     }
 
-    void UpdatejobDescription()
+    void UpdateJobDescription()
     {
         // Assumes FtueJobCount is less than the number of configured jobs; otherwise the list
         // index is out of range.
@@ -53,8 +53,8 @@ public class DebugMenuPage8 : DebugMenuPageBase
         DateTime currentDateTime = WWWCache.Instance.IsServerTimeValid ? WWWCache.Instance.GetServerTime() : DateTime.Now;
         // Truncates to midnight of the current day, taking server time when it is valid and device
         // time otherwise.
-        DateTime dateTime = new DateTime(currentDateTime.Year, currentDateTime.Month, currentDateTime.Day, 0, 0, 0);
-        UnityService<BonusJobsManager>.Instance.AddNewBonusJob(bonusJobInfo, dateTime);
+        DateTime startOfDay = new DateTime(currentDateTime.Year, currentDateTime.Month, currentDateTime.Day, 0, 0, 0);
+        UnityService<BonusJobsManager>.Instance.AddNewBonusJob(bonusJobInfo, startOfDay);
         UnityService<PersistentManager>.Instance.Profile.FlagForSave(ProfileName.PlayerStats);
     }
 
@@ -69,7 +69,7 @@ public class DebugMenuPage8 : DebugMenuPageBase
         {
             jobIndexDescription--;
         }
-        UpdatejobDescription();
+        UpdateJobDescription();
     }
 
     void OnNextJob()
@@ -82,7 +82,7 @@ public class DebugMenuPage8 : DebugMenuPageBase
         {
             jobIndexDescription++;
         }
-        UpdatejobDescription();
+        UpdateJobDescription();
     }
 
     void OnSkipFtueJobs()
