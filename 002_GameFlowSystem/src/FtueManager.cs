@@ -275,8 +275,7 @@ public class FtueManager
     if (!UnityService<PersistentManager>.Instance.ProfilePlayerStats.HasCompletedFtue) 
     {
       UnityService<TransientDataManager>.Instance.SetupLevel(ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetFtueLevelInfo(), TransientDataManager.GameMode.SinglePlayer);
-      uint scene = 5u;
-      UnityService<GameFlowService>.Instance.RequestTransition(0u, scene);
+      UnityService<GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.GolfCourse);
     }
   }
 
