@@ -46,8 +46,7 @@ public class DetectTreePuttMode : MonoBehaviour {
 
     void Start()
     {
-        lineRenderer = GetComponent<
-            LineRenderer>();
+        lineRenderer = GetComponent<LineRenderer>();
         // Starting above the interval makes the first putting frame run a check at once instead of
         // waiting a full second.
         timer = interval + 1f;
@@ -60,9 +59,9 @@ public class DetectTreePuttMode : MonoBehaviour {
             // The check runs at most once per interval. If a single frame takes longer than the
             // interval, it waits for that frame length, so it runs no more than once per frame.
             float newinterval = interval;
-            if ((float)Time.deltaTime > newinterval)
+            if (Time.deltaTime > newinterval)
             {
-                newinterval = (float)Time.deltaTime;
+                newinterval = Time.deltaTime;
             }
 
             if (timer >= newinterval)
@@ -236,8 +235,8 @@ public class DetectTreePuttMode : MonoBehaviour {
         // restored, and the list is cut down to the kept ones.
         if (oldTrees.Count < listOfTrees.Count)
         {
-            List<TreeData> newTrees = listOfTrees.Where(t => !oldTrees.Contains(t.treeObj)).ToList();
-            TurnTreesBack(newTrees);
+            List<TreeData> treesToRestore = listOfTrees.Where(t => !oldTrees.Contains(t.treeObj)).ToList();
+            TurnTreesBack(treesToRestore);
             listOfTrees = listOfTrees.Where(t => oldTrees.Contains(t.treeObj)).ToList();
         }
         foundtrees = foundtrees.Distinct().ToList();
@@ -285,8 +284,8 @@ public class DetectTreePuttMode : MonoBehaviour {
 
         if (oldTrees.Count < listOfTrees.Count)
         {
-            List<TreeData> newTrees = listOfTrees.Where(t => !oldTrees.Contains(t.treeObj)).ToList();
-            TurnTreesBack(newTrees);
+            List<TreeData> treesToRestore = listOfTrees.Where(t => !oldTrees.Contains(t.treeObj)).ToList();
+            TurnTreesBack(treesToRestore);
             listOfTrees = listOfTrees.Where(t => oldTrees.Contains(t.treeObj)).ToList();
         }
         foundtrees = foundtrees.Distinct().ToList();

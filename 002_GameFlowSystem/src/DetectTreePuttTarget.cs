@@ -40,8 +40,7 @@ public class DetectTreePuttTarget : MonoBehaviour {
 
     void Start()
     {
-        lineRenderer = GetComponent<
-            LineRenderer>();
+        lineRenderer = GetComponent<LineRenderer>();
         // The timer starts past the interval so the first putting frame checks at once.
         timer = interval + 1f;
     }
@@ -52,9 +51,9 @@ public class DetectTreePuttTarget : MonoBehaviour {
         {
             // The wait is the interval, or the frame time when a frame runs longer than that.
             float newinterval = interval;
-            if ((float)Time.deltaTime > newinterval)
+            if (Time.deltaTime > newinterval)
             {
-                newinterval = (float)Time.deltaTime;
+                newinterval = Time.deltaTime;
             }
 
             if (timer >= newinterval)
@@ -255,8 +254,8 @@ public class DetectTreePuttTarget : MonoBehaviour {
         // Listed trees that were not hit this time are restored and removed from the list.
         if (oldTrees.Count < listOfTrees.Count)
         {
-            List<TreeData> newTrees = listOfTrees.Where(t => !oldTrees.Contains(t.treeObj)).ToList();
-            TurnTreesBack(newTrees);
+            List<TreeData> treesToRestore = listOfTrees.Where(t => !oldTrees.Contains(t.treeObj)).ToList();
+            TurnTreesBack(treesToRestore);
             listOfTrees = listOfTrees.Where(t => oldTrees.Contains(t.treeObj)).ToList();
         }
         foundtrees = foundtrees.Distinct().ToList();
