@@ -233,8 +233,7 @@ public class VideoShareButton : MonoBehaviour
                 }
                 else
                 {
-                    string score_plus = "+ " + UnityService<ScoreManager>.Instance.FromParForLevel;
-                    return score_plus;
+                    return "+ " + UnityService<ScoreManager>.Instance.FromParForLevel;
                 }
                 }
             }
