@@ -128,7 +128,7 @@ namespace GameFlowSystem {
                 mOwner = aOwner;
             }
 
-            public override string Name { get { string n = "TaskScheduler"; return n; } }
+            public override string Name { get { return "TaskScheduler"; } }
             //=============================================================================
 
             protected override TaskHandle OnStart() {
@@ -238,8 +238,8 @@ namespace GameFlowSystem {
                 mOwner = aOwner;
             }
             
-            public void OnTaskStatusChanged(TaskHandle aTask) {
-                mOwner.OnTaskStatusChanged (aTask);
+            public void OnTaskStatusChanged(TaskHandle aTaskHandle) {
+                mOwner.OnTaskStatusChanged (aTaskHandle);
             }
 
              //==============
