@@ -94,8 +94,8 @@ public static class BallConfigExtension {
 
     public static BallLevel GetAvailableBallLevel(this BallStats ball) {
         // A negative equipped level is clamped to 0.
-        int avalaibleBallLevel = Mathf.Max(UnityService<PersistentManager>.Instance.ProfilePlayerStats.EquippedBallLevel, 0);
+        int availableBallLevel = Mathf.Max(UnityService<PersistentManager>.Instance.ProfilePlayerStats.EquippedBallLevel, 0);
 
-        return ball.GetBallLevel(avalaibleBallLevel);
+        return ball.GetBallLevel(availableBallLevel);
     }
 }
