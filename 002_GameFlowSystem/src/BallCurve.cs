@@ -54,9 +54,9 @@ public class BallCurve : MonoBehaviour
 		}
 
 		for (int i = 0; i < count; i++) {
-			var temp = Instantiate(_lineRendererObjectPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			var lineObject = Instantiate(_lineRendererObjectPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 			
-			var lineRender = temp.GetComponent<LineRenderer>();
+			var lineRender = lineObject.GetComponent<LineRenderer>();
 			lineRender.gameObject.transform.parent = this.gameObject.transform;
 			lineRender.gameObject.transform.localScale = Vector3.one;
 
