@@ -131,7 +131,7 @@ public class BaseDownloader<T> : UnityService<T> where T : class, IUnityService
         {
             // Proceeds without the remote dictionary when offline or after the timeout, so
             // readiness can rest on the local dictionary alone.
-            if (IsRemoteDctionaryReady() || UnityService<InternetChecker>.Instance.IsInternetNotReachable || IsRemoteDictionaryTimeOut())
+            if (IsRemoteDictionaryReady() || UnityService<InternetChecker>.Instance.IsInternetNotReachable || IsRemoteDictionaryTimeOut())
             {
                 ChangeDownloadState(DownloadState.DictionaryReady);
                 _downloaderFeedback.HideRefreshPopup();
@@ -144,7 +144,7 @@ public class BaseDownloader<T> : UnityService<T> where T : class, IUnityService
         // As CheckDictionaryStatus: lookups below need the remote dictionary too unless remote
         // dictionaries are disabled, or it can't be had (offline, or its wait timed out, which
         // marks the internet unreachable).
-        return IsLocalDictionaryReady() && (IsRemoteDctionaryReady() || UnityService<InternetChecker>.Instance.IsInternetNotReachable);
+        return IsLocalDictionaryReady() && (IsRemoteDictionaryReady() || UnityService<InternetChecker>.Instance.IsInternetNotReachable);
     }
 
     protected virtual bool IsLocalDictionaryReady()
@@ -152,12 +152,12 @@ public class BaseDownloader<T> : UnityService<T> where T : class, IUnityService
         return UnityService<BundleLibrary>.Instance.LocalBundleDictionaryLoaded;
     }
 
-    protected virtual bool IsRemoteDctionaryReady()
+    protected virtual bool IsRemoteDictionaryReady()
     {
         return !BundleConfig.Instance.UseRemoteDictionary || UnityService<BundleLibrary>.Instance.RemoteBundleDictionaryDownloaded;
     }
 
-    protected virtual bool IsDictionaryLoadSucceeeded()
+    protected virtual bool IsDictionaryLoadSucceeded()
     {
         return !_localDictionaryLoadFailed && !_remoteDictionaryLoadFailed;
     }
