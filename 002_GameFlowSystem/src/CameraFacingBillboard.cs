@@ -26,7 +26,7 @@ public class CameraFacingBillboard : MonoBehaviour
 		_initialRotation = CachedTransform.localRotation;
 		
 		// Picks one bit from 1 to 512, so turning happens only on frames whose batch matches.
-		_updateBatch = 1 << Random.Range(0, UpdateBatchController.kTotalUpdateBath);
+		_updateBatch = 1 << Random.Range(0, UpdateBatchController.kTotalUpdateBatches);
 	}
 	
 	int _updateBatch;

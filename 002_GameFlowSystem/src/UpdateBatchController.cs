@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UpdateBatchController : MonoBehaviour
 {
-	public const int kTotalUpdateBath = 10;
+	public const int kTotalUpdateBatches = 10;
 	
 	static UpdateBatchController _instance = null;
 	public static UpdateBatchController Instance { get { return _instance; } }
@@ -24,7 +24,7 @@ public class UpdateBatchController : MonoBehaviour
 		
 		_instance = this;
 		
-		_maxUpdateBatch = 1 << (kTotalUpdateBath - 1);
+		_maxUpdateBatch = 1 << (kTotalUpdateBatches - 1);
 		_currentUpdateBatch = 1;
 	}
 
