@@ -121,7 +121,7 @@ public class HolePositionManager : ManagerSingleton<HolePositionManager>
       // randomized.
       if (UnityService<TransientDataManager>.Instance.CurrentLevelInfo == null)
       {
-        ChoseHolePlacement(debugDifficulty);
+        ChooseHolePlacement(debugDifficulty);
         return;
       }
 
@@ -138,7 +138,7 @@ public class HolePositionManager : ManagerSingleton<HolePositionManager>
         return;
       }
 
-      ChoseHolePlacement(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.HolePlacementDifficulty);
+      ChooseHolePlacement(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.HolePlacementDifficulty);
     }
   }
 
@@ -147,7 +147,7 @@ public class HolePositionManager : ManagerSingleton<HolePositionManager>
   /// then do the rest
   /// </summary>
   /// <param name="difficulty">The difficulty to choose a hole from</param>
-  public void ChoseHolePlacement(LevelInfo.HoleDifficulty difficulty)
+  public void ChooseHolePlacement(LevelInfo.HoleDifficulty difficulty)
   {
     GetHolePositions();
     int chosenHole = 0;
