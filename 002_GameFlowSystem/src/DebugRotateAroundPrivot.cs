@@ -10,23 +10,23 @@ public class DebugRotateAroundPrivot : MonoBehaviour
 	
 	private Vector3 _right;
 	private Vector3 _forward;
-	private Vector3 _new;
+	private Vector3 _tiltedRight;
 	
 	private void Start()
 	{
 		// Builds a frame facing the hole: forward points at the hole, and right is horizontal.
-		// _new is right rolled by -20 degrees about forward and is only drawn.
+		// _tiltedRight is right rolled by -20 degrees about forward and is only drawn.
 		_forward = (ManagerSingleton<Hole>.Instance.CachedTransform.position - transform.position).normalized;
 		_right = Vector3.Cross(Vector3.up, _forward).normalized;
 		
-		_new = Quaternion.AngleAxis(-20f, _forward) * _right;
+		_tiltedRight = Quaternion.AngleAxis(-20f, _forward) * _right;
 	}
 	
 	private void Update()
 	{
 		Debug.DrawRay(transform.position, _right, Color.red);
 		Debug.DrawRay(transform.position, _forward, Color.blue);
-		Debug.DrawRay(transform.position, _new, Color.yellow);
+		Debug.DrawRay(transform.position, _tiltedRight, Color.yellow);
 	}
 	
 	private void FixedUpdate () 
