@@ -4,14 +4,14 @@ using UnityEngine;
 
 public static class DeepLinkExtension
 {
-    public static void ParseDeepLink(this string deepLink, char seperator, out string command, out List<string> parameters)
+    public static void ParseDeepLink(this string deepLink, char separator, out string command, out List<string> parameters)
     {
         command = string.Empty;
         parameters = new List<string>();
 
         if (!String.IsNullOrEmpty(deepLink))
         {
-            string[] components = deepLink.Split(seperator);
+            string[] components = deepLink.Split(separator);
             command = components.Length > 0 ? components[0].Trim() : null;
             for (int i = 1; i < components.Length; i++)
             {
