@@ -114,17 +114,17 @@ public class DeepLinkListener : UnityService<DeepLinkListener>
 
         idxStart += 3;
 
-        string tmp = null;
+        string linkPath = null;
         try
         {
-            tmp = deepLink.Substring(idxStart, idxEnd - idxStart);
+            linkPath = deepLink.Substring(idxStart, idxEnd - idxStart);
         }
         catch (Exception)
         {
             return;
         }
 
-        tmp.ParseDeepLink('/', out _command, out _parameters);
+        linkPath.ParseDeepLink('/', out _command, out _parameters);
     }
 
     void ParseDeepLinkAndroid(string deepLink)
