@@ -37,22 +37,22 @@ public class DownloaderDebug
     [Conditional("DOWNLOADER_DEBUG_ON")]
     public static void LogBundleDictionary()
     {
-        string allShopItems = "Bundles list in dictionary:\n";
+        string bundleList = "Bundles list in dictionary:\n";
 
         string initialBundles = "\n--- Initial Assets ---\n";
         string remoteBundles = "\n--- Remote Assets ---\n";
 
-        foreach (KeyValuePair<string, BundleLibrary.BundleDictionary> main in UnityService<BundleLibrary>.Instance.BundleInfos)
+        foreach (KeyValuePair<string, BundleLibrary.BundleDictionary> bundleGroup in UnityService<BundleLibrary>.Instance.BundleInfos)
         {
-            foreach (KeyValuePair<string, BundleInfo> shopItem in main.Value)
+            foreach (KeyValuePair<string, BundleInfo> bundle in bundleGroup.Value)
             {
-                if (shopItem.Value.IsInitialAsset)
+                if (bundle.Value.IsInitialAsset)
                 {
-                    initialBundles += shopItem.Value.ID + "(" + shopItem.Value.LocalVersion + ", " + shopItem.Value.RemoteVersion + ")\n";
+                    initialBundles += bundle.Value.ID + "(" + bundle.Value.LocalVersion + ", " + bundle.Value.RemoteVersion + ")\n";
                 }
                 else
                 {
-                    remoteBundles += shopItem.Value.ID + "(" + shopItem.Value.LocalVersion + ", " + shopItem.Value.RemoteVersion + ")\n";
+                    remoteBundles += bundle.Value.ID + "(" + bundle.Value.LocalVersion + ", " + bundle.Value.RemoteVersion + ")\n";
                 }
             }
         }
