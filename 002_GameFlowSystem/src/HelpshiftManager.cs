@@ -42,7 +42,7 @@ public class HelpshiftManager : MonoBehaviour
         UnityEngine.Object.DontDestroyOnLoad(this);
     }
 
-    public void LeaveBreadCrumb(string value, params object[] formatParams)
+    public void LeaveBreadCrumb(string message, params object[] formatParams)
     {
         if (!CheckInstall())
         {
@@ -51,11 +51,11 @@ public class HelpshiftManager : MonoBehaviour
 
         if (formatParams.Length > 0)
         {
-            _support.leaveBreadCrumb(string.Format(value, formatParams));
+            _support.leaveBreadCrumb(string.Format(message, formatParams));
         }
         else
         {
-            _support.leaveBreadCrumb(value);
+            _support.leaveBreadCrumb(message);
         }
     }
 
