@@ -15,14 +15,14 @@ public class MeshExporter : MonoBehaviour
 		
 		// Inside the editor the shared mesh is read, so no instance copy is created; in a player
 		// build mf.mesh is used.
-		Mesh m = null;
+		Mesh mesh = null;
 		if(Application.isEditor)
 		{
-			m = mf.sharedMesh;
+			mesh = mf.sharedMesh;
 		}
 		else
 		{
-			m = mf.mesh;
+			mesh = mf.mesh;
 		}
 		
 			Material[] mats = mf.renderer.sharedMaterials;
@@ -30,25 +30,25 @@ public class MeshExporter : MonoBehaviour
 			StringBuilder sb = new StringBuilder();
 			
 			sb.Append("g ").Append(mf.name).Append("\n");
-			foreach(Vector3 v in m.vertices) {
+			foreach(Vector3 v in mesh.vertices) {
 					sb.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n",v.x,v.y,v.z));
 			}
 			sb.Append("\n");
-			foreach(Vector3 v in m.normals) {
+			foreach(Vector3 v in mesh.normals) {
 					sb.Append(string.Format(CultureInfo.InvariantCulture, "vn {0} {1} {2}\n",v.x,v.y,v.z));
 			}
 			sb.Append("\n");
-			foreach(Vector3 v in m.uv) {
+			foreach(Vector3 v in mesh.uv) {
 					sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n",v.x,v.y));
 			}
-			for (int material=0; material < m.subMeshCount; material ++) {
+			for (int subMesh=0; subMesh < mesh.subMeshCount; subMesh ++) {
 					sb.Append("\n");
 					// Assumes there is one material for each submesh; fewer materials than
 					// submeshes make this index throw.
-					sb.Append("usemtl ").Append(mats[material].name).Append("\n");
-					sb.Append("usemap ").Append(mats[material].name).Append("\n");
+					sb.Append("usemtl ").Append(mats[subMesh].name).Append("\n");
+					sb.Append("usemap ").Append(mats[subMesh].name).Append("\n");
 				
-					int[] triangles = m.GetTriangles(material);
+					int[] triangles = mesh.GetTriangles(subMesh);
 					for (int i=0;i<triangles.Length;i+=3) {
 							// OBJ indices are 1-based, so vertex 0 is written as 1; the same index
 							// is used for the position, the UV and the normal.
