@@ -51,29 +51,29 @@ public class RainbowTrailActivation : MonoBehaviour {
     {
         if (trailComponent != null)
         {
-            bool TrailOn = false;
-            Customization.GolferParts gp;
+            bool trailOn = false;
+            Customization.GolferParts golferParts;
             // Replays use the recorded golfer's parts instead of the local profile.
             if (!UnityService<TransientDataManager>.Instance.IsReplay())
             {
-                gp = UnityService<PersistentManager>.Instance.ProfileCustomization.GetGolferParts();
+                golferParts = UnityService<PersistentManager>.Instance.ProfileCustomization.GetGolferParts();
             }
             else
             {
                 {
-                    gp = UnityService<TransientDataManager>.Instance.CurrentLevelReplay.GolferCustomization.PlayerParts;
+                    golferParts = UnityService<TransientDataManager>.Instance.CurrentLevelReplay.GolferCustomization.PlayerParts;
                 }
             }
-            if (gp != null)
+            if (golferParts != null)
             {
                 // Only these two hat ids turn the trail on.
-                if (gp.HatId == 229 ||
-                   gp.HatId == 1227)
+                if (golferParts.HatId == 229 ||
+                   golferParts.HatId == 1227)
                 {
-                    TrailOn = true;
+                    trailOn = true;
                 }
             }
-            trailComponent.enabled = TrailOn;
+            trailComponent.enabled = trailOn;
         }
     }
 }
