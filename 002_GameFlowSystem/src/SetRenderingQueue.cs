@@ -31,8 +31,8 @@ public class SetRenderingQueue : MonoBehaviour
 				case RenderQueue.Custom:
 					// Materials past the list's end reuse its last entry, e.g. queues {3000, 3100}
 					// give 3000, 3100, 3100.
-					int count = i < _customQueues.Length ? i : _customQueues.Length - 1;
-					materials[i].renderQueue = _customQueues[count];
+					int queueIndex = i < _customQueues.Length ? i : _customQueues.Length - 1;
+					materials[i].renderQueue = _customQueues[queueIndex];
 					break;
 				case RenderQueue.Green:
 					materials[i].renderQueue = 2500;
