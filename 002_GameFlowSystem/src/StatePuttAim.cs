@@ -14,8 +14,7 @@ public class StatePuttAim : State<PuttingStateMachine, PuttingManager, PuttingSt
 
     public override void In()
     {
-        BallAimCtrl instance = ManagerSingleton<BallAimCtrl>.Instance;
-        instance.Open();
+        ManagerSingleton<BallAimCtrl>.Instance.Open();
         ManagerSingleton<BallAimCtrl>.Instance.SetRotateBall(false);
         // Tap feedback is shown only on the first aim after one or more misses. The count is reset
         // here.
