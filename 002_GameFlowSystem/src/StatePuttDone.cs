@@ -9,7 +9,7 @@ public class StatePuttDone : State<PuttingStateMachine, PuttingManager, PuttingS
     private RaycastHit hit;
     private Ray ray;
     private bool hitHole;
-    private Vector3 difftemp;
+    private Vector3 toTarget;
     private Vector3 direction;
     private float distance;
     /// <summary>
@@ -30,16 +30,16 @@ public class StatePuttDone : State<PuttingStateMachine, PuttingManager, PuttingS
         if (Ball.Instance._putting && UnityService<InputController>.Instance.HasDoubleClicked)
         {
             // Fast-forward is the default; only a hole-entry hit cancels it.
-            bool flag = true;
+            bool fastForward = true;
             Camera cam = CameraController.Instance.GetComponent<Camera>();
             ray = cam.ScreenPointToRay(Input.mousePosition);
 
 
-            difftemp = PuttingTarget.Instance.transform.position - Ball.Instance.transform.position;
-            distance = difftemp.magnitude;
+            toTarget = PuttingTarget.Instance.transform.position - Ball.Instance.transform.position;
+            distance = toTarget.magnitude;
             // Dividing by the magnitude normalises the direction. If the ball sits exactly on the
             // target, the distance is 0 and the result is not a number.
-            direction = difftemp / distance;
+            direction = toTarget / distance;
 
             // The ray runs from the ball to the target and no further. Any layer-21 hit other than
             // "HoleEntry" still allows fast-forward.
@@ -47,12 +47,12 @@ public class StatePuttDone : State<PuttingStateMachine, PuttingManager, PuttingS
             {
                 if (hit.collider.tag.Equals("HoleEntry"))
                 {
-                    flag = false;
+                    fastForward = false;
                     Debug.DrawLine(Ball.Instance.transform.position, hit.point, Color.red, 5);
                 }
             }
 
-            if (flag)
+            if (fastForward)
             {
                 Ball.Instance.SuperFastForward();
             }
