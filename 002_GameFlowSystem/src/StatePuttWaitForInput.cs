@@ -33,12 +33,12 @@ public class StatePuttWaitForInput : State<PuttingStateMachine, PuttingManager, 
         ManagerSingleton<HUDController>.Instance.UpdateShotMarkerCursorAppearing();
         if (UnityService<InputController>.Instance.JustPressed)
         {
-            Vector3 vector = ManagerSingleton<CameraController>.Instance.CachedCamera.WorldToScreenPoint(Ball.Instance.CachedTransform.position);
+            Vector3 ballScreenPos = ManagerSingleton<CameraController>.Instance.CachedCamera.WorldToScreenPoint(Ball.Instance.CachedTransform.position);
             // Distance in screen pixels between the press and the ball's projected position.
-            float magnitude = (UnityService<InputController>.Instance.PressPosition - new Vector2(vector.x, vector.y)).magnitude;
+            float pressDistance = (UnityService<InputController>.Instance.PressPosition - new Vector2(ballScreenPos.x, ballScreenPos.y)).magnitude;
             // Aiming starts only for a press within 100 pixels of the ball, with no mulligan
             // applied, and when the emote menu exists and allows aiming.
-            if (magnitude < 100f && !ManagerSingleton<SimulationStats>.Instance.MulliganApplied && ManagerSingleton<EmotesMenu>.Instance != null && ManagerSingleton<EmotesMenu>.Instance.CanAimWithGolfer())
+            if (pressDistance < 100f && !ManagerSingleton<SimulationStats>.Instance.MulliganApplied && ManagerSingleton<EmotesMenu>.Instance != null && ManagerSingleton<EmotesMenu>.Instance.CanAimWithGolfer())
             {
                 if (ManagerSingleton<EmotesMenu>.Instance.IsCurrentEmoteOpen())
                 {
