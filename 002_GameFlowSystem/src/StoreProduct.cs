@@ -19,11 +19,11 @@ public class StoreProduct
 		Title = item.title;
 		Description = item.description;
 
-		float priceFaclong = 0;
+		float parsedPrice = 0;
 		// On parse failure the price stays 0, so Price becomes "0"; parsing uses the device
 		// culture, so separators must match it.
-		float.TryParse(item.price, NumberStyles.Currency, CultureInfo.CurrentCulture, out priceFaclong);
-		Price = priceFaclong.ToString();
+		float.TryParse(item.price, NumberStyles.Currency, CultureInfo.CurrentCulture, out parsedPrice);
+		Price = parsedPrice.ToString();
 
 		CurrencySymbol = string.Empty;
 		CurrencyCode = item.priceCurrencyCode;
