@@ -19,7 +19,7 @@ public class TintMirrorWater : MonoBehaviour {
 				if (OverwriteTint != new Vector4(0f,0f,0f,0f)) {
 					renderer.sharedMaterials[MaterialIndex].SetVector("_WaterColor", OverwriteTint);
 				} else {
-					renderer.sharedMaterials[MaterialIndex].SetVector("_WaterColor", (Vector4)courseInfo.WaterTint);
+					renderer.sharedMaterials[MaterialIndex].SetVector("_WaterColor", courseInfo.WaterTint);
 				}
 	            if (OverwriteCubemap != null) {
 					renderer.sharedMaterials[MaterialIndex].SetTexture("_CubeMap", OverwriteCubemap);
