@@ -17,17 +17,17 @@ public class MarketingDebug
     [Conditional("MARKETING_DEBUG_ON")]
     public static void LogEvent(string eventId, Dictionary<string, string> eventParams)
     {
-        var str = " Event id: " + eventId;
+        var eventText = " Event id: " + eventId;
         if (eventParams != null && eventParams.Count > 0)
         {
-            str += " \nEvent params: ";
+            eventText += " \nEvent params: ";
             foreach (KeyValuePair<string, string> entry in eventParams)
             {
-                str += entry.Key + "=" + entry.Value + ", ";
+                eventText += entry.Key + "=" + entry.Value + ", ";
             }
         }
 
-        var msg = string.Format(@"<color=green>{0}</color>", str);
+        var msg = string.Format(@"<color=green>{0}</color>", eventText);
     }
 
     [Conditional("MARKETING_DEBUG_ON")]
@@ -35,10 +35,10 @@ public class MarketingDebug
     {
         if (attributes != null && attributes.Count > 0)
         {
-            var str = " Attributes: ";
+            var attributesText = " Attributes: ";
             foreach (KeyValuePair<string, string> entry in attributes)
             {
-                str += entry.Key + "=" + entry.Value + ", ";
+                attributesText += entry.Key + "=" + entry.Value + ", ";
             }
         }
     }
