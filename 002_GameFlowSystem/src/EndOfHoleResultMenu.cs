@@ -216,9 +216,9 @@ public class EndOfHoleResultMenu : MonoBehaviour
     private void Awake()
     {
         this._enableInput = true;
-        UnityService<global::BonusJobsManager>.Instance.OnPopupSequenceCompleted += new System.Action(this.OnPopupSequenceCompleted);
+        UnityService<BonusJobsManager>.Instance.OnPopupSequenceCompleted += new System.Action(this.OnPopupSequenceCompleted);
         this.GameResultsPanel.gameObject.SetActive(true);
-        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
+        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
         // A one-hole match uses the small layout (index 0) and any longer match the large one
         // (index 1). Every per-layout array is indexed by _currentBackgroundDisplayIndex.
         if (currentTurnBasedMatch.CustomData.LevelsToPlay.Count == 1)
@@ -244,7 +244,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
     {
         Debug.LogError("Destroy popup end of hole");
         // Unsubscribes so the service keeps no reference to a destroyed menu.
-        UnityService<global::BonusJobsManager>.Instance.OnPopupSequenceCompleted -= new System.Action(this.OnPopupSequenceCompleted);
+        UnityService<BonusJobsManager>.Instance.OnPopupSequenceCompleted -= new System.Action(this.OnPopupSequenceCompleted);
     }
 
     private void OnDisable()
@@ -256,14 +256,14 @@ public class EndOfHoleResultMenu : MonoBehaviour
     {
         this._timedOutDuringTurn = false;
         this._continueMode = EndOfHoleResultMenu.ContinueMode.ReturnToMenu;
-        int levelNumber = UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber;
+        int levelNumber = UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber;
         // In a replay, the player goes on to play unless they already have a result for this hole
         // and no hole is left, in which case the reward step follows.
-        if (UnityService<global::TransientDataManager>.Instance.IsReplay())
+        if (UnityService<TransientDataManager>.Instance.IsReplay())
         {
-            if (UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.ContainsTurnResult(WWWCache.Instance.LoginUserId, levelNumber))
+            if (UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.ContainsTurnResult(WWWCache.Instance.LoginUserId, levelNumber))
             {
-                if (UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId) == -1)
+                if (UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId) == -1)
                 {
                     this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward;
                 }
@@ -277,18 +277,18 @@ public class EndOfHoleResultMenu : MonoBehaviour
                 this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToPlayTurn;
             }
         }
-        else if (string.IsNullOrEmpty(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id))
+        else if (string.IsNullOrEmpty(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id))
         {
             if (ManagerSingleton<SimulationStats>.Instance.BallIsSunk)
             {
-                WWWPlayer.TurnBasedMatchFullGameData data = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Data.Data;
+                WWWPlayer.TurnBasedMatchFullGameData data = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Data.Data;
                 // The player's rank and build version are appended to the match data before the
                 // create request is queued, so they travel with the first turn.
                 data.PlayerRankLevels.Add(UnityService<PersistentManager>.Instance.ProfilePlayerStats.GetRankLevel());
                 data.PlayerBuildVersions.Add(BundleVersionBindings.GetVersion());
-                data.LastLevelReplayDeflatedInBase64 = ReplayDataUtils.GetDeflatedBase64(UnityService<global::TransientDataManager>.Instance.CurrentLevelReplay);
-                data.AddTurnResult(WWWCache.Instance.LoginUserId, UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<global::ScoreManager>.Instance.ShotsForLevel, UnityService<global::ScoreManager>.Instance.PointsForLevel, UnityService<global::ScoreManager>.Instance.CurrentPointActions);
-                WWWPlayer.TurnBasedMatchCreationData customData = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.CustomData;
+                data.LastLevelReplayDeflatedInBase64 = ReplayDataUtils.GetDeflatedBase64(UnityService<TransientDataManager>.Instance.CurrentLevelReplay);
+                data.AddTurnResult(WWWCache.Instance.LoginUserId, UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<ScoreManager>.Instance.ShotsForLevel, UnityService<ScoreManager>.Instance.PointsForLevel, UnityService<ScoreManager>.Instance.CurrentPointActions);
+                WWWPlayer.TurnBasedMatchCreationData customData = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.CustomData;
                 // The creation time is set on the client at the moment the request is queued.
                 customData.CreationTimeStamp = System.DateTime.Now;
                 UnityService<PersistentManager>.Instance.ProfilePendingNetworkRequests.AddPendingCreateRankedRequest(WWWCache.Instance.LoginUserId, customData, data);
@@ -306,16 +306,16 @@ public class EndOfHoleResultMenu : MonoBehaviour
         {
             // A zero or negative time remaining means the turn clock ran out while the hole was
             // being played. A sunk ball in that case is not sent as turn data.
-            this._timedOutDuringTurn = (UnityService<global::TurnBasedMatchManager>.Instance.GetTurnTimeRemaining(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id).Ticks <= 0L);
+            this._timedOutDuringTurn = (UnityService<TurnBasedMatchManager>.Instance.GetTurnTimeRemaining(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id).Ticks <= 0L);
             if (ManagerSingleton<SimulationStats>.Instance.BallIsSunk && !this._timedOutDuringTurn)
             {
                 // The turn is sent only for a sunk ball within the time limit. Otherwise the
                 // player leaves the match below.
-                UnityService<global::TurnBasedMatchManager>.Instance.AddAndSendTurnData(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id, UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<global::ScoreManager>.Instance.ShotsForLevel, UnityService<global::ScoreManager>.Instance.PointsForLevel, UnityService<global::ScoreManager>.Instance.CurrentPointActions, true, UnityService<global::TransientDataManager>.Instance.CurrentLevelReplay, false, false);
+                UnityService<TurnBasedMatchManager>.Instance.AddAndSendTurnData(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id, UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<ScoreManager>.Instance.ShotsForLevel, UnityService<ScoreManager>.Instance.PointsForLevel, UnityService<ScoreManager>.Instance.CurrentPointActions, true, UnityService<TransientDataManager>.Instance.CurrentLevelReplay, false, false);
                 // The reward step follows only when neither player has a hole left (-1 from
                 // GetNextLevelToPlay). Otherwise control returns to the menu to wait for the
                 // opponent.
-                if (UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId) == -1 && UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetOpponentPlayerId()) == -1)
+                if (UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId) == -1 && UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetOpponentPlayerId()) == -1)
                 {
                     this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward;
                 }
@@ -326,14 +326,14 @@ public class EndOfHoleResultMenu : MonoBehaviour
             }
             else
             {
-                UnityService<global::TurnBasedMatchManager>.Instance.LeaveMatch(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id);
+                UnityService<TurnBasedMatchManager>.Instance.LeaveMatch(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id);
                 this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward;
             }
         }
         // InitResultsCard reads _continueMode and _timedOutDuringTurn, so both have to be set
         // before it runs.
         this.InitResultsCard();
-        UnityService<global::BonusJobsManager>.Instance.CheckEndOfGameResult();
+        UnityService<BonusJobsManager>.Instance.CheckEndOfGameResult();
         this.FbSharedButtons[0].ActivateSharedButtonOnTallyForVersus(false);
         this.FbSharedButtons[1].ActivateSharedButtonOnTallyForVersus(true);
         this.VideoSharedButton.ActivateVideoSharedButtonOnTallyForVersus();
@@ -341,7 +341,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
 
     public void InitResultsCard()
     {
-        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
+        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
         string player1Id = currentTurnBasedMatch.GetPlayer1Id();
         string player2Id = currentTurnBasedMatch.GetPlayer2Id();
         string opponentPlayerId = currentTurnBasedMatch.GetOpponentPlayerId();
@@ -377,7 +377,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
         int? num = null;
         // The saved turn result wins over the live ScoreManager values. A live score counts only
         // if the ball was sunk within the time limit.
-        TurnBasedMatchTurnResultData turnBasedMatchTurnResultData = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId && x.LevelNumber == UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
+        TurnBasedMatchTurnResultData turnBasedMatchTurnResultData = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId && x.LevelNumber == UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
         if (turnBasedMatchTurnResultData != null)
         {
             points = turnBasedMatchTurnResultData.Points;
@@ -385,8 +385,8 @@ public class EndOfHoleResultMenu : MonoBehaviour
         }
         else if (ManagerSingleton<SimulationStats>.Instance.BallIsSunk && !this._timedOutDuringTurn)
         {
-            points = UnityService<global::ScoreManager>.Instance.PointsForLevel;
-            num2 = UnityService<global::ScoreManager>.Instance.ShotsForLevel;
+            points = UnityService<ScoreManager>.Instance.PointsForLevel;
+            num2 = UnityService<ScoreManager>.Instance.ShotsForLevel;
         }
         else
         {
@@ -394,7 +394,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
             num2 = 0;
             // This stays true only if the player has a result on some hole. With none at all, the
             // match-standing highlight is skipped.
-            if (UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId) == null)
+            if (UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId) == null)
             {
                 flag2 = false;
             }
@@ -403,9 +403,9 @@ public class EndOfHoleResultMenu : MonoBehaviour
         // turns to play, and "did not finish" otherwise.
         if (num2 > 0)
         {
-            num = new int?(UnityService<global::ScoreManager>.Instance.GetGolfScore(UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2));
+            num = new int?(UnityService<ScoreManager>.Instance.GetGolfScore(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2));
             uILabel.text = points.ToString();
-            uILabel2.text = UnityService<global::ScoreManager>.Instance.GetGolfScoreStr(UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2);
+            uILabel2.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2);
             uILabel3.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
             uILabel4.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
         }
@@ -427,15 +427,15 @@ public class EndOfHoleResultMenu : MonoBehaviour
         {
             // This branch applies only when the match has an opponent id; the other branch handles
             // a match nobody has joined yet.
-            TurnBasedMatchTurnResultData turnBasedMatchTurnResultData2 = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => (x.PlayerId == opponentPlayerId || x.PlayerId == string.Empty) && x.LevelNumber == UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
+            TurnBasedMatchTurnResultData turnBasedMatchTurnResultData2 = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => (x.PlayerId == opponentPlayerId || x.PlayerId == string.Empty) && x.LevelNumber == UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
             // Matches the opponent's row for this hole; a row with an empty player id also counts
             // as the opponent's.
             if (turnBasedMatchTurnResultData2 != null)
             {
                 if (turnBasedMatchTurnResultData2.Strokes > 0)
                 {
-                    int golfScore = UnityService<global::ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData2.LevelNumber, turnBasedMatchTurnResultData2.Strokes);
-                    uILabel6.text = UnityService<global::ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData2.LevelNumber, turnBasedMatchTurnResultData2.Strokes);
+                    int golfScore = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData2.LevelNumber, turnBasedMatchTurnResultData2.Strokes);
+                    uILabel6.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData2.LevelNumber, turnBasedMatchTurnResultData2.Strokes);
                     uILabel5.text = turnBasedMatchTurnResultData2.Points.ToString();
                     uILabel7.text = data.GetGolfScoreStringForPlayerId(turnBasedMatchTurnResultData2.PlayerId, false);
                     uILabel8.text = data.GetGolfPointsStringForPlayerId(turnBasedMatchTurnResultData2.PlayerId, false);
@@ -498,7 +498,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
             flag2 = false;
             // With no opponent, a ranked game that ends without strokes and goes to the reward
             // step is a loss. Otherwise only the ending music plays.
-            if (num2 <= 0 && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+            if (num2 <= 0 && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<TransientDataManager>.Instance.IsRankedGame())
             {
                 this.ProcessEndOfRankedMatch(false);
             }
@@ -513,10 +513,10 @@ public class EndOfHoleResultMenu : MonoBehaviour
         {
             UnityService<PersistentManager>.Instance.ProfilePlayerStats.SetVersusMatchInProgressId(string.Empty);
         }
-        this.HoleNumberLabel[this._currentBackgroundDisplayIndex].text = Localization.instance.Get("id_daily_hole") + " " + UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetLevelOrderInMatch(UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
+        this.HoleNumberLabel[this._currentBackgroundDisplayIndex].text = Localization.instance.Get("id_daily_hole") + " " + UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetLevelOrderInMatch(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
         if (flag2)
         {
-            TurnBasedMatchManager.TurnBasedMatchWinning winningOrLosing = UnityService<global::TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
+            TurnBasedMatchManager.TurnBasedMatchWinning winningOrLosing = UnityService<TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
             if (winningOrLosing == TurnBasedMatchManager.TurnBasedMatchWinning.Winning)
             {
                 gameObject.SetActive(true);
@@ -532,9 +532,9 @@ public class EndOfHoleResultMenu : MonoBehaviour
         }
         // The final outcome is shown only when both sides have no hole left to play. The empty id
         // counts as the opponent, so a match with no opponent yet is also treated as finished.
-        if (!string.IsNullOrEmpty(currentTurnBasedMatch.Id) && UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, WWWCache.Instance.LoginUserId) == -1 && (UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, currentTurnBasedMatch.GetOpponentPlayerId()) == -1 || UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, string.Empty) == -1))
+        if (!string.IsNullOrEmpty(currentTurnBasedMatch.Id) && UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, WWWCache.Instance.LoginUserId) == -1 && (UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, currentTurnBasedMatch.GetOpponentPlayerId()) == -1 || UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, string.Empty) == -1))
         {
-            TurnBasedMatchManager.TurnBasedMatchWinning turnBasedMatchWinning = UnityService<global::TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
+            TurnBasedMatchManager.TurnBasedMatchWinning turnBasedMatchWinning = UnityService<TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
             this.VSLabel[this._currentBackgroundDisplayIndex].gameObject.SetActive(false);
             switch (turnBasedMatchWinning)
             {
@@ -556,11 +556,11 @@ public class EndOfHoleResultMenu : MonoBehaviour
             // Continue. OnHideResultsComplete shows the reward panel only when this value is above
             // zero.
             this._bettingReward = UnityService<PersistentManager>.Instance.ProfilePlayerStats.GiveVersusReward(currentTurnBasedMatch.Id, turnBasedMatchWinning, true);
-            UnityService<global::TransientDataManager>.Instance.CurrentBettingReward = this._bettingReward;
+            UnityService<TransientDataManager>.Instance.CurrentBettingReward = this._bettingReward;
             this.PostVersusLeaderboard();
             // Ranked progress is resolved only when this screen will move on to the reward step. A
             // hole that returns to the menu leaves rank and balls unchanged.
-            if (this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+            if (this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<TransientDataManager>.Instance.IsRankedGame())
             {
                 // A tie counts as a victory for ranked progress.
                 this.ProcessEndOfRankedMatch(turnBasedMatchWinning == TurnBasedMatchManager.TurnBasedMatchWinning.Winning || turnBasedMatchWinning == TurnBasedMatchManager.TurnBasedMatchWinning.Tied);
@@ -570,7 +570,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
             gameObject2.SetActive(false);
             FacebookShareButton.EndOfHole = true;
         }
-        else if (!string.IsNullOrEmpty(opponentPlayerId) && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && num2 == 0 && UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+        else if (!string.IsNullOrEmpty(opponentPlayerId) && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && num2 == 0 && UnityService<TransientDataManager>.Instance.IsRankedGame())
         {
             this.ProcessEndOfRankedMatch(false);
             gameObject.SetActive(false);
@@ -593,7 +593,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
     /// </summary>
     private void DisplayScoreCard()
     {
-        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
+        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
         TurnBasedMatchFullGameTurnDataSorted sortedTurnData = currentTurnBasedMatch.Data.Data.GetSortedTurnData();
         string player1Id = currentTurnBasedMatch.GetPlayer1Id();
         this.ScoreCard[this._currentBackgroundDisplayIndex].SetActive(true);
@@ -628,18 +628,18 @@ public class EndOfHoleResultMenu : MonoBehaviour
                         // Any key other than player 1's id is written to the player 2 column.
                         if (current == player1Id)
                         {
-                            num2 = UnityService<global::ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            num2 = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
                             num3 = turnBasedMatchTurnResultData.Points;
                             flag = true;
-                            versusStrokesLevelResultLine.P1ScoreLabel.text = UnityService<global::ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            versusStrokesLevelResultLine.P1ScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
                             versusStrokesLevelResultLine.P1PointsLabel.text = turnBasedMatchTurnResultData.Points.ToString();
                         }
                         else
                         {
-                            num4 = UnityService<global::ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            num4 = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
                             num5 = turnBasedMatchTurnResultData.Points;
                             flag2 = true;
-                            versusStrokesLevelResultLine.P2ScoreLabel.text = UnityService<global::ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            versusStrokesLevelResultLine.P2ScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
                             versusStrokesLevelResultLine.P2PointsLabel.text = turnBasedMatchTurnResultData.Points.ToString();
                         }
                     }
@@ -678,30 +678,30 @@ public class EndOfHoleResultMenu : MonoBehaviour
     public void StartTurnOrLoadNextLevel()
     {
         Debug.LogError("Start turn or load next level");
-        int nextLevelToPlay = UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId);
-        UnityService<global::TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Versus;
-        UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo = new LevelInfo(ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetLevelInfoByLevelNumber(nextLevelToPlay));
-        UnityService<global::TurnBasedMatchManager>.Instance.ConfigureLevelWithCurrentSlotSettings(UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo);
+        int nextLevelToPlay = UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId);
+        UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Versus;
+        UnityService<TransientDataManager>.Instance.CurrentLevelInfo = new LevelInfo(ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetLevelInfoByLevelNumber(nextLevelToPlay));
+        UnityService<TurnBasedMatchManager>.Instance.ConfigureLevelWithCurrentSlotSettings(UnityService<TransientDataManager>.Instance.CurrentLevelInfo);
         // Replaying the same hole raises OnRestartHole in Replay mode before the fade starts.
-        if (UnityService<global::TransientDataManager>.Instance.ReplayedLevelNumber == UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId))
+        if (UnityService<TransientDataManager>.Instance.ReplayedLevelNumber == UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId))
         {
             Debug.LogError("Start turn or load next level1");
-            UnityService<global::TransientDataManager>.Instance.CurrentRestartMode = TransientDataManager.RestartMode.Replay;
+            UnityService<TransientDataManager>.Instance.CurrentRestartMode = TransientDataManager.RestartMode.Replay;
             this.OnRestartHole();
         }
         Fader.FadeOut(1f, delegate
         {
-            UnityService<global::GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.GolfCourse, COMMON_RES.WHITE, true);
+            UnityService<GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.GolfCourse, COMMON_RES.WHITE, true);
         });
     }
 
     private void OnPopupSequenceCompleted()
     {
-        UnityService<global::TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Versus;
-        UnityService<global::GameFlowService>.Instance.ClearNavigationStack(FlowState.TitleScreen);
+        UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Versus;
+        UnityService<GameFlowService>.Instance.ClearNavigationStack(FlowState.TitleScreen);
         Fader.FadeOut(1f, delegate
         {
-            UnityService<global::GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.VersusMainMenu, COMMON_RES.WHITE, true);
+            UnityService<GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.VersusMainMenu, COMMON_RES.WHITE, true);
         });
     }
 
@@ -714,8 +714,8 @@ public class EndOfHoleResultMenu : MonoBehaviour
         if (this._enableInput)
         {
             this._enableInput = false;
-            UnityService<global::TransientDataManager>.Instance.ReturnToVersusActiveGames = true;
-            UnityService<global::BonusJobsManager>.Instance.CheckForBonusJobsPopupGameResult();
+            UnityService<TransientDataManager>.Instance.ReturnToVersusActiveGames = true;
+            UnityService<BonusJobsManager>.Instance.CheckForBonusJobsPopupGameResult();
         }
     }
 
@@ -884,7 +884,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
 
     public void OnBettingRewardAnimationComplete()
     {
-        if (UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+        if (UnityService<TransientDataManager>.Instance.IsRankedGame())
         {
             this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToResolveRank;
         }
@@ -926,12 +926,12 @@ public class EndOfHoleResultMenu : MonoBehaviour
     /// </summary>
     public void PostVersusLeaderboard()
     {
-        global::PlayerScore.LeaderboardScoreToPost leaderboardScoreToPost = new global::PlayerScore.LeaderboardScoreToPost
+        PlayerScore.LeaderboardScoreToPost leaderboardScoreToPost = new PlayerScore.LeaderboardScoreToPost
         {
             Value1 = UnityService<PersistentManager>.Instance.ProfilePlayerStats.CurrentWeeklyVersusReward,
             LeaderboardId = LeaderboardConvertor.GenerateCurrentVersusLeaderboardId(false)
         };
-        global::PlayerScore.LeaderboardScoreToPost leaderboardScoreToPost2 = new global::PlayerScore.LeaderboardScoreToPost
+        PlayerScore.LeaderboardScoreToPost leaderboardScoreToPost2 = new PlayerScore.LeaderboardScoreToPost
         {
             Value1 = UnityService<PersistentManager>.Instance.ProfilePlayerStats.CurrentWeeklyVersusReward,
             LeaderboardId = LeaderboardConvertor.GenerateCurrentVersusLeaderboardId(true)
