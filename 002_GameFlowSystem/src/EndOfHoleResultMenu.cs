@@ -365,9 +365,9 @@ public class EndOfHoleResultMenu : MonoBehaviour
         UILabel uILabel8 = (!flag) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
         GameObject gameObject2 = (!flag) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
         ParticleSystem particleSystem2 = (!flag) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
-        this.P1Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P1NameLabel[this._currentBackgroundDisplayIndex], new float?(this.MaxNamePixelWidth));
+        this.P1Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P1NameLabel[this._currentBackgroundDisplayIndex], this.MaxNamePixelWidth);
         this.P1Avatar[this._currentBackgroundDisplayIndex].LoadFriendPicture(player1Id);
-        this.P2Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P2NameLabel[this._currentBackgroundDisplayIndex], new float?(this.MaxNamePixelWidth));
+        this.P2Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P2NameLabel[this._currentBackgroundDisplayIndex], this.MaxNamePixelWidth);
         this.P2Avatar[this._currentBackgroundDisplayIndex].LoadFriendPicture(player2Id);
         Utilities.DisplayCharacterRank(currentTurnBasedMatch.GetPlayer1Rank(), this.P1RankLabel[this._currentBackgroundDisplayIndex], this.P1MedalSprite[this._currentBackgroundDisplayIndex]);
         Utilities.DisplayCharacterRank(currentTurnBasedMatch.GetPlayer2Rank(), this.P2RankLabel[this._currentBackgroundDisplayIndex], this.P2MedalSprite[this._currentBackgroundDisplayIndex]);
@@ -403,7 +403,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
         // turns to play, and "did not finish" otherwise.
         if (num2 > 0)
         {
-            num = new int?(UnityService<ScoreManager>.Instance.GetGolfScore(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2));
+            num = UnityService<ScoreManager>.Instance.GetGolfScore(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2);
             uILabel.text = points.ToString();
             uILabel2.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2);
             uILabel3.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
@@ -658,12 +658,12 @@ public class EndOfHoleResultMenu : MonoBehaviour
                         int num7 = num3 - num5;
                         if (num7 != 0)
                         {
-                            flag3 = new bool?(num7 > 0);
+                            flag3 = num7 > 0;
                         }
                     }
                     else
                     {
-                        flag3 = new bool?(num6 < 0);
+                        flag3 = num6 < 0;
                     }
                     if (flag3.HasValue)
                     {
@@ -905,7 +905,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
     {
         // The BackgroundDisplay value indexes TapToContinueY, so Small uses -185 and Large uses
         // -325.
-        this.TapToContinue.transform.localPosition = new Vector3(this.TapToContinue.transform.localPosition.x, (float)this.TapToContinueY[(int)backgroundDisplay], this.TapToContinue.transform.localPosition.z);
+        this.TapToContinue.transform.localPosition = new Vector3(this.TapToContinue.transform.localPosition.x, this.TapToContinueY[(int)backgroundDisplay], this.TapToContinue.transform.localPosition.z);
         switch (backgroundDisplay)
         {
             case EndOfHoleResultMenu.BackgroundDisplay.Small:
