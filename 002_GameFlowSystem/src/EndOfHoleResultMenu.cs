@@ -345,26 +345,26 @@ public class EndOfHoleResultMenu : MonoBehaviour
         string player1Id = currentTurnBasedMatch.GetPlayer1Id();
         string player2Id = currentTurnBasedMatch.GetPlayer2Id();
         string opponentPlayerId = currentTurnBasedMatch.GetOpponentPlayerId();
-        bool flag = player1Id == WWWCache.Instance.LoginUserId;
-        bool flag2 = true;
+        bool isLocalPlayer1 = player1Id == WWWCache.Instance.LoginUserId;
+        bool showMatchStanding = true;
         if (NFtueManager.Instance.InFtue)
         {
-            NFtueManager.Instance.IsVsPlayer1 = flag;
+            NFtueManager.Instance.IsVsPlayer1 = isLocalPlayer1;
         }
         this.P1LeadingObject[this._currentBackgroundDisplayIndex].SetActive(false);
         this.P2LeadingObject[this._currentBackgroundDisplayIndex].SetActive(false);
-        UILabel uILabel = (flag) ? this.P1PointsLabel[this._currentBackgroundDisplayIndex] : this.P2PointsLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel2 = (flag) ? this.P1ScoreLabel[this._currentBackgroundDisplayIndex] : this.P2ScoreLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel3 = (flag) ? this.P1TotalScoreLabel[this._currentBackgroundDisplayIndex] : this.P2TotalScoreLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel4 = (flag) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
-        GameObject gameObject = (flag) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
-        ParticleSystem particleSystem = (flag) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
-        UILabel uILabel5 = (!flag) ? this.P1PointsLabel[this._currentBackgroundDisplayIndex] : this.P2PointsLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel6 = (!flag) ? this.P1ScoreLabel[this._currentBackgroundDisplayIndex] : this.P2ScoreLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel7 = (!flag) ? this.P1TotalScoreLabel[this._currentBackgroundDisplayIndex] : this.P2TotalScoreLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel8 = (!flag) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
-        GameObject gameObject2 = (!flag) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
-        ParticleSystem particleSystem2 = (!flag) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
+        UILabel myPointsLabel = (isLocalPlayer1) ? this.P1PointsLabel[this._currentBackgroundDisplayIndex] : this.P2PointsLabel[this._currentBackgroundDisplayIndex];
+        UILabel myScoreLabel = (isLocalPlayer1) ? this.P1ScoreLabel[this._currentBackgroundDisplayIndex] : this.P2ScoreLabel[this._currentBackgroundDisplayIndex];
+        UILabel myTotalScoreLabel = (isLocalPlayer1) ? this.P1TotalScoreLabel[this._currentBackgroundDisplayIndex] : this.P2TotalScoreLabel[this._currentBackgroundDisplayIndex];
+        UILabel myTotalPointsLabel = (isLocalPlayer1) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
+        GameObject myLeadingObject = (isLocalPlayer1) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
+        ParticleSystem myAvatarGlowFX = (isLocalPlayer1) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
+        UILabel opponentPointsLabel = (!isLocalPlayer1) ? this.P1PointsLabel[this._currentBackgroundDisplayIndex] : this.P2PointsLabel[this._currentBackgroundDisplayIndex];
+        UILabel opponentScoreLabel = (!isLocalPlayer1) ? this.P1ScoreLabel[this._currentBackgroundDisplayIndex] : this.P2ScoreLabel[this._currentBackgroundDisplayIndex];
+        UILabel opponentTotalScoreLabel = (!isLocalPlayer1) ? this.P1TotalScoreLabel[this._currentBackgroundDisplayIndex] : this.P2TotalScoreLabel[this._currentBackgroundDisplayIndex];
+        UILabel opponentTotalPointsLabel = (!isLocalPlayer1) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
+        GameObject opponentLeadingObject = (!isLocalPlayer1) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
+        ParticleSystem opponentAvatarGlowFX = (!isLocalPlayer1) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
         this.P1Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P1NameLabel[this._currentBackgroundDisplayIndex], this.MaxNamePixelWidth);
         this.P1Avatar[this._currentBackgroundDisplayIndex].LoadFriendPicture(player1Id);
         this.P2Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P2NameLabel[this._currentBackgroundDisplayIndex], this.MaxNamePixelWidth);
@@ -372,133 +372,133 @@ public class EndOfHoleResultMenu : MonoBehaviour
         Utilities.DisplayCharacterRank(currentTurnBasedMatch.GetPlayer1Rank(), this.P1RankLabel[this._currentBackgroundDisplayIndex], this.P1MedalSprite[this._currentBackgroundDisplayIndex]);
         Utilities.DisplayCharacterRank(currentTurnBasedMatch.GetPlayer2Rank(), this.P2RankLabel[this._currentBackgroundDisplayIndex], this.P2MedalSprite[this._currentBackgroundDisplayIndex]);
         TurnBasedMatchFullGameData data = currentTurnBasedMatch.Data.Data;
-        int points;
-        int num2;
-        int? num = null;
+        int myPoints;
+        int myStrokes;
+        int? myGolfScore = null;
         // The saved turn result wins over the live ScoreManager values. A live score counts only
         // if the ball was sunk within the time limit.
-        TurnBasedMatchTurnResultData turnBasedMatchTurnResultData = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId && x.LevelNumber == UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
-        if (turnBasedMatchTurnResultData != null)
+        TurnBasedMatchTurnResultData myTurnResult = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId && x.LevelNumber == UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
+        if (myTurnResult != null)
         {
-            points = turnBasedMatchTurnResultData.Points;
-            num2 = turnBasedMatchTurnResultData.Strokes;
+            myPoints = myTurnResult.Points;
+            myStrokes = myTurnResult.Strokes;
         }
         else if (ManagerSingleton<SimulationStats>.Instance.BallIsSunk && !this._timedOutDuringTurn)
         {
-            points = UnityService<ScoreManager>.Instance.PointsForLevel;
-            num2 = UnityService<ScoreManager>.Instance.ShotsForLevel;
+            myPoints = UnityService<ScoreManager>.Instance.PointsForLevel;
+            myStrokes = UnityService<ScoreManager>.Instance.ShotsForLevel;
         }
         else
         {
-            points = 0;
-            num2 = 0;
+            myPoints = 0;
+            myStrokes = 0;
             // This stays true only if the player has a result on some hole. With none at all, the
             // match-standing highlight is skipped.
             if (UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId) == null)
             {
-                flag2 = false;
+                showMatchStanding = false;
             }
         }
         // Zero strokes means no finished hole. The labels show "-" while the player still has
         // turns to play, and "did not finish" otherwise.
-        if (num2 > 0)
+        if (myStrokes > 0)
         {
-            num = UnityService<ScoreManager>.Instance.GetGolfScore(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2);
-            uILabel.text = points.ToString();
-            uILabel2.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2);
-            uILabel3.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
-            uILabel4.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
+            myGolfScore = UnityService<ScoreManager>.Instance.GetGolfScore(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, myStrokes);
+            myPointsLabel.text = myPoints.ToString();
+            myScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, myStrokes);
+            myTotalScoreLabel.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
+            myTotalPointsLabel.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
         }
         else if (this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPlayTurn)
         {
-            uILabel.text = "-";
-            uILabel2.text = "-";
-            uILabel3.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
-            uILabel4.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
+            myPointsLabel.text = "-";
+            myScoreLabel.text = "-";
+            myTotalScoreLabel.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
+            myTotalPointsLabel.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
         }
         else
         {
-            uILabel.text = Localization.instance.Get("id_versus_did_not_finish");
-            uILabel2.text = Localization.instance.Get("id_versus_did_not_finish");
-            uILabel3.text = Localization.instance.Get("id_versus_did_not_finish");
-            uILabel4.text = Localization.instance.Get("id_versus_did_not_finish");
+            myPointsLabel.text = Localization.instance.Get("id_versus_did_not_finish");
+            myScoreLabel.text = Localization.instance.Get("id_versus_did_not_finish");
+            myTotalScoreLabel.text = Localization.instance.Get("id_versus_did_not_finish");
+            myTotalPointsLabel.text = Localization.instance.Get("id_versus_did_not_finish");
         }
         if (!string.IsNullOrEmpty(opponentPlayerId))
         {
             // This branch applies only when the match has an opponent id; the other branch handles
             // a match nobody has joined yet.
-            TurnBasedMatchTurnResultData turnBasedMatchTurnResultData2 = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => (x.PlayerId == opponentPlayerId || x.PlayerId == string.Empty) && x.LevelNumber == UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
+            TurnBasedMatchTurnResultData opponentTurnResult = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => (x.PlayerId == opponentPlayerId || x.PlayerId == string.Empty) && x.LevelNumber == UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
             // Matches the opponent's row for this hole; a row with an empty player id also counts
             // as the opponent's.
-            if (turnBasedMatchTurnResultData2 != null)
+            if (opponentTurnResult != null)
             {
-                if (turnBasedMatchTurnResultData2.Strokes > 0)
+                if (opponentTurnResult.Strokes > 0)
                 {
-                    int golfScore = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData2.LevelNumber, turnBasedMatchTurnResultData2.Strokes);
-                    uILabel6.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData2.LevelNumber, turnBasedMatchTurnResultData2.Strokes);
-                    uILabel5.text = turnBasedMatchTurnResultData2.Points.ToString();
-                    uILabel7.text = data.GetGolfScoreStringForPlayerId(turnBasedMatchTurnResultData2.PlayerId, false);
-                    uILabel8.text = data.GetGolfPointsStringForPlayerId(turnBasedMatchTurnResultData2.PlayerId, false);
+                    int opponentGolfScore = UnityService<ScoreManager>.Instance.GetGolfScore(opponentTurnResult.LevelNumber, opponentTurnResult.Strokes);
+                    opponentScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(opponentTurnResult.LevelNumber, opponentTurnResult.Strokes);
+                    opponentPointsLabel.text = opponentTurnResult.Points.ToString();
+                    opponentTotalScoreLabel.text = data.GetGolfScoreStringForPlayerId(opponentTurnResult.PlayerId, false);
+                    opponentTotalPointsLabel.text = data.GetGolfPointsStringForPlayerId(opponentTurnResult.PlayerId, false);
                     // Lower golf score leads. On equal scores the higher points lead, and equal
                     // points highlight no one. Nothing is highlighted unless the player has their
                     // own score.
-                    if (num.HasValue)
+                    if (myGolfScore.HasValue)
                     {
-                        if (num.Value == golfScore)
+                        if (myGolfScore.Value == opponentGolfScore)
                         {
-                            if (points != turnBasedMatchTurnResultData2.Points)
+                            if (myPoints != opponentTurnResult.Points)
                             {
-                                if (points > turnBasedMatchTurnResultData2.Points)
+                                if (myPoints > opponentTurnResult.Points)
                                 {
-                                    uILabel2.color = this.LeadingColor;
-                                    uILabel.color = this.LeadingColor;
+                                    myScoreLabel.color = this.LeadingColor;
+                                    myPointsLabel.color = this.LeadingColor;
                                 }
-                                else if (points < turnBasedMatchTurnResultData2.Points)
+                                else if (myPoints < opponentTurnResult.Points)
                                 {
-                                    uILabel6.color = this.LeadingColor;
-                                    uILabel5.color = this.LeadingColor;
+                                    opponentScoreLabel.color = this.LeadingColor;
+                                    opponentPointsLabel.color = this.LeadingColor;
                                 }
                             }
                         }
-                        else if (num.Value < golfScore)
+                        else if (myGolfScore.Value < opponentGolfScore)
                         {
-                            uILabel2.color = this.LeadingColor;
-                            uILabel.color = this.LeadingColor;
+                            myScoreLabel.color = this.LeadingColor;
+                            myPointsLabel.color = this.LeadingColor;
                         }
                         else
                         {
-                            uILabel6.color = this.LeadingColor;
-                            uILabel5.color = this.LeadingColor;
+                            opponentScoreLabel.color = this.LeadingColor;
+                            opponentPointsLabel.color = this.LeadingColor;
                         }
                     }
                 }
                 else
                 {
-                    uILabel6.text = Localization.instance.Get("id_versus_did_not_finish");
-                    uILabel5.text = Localization.instance.Get("id_versus_did_not_finish");
+                    opponentScoreLabel.text = Localization.instance.Get("id_versus_did_not_finish");
+                    opponentPointsLabel.text = Localization.instance.Get("id_versus_did_not_finish");
                 }
             }
             else
             {
-                uILabel5.text = "-";
-                uILabel6.text = "-";
-                uILabel8.text = "-";
-                uILabel7.text = "-";
+                opponentPointsLabel.text = "-";
+                opponentScoreLabel.text = "-";
+                opponentTotalPointsLabel.text = "-";
+                opponentTotalScoreLabel.text = "-";
                 InGameSound.Instance.PlayEndingMusic();
             }
         }
         else
         {
-            uILabel5.text = "-";
-            uILabel6.text = "-";
-            uILabel8.text = "-";
-            uILabel7.text = "-";
+            opponentPointsLabel.text = "-";
+            opponentScoreLabel.text = "-";
+            opponentTotalPointsLabel.text = "-";
+            opponentTotalScoreLabel.text = "-";
             // With no opponent there is no match standing to show, so the leader highlight is
             // skipped.
-            flag2 = false;
+            showMatchStanding = false;
             // With no opponent, a ranked game that ends without strokes and goes to the reward
             // step is a loss. Otherwise only the ending music plays.
-            if (num2 <= 0 && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<TransientDataManager>.Instance.IsRankedGame())
+            if (myStrokes <= 0 && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<TransientDataManager>.Instance.IsRankedGame())
             {
                 this.ProcessEndOfRankedMatch(false);
             }
@@ -514,20 +514,20 @@ public class EndOfHoleResultMenu : MonoBehaviour
             UnityService<PersistentManager>.Instance.ProfilePlayerStats.SetVersusMatchInProgressId(string.Empty);
         }
         this.HoleNumberLabel[this._currentBackgroundDisplayIndex].text = Localization.instance.Get("id_daily_hole") + " " + UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetLevelOrderInMatch(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
-        if (flag2)
+        if (showMatchStanding)
         {
             TurnBasedMatchManager.TurnBasedMatchWinning winningOrLosing = UnityService<TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
             if (winningOrLosing == TurnBasedMatchManager.TurnBasedMatchWinning.Winning)
             {
-                gameObject.SetActive(true);
-                uILabel3.color = this.LeadingColor;
-                uILabel4.color = this.LeadingColor;
+                myLeadingObject.SetActive(true);
+                myTotalScoreLabel.color = this.LeadingColor;
+                myTotalPointsLabel.color = this.LeadingColor;
             }
             else if (winningOrLosing == TurnBasedMatchManager.TurnBasedMatchWinning.Losing)
             {
-                gameObject2.SetActive(true);
-                uILabel7.color = this.LeadingColor;
-                uILabel8.color = this.LeadingColor;
+                opponentLeadingObject.SetActive(true);
+                opponentTotalScoreLabel.color = this.LeadingColor;
+                opponentTotalPointsLabel.color = this.LeadingColor;
             }
         }
         // The final outcome is shown only when both sides have no hole left to play. The empty id
@@ -540,16 +540,16 @@ public class EndOfHoleResultMenu : MonoBehaviour
             {
                 case TurnBasedMatchManager.TurnBasedMatchWinning.Winning:
                     this.GameWinWidget[this._currentBackgroundDisplayIndex].SetActive(true);
-                    particleSystem.Play();
+                    myAvatarGlowFX.Play();
                     break;
                 case TurnBasedMatchManager.TurnBasedMatchWinning.Losing:
                     this.GameLoseWidget[this._currentBackgroundDisplayIndex].SetActive(true);
-                    particleSystem2.Play();
+                    opponentAvatarGlowFX.Play();
                     break;
                 case TurnBasedMatchManager.TurnBasedMatchWinning.Tied:
                     this.GameTiedWidget[this._currentBackgroundDisplayIndex].SetActive(true);
-                    particleSystem.Play();
-                    particleSystem2.Play();
+                    myAvatarGlowFX.Play();
+                    opponentAvatarGlowFX.Play();
                     break;
             }
             // The betting reward is granted here, during card setup, not when the player taps
@@ -566,15 +566,15 @@ public class EndOfHoleResultMenu : MonoBehaviour
                 this.ProcessEndOfRankedMatch(turnBasedMatchWinning == TurnBasedMatchManager.TurnBasedMatchWinning.Winning || turnBasedMatchWinning == TurnBasedMatchManager.TurnBasedMatchWinning.Tied);
             }
             // The leader markers are hidden once the final Win, Lose or Tied widget takes over.
-            gameObject.SetActive(false);
-            gameObject2.SetActive(false);
+            myLeadingObject.SetActive(false);
+            opponentLeadingObject.SetActive(false);
             FacebookShareButton.EndOfHole = true;
         }
-        else if (!string.IsNullOrEmpty(opponentPlayerId) && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && num2 == 0 && UnityService<TransientDataManager>.Instance.IsRankedGame())
+        else if (!string.IsNullOrEmpty(opponentPlayerId) && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && myStrokes == 0 && UnityService<TransientDataManager>.Instance.IsRankedGame())
         {
             this.ProcessEndOfRankedMatch(false);
-            gameObject.SetActive(false);
-            gameObject2.SetActive(false);
+            myLeadingObject.SetActive(false);
+            opponentLeadingObject.SetActive(false);
         }
         if (currentTurnBasedMatch.CustomData.LevelsToPlay.Count == 1)
         {
