@@ -597,77 +597,77 @@ public class EndOfHoleResultMenu : MonoBehaviour
         TurnBasedMatchFullGameTurnDataSorted sortedTurnData = currentTurnBasedMatch.Data.Data.GetSortedTurnData();
         string player1Id = currentTurnBasedMatch.GetPlayer1Id();
         this.ScoreCard[this._currentBackgroundDisplayIndex].SetActive(true);
-        int num = 1;
-        int num2 = 0;
-        int num3 = 0;
-        int num4 = 0;
-        int num5 = 0;
-        bool flag = false;
-        bool flag2 = false;
+        int rowNumber = 1;
+        int p1GolfScore = 0;
+        int p1Points = 0;
+        int p2GolfScore = 0;
+        int p2Points = 0;
+        bool hasP1Result = false;
+        bool hasP2Result = false;
         using (List<int>.Enumerator enumerator = currentTurnBasedMatch.CustomData.LevelsToPlay.GetEnumerator())
         {
             while (enumerator.MoveNext())
             {
                 int hole = enumerator.Current;
                 VersusStrokesLevelResultLine versusStrokesLevelResultLine = UnityEngine.Object.Instantiate(this.ResultSlot) as VersusStrokesLevelResultLine;
-                Transform transform = versusStrokesLevelResultLine.transform;
-                num2 = 0;
-                num3 = 0;
-                num4 = 0;
-                num5 = 0;
-                flag = false;
-                flag2 = false;
-                transform.parent = this.HolesResultGrid[this._currentBackgroundDisplayIndex].transform;
-                transform.localScale = Vector3.one;
-                transform.localPosition = Vector3.zero;
-                foreach (string current in sortedTurnData.FullGameTurnDataDict.Keys)
+                Transform lineTransform = versusStrokesLevelResultLine.transform;
+                p1GolfScore = 0;
+                p1Points = 0;
+                p2GolfScore = 0;
+                p2Points = 0;
+                hasP1Result = false;
+                hasP2Result = false;
+                lineTransform.parent = this.HolesResultGrid[this._currentBackgroundDisplayIndex].transform;
+                lineTransform.localScale = Vector3.one;
+                lineTransform.localPosition = Vector3.zero;
+                foreach (string playerId in sortedTurnData.FullGameTurnDataDict.Keys)
                 {
-                    TurnBasedMatchTurnResultData turnBasedMatchTurnResultData = sortedTurnData.FullGameTurnDataDict[current].Find((TurnBasedMatchTurnResultData item) => item.LevelNumber == hole);
+                    TurnBasedMatchTurnResultData turnBasedMatchTurnResultData = sortedTurnData.FullGameTurnDataDict[playerId].Find((TurnBasedMatchTurnResultData item) => item.LevelNumber == hole);
                     if (turnBasedMatchTurnResultData != null)
                     {
                         // Any key other than player 1's id is written to the player 2 column.
-                        if (current == player1Id)
+                        if (playerId == player1Id)
                         {
-                            num2 = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
-                            num3 = turnBasedMatchTurnResultData.Points;
-                            flag = true;
+                            p1GolfScore = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            p1Points = turnBasedMatchTurnResultData.Points;
+                            hasP1Result = true;
                             versusStrokesLevelResultLine.P1ScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
                             versusStrokesLevelResultLine.P1PointsLabel.text = turnBasedMatchTurnResultData.Points.ToString();
                         }
                         else
                         {
-                            num4 = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
-                            num5 = turnBasedMatchTurnResultData.Points;
-                            flag2 = true;
+                            p2GolfScore = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            p2Points = turnBasedMatchTurnResultData.Points;
+                            hasP2Result = true;
                             versusStrokesLevelResultLine.P2ScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
                             versusStrokesLevelResultLine.P2PointsLabel.text = turnBasedMatchTurnResultData.Points.ToString();
                         }
                     }
                 }
-                versusStrokesLevelResultLine.LevelNumLabel.text = num.ToString();
-                num++;
-                if (flag && flag2)
+                versusStrokesLevelResultLine.LevelNumLabel.text = rowNumber.ToString();
+                rowNumber++;
+                if (hasP1Result && hasP2Result)
                 {
                     // Null means a full tie: same golf score and same points. true marks player 1
                     // as leading and false player 2. For example, golf scores -1 and 0 give -1 - 0
                     // = -1 < 0, so player 1 leads.
-                    bool? flag3 = null;
-                    int num6 = num2 - num4;
-                    if (num6 == 0)
+                    bool? isP1Leading = null;
+                    int golfScoreDifference = p1GolfScore - p2GolfScore;
+                    if (golfScoreDifference == 0)
                     {
-                        int num7 = num3 - num5;
-                        if (num7 != 0)
+                        int pointsDifference = p1Points - p2Points;
+                        if (pointsDifference != 0)
                         {
-                            flag3 = num7 > 0;
+                            isP1Leading = pointsDifference > 0;
                         }
                     }
                     else
                     {
-                        flag3 = num6 < 0;
+                        isP1Leading = golfScoreDifference < 0;
                     }
-                    if (flag3.HasValue)
+                    if (isP1Leading.HasValue)
                     {
-                        versusStrokesLevelResultLine.UpdateLeadingInformations(flag3.Value);
+                        versusStrokesLevelResultLine.UpdateLeadingInformations(isP1Leading.Value);
                     }
                 }
                 this._holesResult.Add(versusStrokesLevelResultLine);
