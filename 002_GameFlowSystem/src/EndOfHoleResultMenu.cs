@@ -767,15 +767,15 @@ public class EndOfHoleResultMenu : MonoBehaviour
     {
         InGameSound.Instance.PlayEndingMusic(isVictory);
         ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.UpdateRankAndBalls(isVictory, out this._oldRankLevel, out this._oldBallCount, out this._newRankLevel, out this._newBallCount);
-        string bigMedalMaterialNameForRank = ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.GetBigMedalMaterialNameForRank(this._oldRankLevel);
-        string bigMedalMaterialNameForRank2 = ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.GetBigMedalMaterialNameForRank(this._newRankLevel);
-        if (!string.IsNullOrEmpty(bigMedalMaterialNameForRank))
+        string oldRankMedalMaterialName = ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.GetBigMedalMaterialNameForRank(this._oldRankLevel);
+        string newRankMedalMaterialName = ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.GetBigMedalMaterialNameForRank(this._newRankLevel);
+        if (!string.IsNullOrEmpty(oldRankMedalMaterialName))
         {
-            this._rankMedalMaterials[0] = (Resources.Load(bigMedalMaterialNameForRank, typeof(Material)) as Material);
+            this._rankMedalMaterials[0] = (Resources.Load(oldRankMedalMaterialName, typeof(Material)) as Material);
         }
-        if (!string.IsNullOrEmpty(bigMedalMaterialNameForRank2))
+        if (!string.IsNullOrEmpty(newRankMedalMaterialName))
         {
-            this._rankMedalMaterials[1] = (Resources.Load(bigMedalMaterialNameForRank2, typeof(Material)) as Material);
+            this._rankMedalMaterials[1] = (Resources.Load(newRankMedalMaterialName, typeof(Material)) as Material);
         }
         this.SetRankedProgressionMessage(isVictory);
     }
@@ -973,17 +973,17 @@ public class EndOfHoleResultMenu : MonoBehaviour
 
     public void ShowCanNotPostScorePopup(bool offline)
     {
-        string text = string.Empty;
+        string message = string.Empty;
         if (offline)
         {
-            text = Localization.instance.Get("id_offline_posting_score_description");
+            message = Localization.instance.Get("id_offline_posting_score_description");
         }
         else
         {
-            text = Localization.instance.Get("id_serverdown_posting_score_description");
+            message = Localization.instance.Get("id_serverdown_posting_score_description");
         }
         MessagePopup.OnButtonClickHandler onButtonClick = new MessagePopup.OnButtonClickHandler(this.CanNotPostScorePopupCallback);
-        MessagePopup.Instance.Show(text, Localization.instance.Get("id_common_ok"), onButtonClick, Localization.instance.Get("id_warning_title"), false);
+        MessagePopup.Instance.Show(message, Localization.instance.Get("id_common_ok"), onButtonClick, Localization.instance.Get("id_warning_title"), false);
     }
 
     private void CanNotPostScorePopupCallback(int buttonIndex, string buttonText)
