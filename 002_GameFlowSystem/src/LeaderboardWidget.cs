@@ -142,7 +142,7 @@ public class LeaderboardWidget : LeaderboardWidgetBase<ShortLeaderboardDisplayIt
         // one hole's.
         if (_level != null && !LoadCourseLb)
         {
-            GOLF1676Fix(score, _level.LevelNumber);
+            BackfillLevelShotsFromOnlineScore(score, _level.LevelNumber);
         }
 
 		return new LeaderboardPlayerSlot(myEntry.Rank, myEntry.Player.Id, GetMyName(), score, points, myEntry.Player.AvatarImageUrl, myEntry.Appended);
@@ -157,18 +157,18 @@ public class LeaderboardWidget : LeaderboardWidgetBase<ShortLeaderboardDisplayIt
         string id = WWWCache.Instance.LoginUserId;
         string URI = string.Empty;
 		int? score, points;
-		int value;
+		int lbScore;
 
 		if(LoadCourseLb == true)
 		{
-			value = UnityService<PersistentManager>.Instance.ProfilePlayerScore.ComputeLbScoreCourse(_course.CourseNumber);
+			lbScore = UnityService<PersistentManager>.Instance.ProfilePlayerScore.ComputeLbScoreCourse(_course.CourseNumber);
 		}
 		else
 		{
-			value = UnityService<PersistentManager>.Instance.ProfilePlayerScore.ComputeLbScoreLevel(_level.LevelNumber, _course.CourseNumber);
+			lbScore = UnityService<PersistentManager>.Instance.ProfilePlayerScore.ComputeLbScoreLevel(_level.LevelNumber, _course.CourseNumber);
 		}
 
-		ConvertFromLeaderboardScore(value, out score, out points);
+		ConvertFromLeaderboardScore(lbScore, out score, out points);
 		return new LeaderboardPlayerSlot(rank, id, GetMyName(), score, points, URI, false);
 	}
 
@@ -189,7 +189,7 @@ public class LeaderboardWidget : LeaderboardWidgetBase<ShortLeaderboardDisplayIt
 		}
 	}
 
-	private void GOLF1676Fix(int? score, int levelNumber)
+	private void BackfillLevelShotsFromOnlineScore(int? score, int levelNumber)
 	{
         // In Classic mode, a hole with no stored shot count is backfilled from the online score.
         if (UnityService<TransientDataManager>.Instance.CurrentGameMode == TransientDataManager.GameMode.SinglePlayer && UnityService<PersistentManager>.Instance.ProfilePlayerScore.LevelShots[levelNumber - 1] == 0)
