@@ -39,14 +39,14 @@ public class CaddyPopup : BasePopup
         {
             if (_instance == null)
             {
-                GameObject caddyPrefab = Instantiate(Resources.Load("GUI/Popup/CaddyPopupFTUE", typeof(GameObject))) as GameObject;
+                GameObject caddyPopupObject = Instantiate(Resources.Load("GUI/Popup/CaddyPopupFTUE", typeof(GameObject))) as GameObject;
 
-                if (caddyPrefab == null)
+                if (caddyPopupObject == null)
                 {
                     Debug.LogError("CaddyPopup Prefab is not found!");
                 }
 
-                _instance = caddyPrefab.GetComponentInChildren<CaddyPopup>();
+                _instance = caddyPopupObject.GetComponentInChildren<CaddyPopup>();
 
                 if (_instance == null)
                 {
