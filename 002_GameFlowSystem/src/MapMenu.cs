@@ -406,10 +406,10 @@ public class MapMenu : TopMenu
 		}
 
 		// After that, we need to query our progression
-		FetchPlayerInfoRequest player = new FetchPlayerInfoRequest();
-		player.SetupRequest();
-		player.OnCompleted += OnFetchPlayerInfoComplete;
-		UnityService<WWWManager>.Instance.Commit(player);
+		FetchPlayerInfoRequest playerInfoRequest = new FetchPlayerInfoRequest();
+		playerInfoRequest.SetupRequest();
+		playerInfoRequest.OnCompleted += OnFetchPlayerInfoComplete;
+		UnityService<WWWManager>.Instance.Commit(playerInfoRequest);
 	}
 
 	private void OnFetchPlayerInfoComplete(RequestResult result, FetchPlayerInfoRequest request)
@@ -532,21 +532,21 @@ public class MapMenu : TopMenu
 		// Holes with no friend entries are left untouched.
 		if(_friendProgression != null && _friendProgression.ContainsKey(previousLevel) && newLevel <= lastLevel)
 		{
-			List<KeyValuePair<string, string>> dicoFriendIDRessource = _friendProgression[previousLevel];
-			int lastElement = dicoFriendIDRessource.Count - 1;
+			List<KeyValuePair<string, string>> previousLevelFriends = _friendProgression[previousLevel];
+			int lastElement = previousLevelFriends.Count - 1;
 			
 			if(!_friendProgression.ContainsKey(newLevel))
 			{
-				List<KeyValuePair<string, string>> newValue = new List<KeyValuePair<string, string>>();
-				newValue.Add(dicoFriendIDRessource[lastElement]);
-				_friendProgression.Add(newLevel, newValue);
+				List<KeyValuePair<string, string>> newLevelFriends = new List<KeyValuePair<string, string>>();
+				newLevelFriends.Add(previousLevelFriends[lastElement]);
+				_friendProgression.Add(newLevel, newLevelFriends);
 			}
 			else
 			{
-				KeyValuePair<string, string> friend = dicoFriendIDRessource[lastElement];
+				KeyValuePair<string, string> friend = previousLevelFriends[lastElement];
 				_friendProgression[newLevel].Add(friend);
 			}
-			dicoFriendIDRessource.RemoveAt(lastElement);
+			previousLevelFriends.RemoveAt(lastElement);
 			LevelPrefabs[(newLevel - 1) % 18].GetComponent<MapLevelController>().RefreshFriendsProgression();
 			LevelPrefabs[(previousLevel - 1) % 18].GetComponent<MapLevelController>().RefreshFriendsProgression();
 			
