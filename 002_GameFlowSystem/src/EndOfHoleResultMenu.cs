@@ -216,9 +216,9 @@ public class EndOfHoleResultMenu : MonoBehaviour
     private void Awake()
     {
         this._enableInput = true;
-        UnityService<global::BonusJobsManager>.Instance.OnPopupSequenceCompleted += new System.Action(this.OnPopupSequenceCompleted);
+        UnityService<BonusJobsManager>.Instance.OnPopupSequenceCompleted += new System.Action(this.OnPopupSequenceCompleted);
         this.GameResultsPanel.gameObject.SetActive(true);
-        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
+        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
         // A one-hole match uses the small layout (index 0) and any longer match the large one
         // (index 1). Every per-layout array is indexed by _currentBackgroundDisplayIndex.
         if (currentTurnBasedMatch.CustomData.LevelsToPlay.Count == 1)
@@ -244,7 +244,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
     {
         Debug.LogError("Destroy popup end of hole");
         // Unsubscribes so the service keeps no reference to a destroyed menu.
-        UnityService<global::BonusJobsManager>.Instance.OnPopupSequenceCompleted -= new System.Action(this.OnPopupSequenceCompleted);
+        UnityService<BonusJobsManager>.Instance.OnPopupSequenceCompleted -= new System.Action(this.OnPopupSequenceCompleted);
     }
 
     private void OnDisable()
@@ -256,14 +256,14 @@ public class EndOfHoleResultMenu : MonoBehaviour
     {
         this._timedOutDuringTurn = false;
         this._continueMode = EndOfHoleResultMenu.ContinueMode.ReturnToMenu;
-        int levelNumber = UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber;
+        int levelNumber = UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber;
         // In a replay, the player goes on to play unless they already have a result for this hole
         // and no hole is left, in which case the reward step follows.
-        if (UnityService<global::TransientDataManager>.Instance.IsReplay())
+        if (UnityService<TransientDataManager>.Instance.IsReplay())
         {
-            if (UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.ContainsTurnResult(WWWCache.Instance.LoginUserId, levelNumber))
+            if (UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.ContainsTurnResult(WWWCache.Instance.LoginUserId, levelNumber))
             {
-                if (UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId) == -1)
+                if (UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId) == -1)
                 {
                     this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward;
                 }
@@ -277,18 +277,18 @@ public class EndOfHoleResultMenu : MonoBehaviour
                 this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToPlayTurn;
             }
         }
-        else if (string.IsNullOrEmpty(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id))
+        else if (string.IsNullOrEmpty(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id))
         {
             if (ManagerSingleton<SimulationStats>.Instance.BallIsSunk)
             {
-                WWWPlayer.TurnBasedMatchFullGameData data = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Data.Data;
+                WWWPlayer.TurnBasedMatchFullGameData data = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Data.Data;
                 // The player's rank and build version are appended to the match data before the
                 // create request is queued, so they travel with the first turn.
                 data.PlayerRankLevels.Add(UnityService<PersistentManager>.Instance.ProfilePlayerStats.GetRankLevel());
                 data.PlayerBuildVersions.Add(BundleVersionBindings.GetVersion());
-                data.LastLevelReplayDeflatedInBase64 = ReplayDataUtils.GetDeflatedBase64(UnityService<global::TransientDataManager>.Instance.CurrentLevelReplay);
-                data.AddTurnResult(WWWCache.Instance.LoginUserId, UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<global::ScoreManager>.Instance.ShotsForLevel, UnityService<global::ScoreManager>.Instance.PointsForLevel, UnityService<global::ScoreManager>.Instance.CurrentPointActions);
-                WWWPlayer.TurnBasedMatchCreationData customData = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.CustomData;
+                data.LastLevelReplayDeflatedInBase64 = ReplayDataUtils.GetDeflatedBase64(UnityService<TransientDataManager>.Instance.CurrentLevelReplay);
+                data.AddTurnResult(WWWCache.Instance.LoginUserId, UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<ScoreManager>.Instance.ShotsForLevel, UnityService<ScoreManager>.Instance.PointsForLevel, UnityService<ScoreManager>.Instance.CurrentPointActions);
+                WWWPlayer.TurnBasedMatchCreationData customData = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.CustomData;
                 // The creation time is set on the client at the moment the request is queued.
                 customData.CreationTimeStamp = System.DateTime.Now;
                 UnityService<PersistentManager>.Instance.ProfilePendingNetworkRequests.AddPendingCreateRankedRequest(WWWCache.Instance.LoginUserId, customData, data);
@@ -306,16 +306,16 @@ public class EndOfHoleResultMenu : MonoBehaviour
         {
             // A zero or negative time remaining means the turn clock ran out while the hole was
             // being played. A sunk ball in that case is not sent as turn data.
-            this._timedOutDuringTurn = (UnityService<global::TurnBasedMatchManager>.Instance.GetTurnTimeRemaining(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id).Ticks <= 0L);
+            this._timedOutDuringTurn = (UnityService<TurnBasedMatchManager>.Instance.GetTurnTimeRemaining(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id).Ticks <= 0L);
             if (ManagerSingleton<SimulationStats>.Instance.BallIsSunk && !this._timedOutDuringTurn)
             {
                 // The turn is sent only for a sunk ball within the time limit. Otherwise the
                 // player leaves the match below.
-                UnityService<global::TurnBasedMatchManager>.Instance.AddAndSendTurnData(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id, UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<global::ScoreManager>.Instance.ShotsForLevel, UnityService<global::ScoreManager>.Instance.PointsForLevel, UnityService<global::ScoreManager>.Instance.CurrentPointActions, true, UnityService<global::TransientDataManager>.Instance.CurrentLevelReplay, false, false);
+                UnityService<TurnBasedMatchManager>.Instance.AddAndSendTurnData(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id, UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, UnityService<ScoreManager>.Instance.ShotsForLevel, UnityService<ScoreManager>.Instance.PointsForLevel, UnityService<ScoreManager>.Instance.CurrentPointActions, true, UnityService<TransientDataManager>.Instance.CurrentLevelReplay, false, false);
                 // The reward step follows only when neither player has a hole left (-1 from
                 // GetNextLevelToPlay). Otherwise control returns to the menu to wait for the
                 // opponent.
-                if (UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId) == -1 && UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetOpponentPlayerId()) == -1)
+                if (UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId) == -1 && UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetOpponentPlayerId()) == -1)
                 {
                     this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward;
                 }
@@ -326,14 +326,14 @@ public class EndOfHoleResultMenu : MonoBehaviour
             }
             else
             {
-                UnityService<global::TurnBasedMatchManager>.Instance.LeaveMatch(UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id);
+                UnityService<TurnBasedMatchManager>.Instance.LeaveMatch(UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.Id);
                 this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward;
             }
         }
         // InitResultsCard reads _continueMode and _timedOutDuringTurn, so both have to be set
         // before it runs.
         this.InitResultsCard();
-        UnityService<global::BonusJobsManager>.Instance.CheckEndOfGameResult();
+        UnityService<BonusJobsManager>.Instance.CheckEndOfGameResult();
         this.FbSharedButtons[0].ActivateSharedButtonOnTallyForVersus(false);
         this.FbSharedButtons[1].ActivateSharedButtonOnTallyForVersus(true);
         this.VideoSharedButton.ActivateVideoSharedButtonOnTallyForVersus();
@@ -341,164 +341,164 @@ public class EndOfHoleResultMenu : MonoBehaviour
 
     public void InitResultsCard()
     {
-        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
+        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
         string player1Id = currentTurnBasedMatch.GetPlayer1Id();
         string player2Id = currentTurnBasedMatch.GetPlayer2Id();
         string opponentPlayerId = currentTurnBasedMatch.GetOpponentPlayerId();
-        bool flag = player1Id == WWWCache.Instance.LoginUserId;
-        bool flag2 = true;
+        bool isLocalPlayer1 = player1Id == WWWCache.Instance.LoginUserId;
+        bool showMatchStanding = true;
         if (NFtueManager.Instance.InFtue)
         {
-            NFtueManager.Instance.IsVsPlayer1 = flag;
+            NFtueManager.Instance.IsVsPlayer1 = isLocalPlayer1;
         }
         this.P1LeadingObject[this._currentBackgroundDisplayIndex].SetActive(false);
         this.P2LeadingObject[this._currentBackgroundDisplayIndex].SetActive(false);
-        UILabel uILabel = (flag) ? this.P1PointsLabel[this._currentBackgroundDisplayIndex] : this.P2PointsLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel2 = (flag) ? this.P1ScoreLabel[this._currentBackgroundDisplayIndex] : this.P2ScoreLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel3 = (flag) ? this.P1TotalScoreLabel[this._currentBackgroundDisplayIndex] : this.P2TotalScoreLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel4 = (flag) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
-        GameObject gameObject = (flag) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
-        ParticleSystem particleSystem = (flag) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
-        UILabel uILabel5 = (!flag) ? this.P1PointsLabel[this._currentBackgroundDisplayIndex] : this.P2PointsLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel6 = (!flag) ? this.P1ScoreLabel[this._currentBackgroundDisplayIndex] : this.P2ScoreLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel7 = (!flag) ? this.P1TotalScoreLabel[this._currentBackgroundDisplayIndex] : this.P2TotalScoreLabel[this._currentBackgroundDisplayIndex];
-        UILabel uILabel8 = (!flag) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
-        GameObject gameObject2 = (!flag) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
-        ParticleSystem particleSystem2 = (!flag) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
-        this.P1Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P1NameLabel[this._currentBackgroundDisplayIndex], new float?(this.MaxNamePixelWidth));
+        UILabel myPointsLabel = (isLocalPlayer1) ? this.P1PointsLabel[this._currentBackgroundDisplayIndex] : this.P2PointsLabel[this._currentBackgroundDisplayIndex];
+        UILabel myScoreLabel = (isLocalPlayer1) ? this.P1ScoreLabel[this._currentBackgroundDisplayIndex] : this.P2ScoreLabel[this._currentBackgroundDisplayIndex];
+        UILabel myTotalScoreLabel = (isLocalPlayer1) ? this.P1TotalScoreLabel[this._currentBackgroundDisplayIndex] : this.P2TotalScoreLabel[this._currentBackgroundDisplayIndex];
+        UILabel myTotalPointsLabel = (isLocalPlayer1) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
+        GameObject myLeadingObject = (isLocalPlayer1) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
+        ParticleSystem myAvatarGlowFX = (isLocalPlayer1) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
+        UILabel opponentPointsLabel = (!isLocalPlayer1) ? this.P1PointsLabel[this._currentBackgroundDisplayIndex] : this.P2PointsLabel[this._currentBackgroundDisplayIndex];
+        UILabel opponentScoreLabel = (!isLocalPlayer1) ? this.P1ScoreLabel[this._currentBackgroundDisplayIndex] : this.P2ScoreLabel[this._currentBackgroundDisplayIndex];
+        UILabel opponentTotalScoreLabel = (!isLocalPlayer1) ? this.P1TotalScoreLabel[this._currentBackgroundDisplayIndex] : this.P2TotalScoreLabel[this._currentBackgroundDisplayIndex];
+        UILabel opponentTotalPointsLabel = (!isLocalPlayer1) ? this.P1TotalPointsLabel[this._currentBackgroundDisplayIndex] : this.P2TotalPointsLabel[this._currentBackgroundDisplayIndex];
+        GameObject opponentLeadingObject = (!isLocalPlayer1) ? this.P1LeadingObject[this._currentBackgroundDisplayIndex] : this.P2LeadingObject[this._currentBackgroundDisplayIndex];
+        ParticleSystem opponentAvatarGlowFX = (!isLocalPlayer1) ? this.P1AvatarGlowFX[this._currentBackgroundDisplayIndex] : this.P2AvatarGlowFX[this._currentBackgroundDisplayIndex];
+        this.P1Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P1NameLabel[this._currentBackgroundDisplayIndex], this.MaxNamePixelWidth);
         this.P1Avatar[this._currentBackgroundDisplayIndex].LoadFriendPicture(player1Id);
-        this.P2Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P2NameLabel[this._currentBackgroundDisplayIndex], new float?(this.MaxNamePixelWidth));
+        this.P2Avatar[this._currentBackgroundDisplayIndex].BindNameLabel(this.P2NameLabel[this._currentBackgroundDisplayIndex], this.MaxNamePixelWidth);
         this.P2Avatar[this._currentBackgroundDisplayIndex].LoadFriendPicture(player2Id);
         Utilities.DisplayCharacterRank(currentTurnBasedMatch.GetPlayer1Rank(), this.P1RankLabel[this._currentBackgroundDisplayIndex], this.P1MedalSprite[this._currentBackgroundDisplayIndex]);
         Utilities.DisplayCharacterRank(currentTurnBasedMatch.GetPlayer2Rank(), this.P2RankLabel[this._currentBackgroundDisplayIndex], this.P2MedalSprite[this._currentBackgroundDisplayIndex]);
         TurnBasedMatchFullGameData data = currentTurnBasedMatch.Data.Data;
-        int points;
-        int num2;
-        int? num = null;
+        int myPoints;
+        int myStrokes;
+        int? myGolfScore = null;
         // The saved turn result wins over the live ScoreManager values. A live score counts only
         // if the ball was sunk within the time limit.
-        TurnBasedMatchTurnResultData turnBasedMatchTurnResultData = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId && x.LevelNumber == UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
-        if (turnBasedMatchTurnResultData != null)
+        TurnBasedMatchTurnResultData myTurnResult = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId && x.LevelNumber == UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
+        if (myTurnResult != null)
         {
-            points = turnBasedMatchTurnResultData.Points;
-            num2 = turnBasedMatchTurnResultData.Strokes;
+            myPoints = myTurnResult.Points;
+            myStrokes = myTurnResult.Strokes;
         }
         else if (ManagerSingleton<SimulationStats>.Instance.BallIsSunk && !this._timedOutDuringTurn)
         {
-            points = UnityService<global::ScoreManager>.Instance.PointsForLevel;
-            num2 = UnityService<global::ScoreManager>.Instance.ShotsForLevel;
+            myPoints = UnityService<ScoreManager>.Instance.PointsForLevel;
+            myStrokes = UnityService<ScoreManager>.Instance.ShotsForLevel;
         }
         else
         {
-            points = 0;
-            num2 = 0;
+            myPoints = 0;
+            myStrokes = 0;
             // This stays true only if the player has a result on some hole. With none at all, the
             // match-standing highlight is skipped.
-            if (UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId) == null)
+            if (UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => x.PlayerId == WWWCache.Instance.LoginUserId) == null)
             {
-                flag2 = false;
+                showMatchStanding = false;
             }
         }
         // Zero strokes means no finished hole. The labels show "-" while the player still has
         // turns to play, and "did not finish" otherwise.
-        if (num2 > 0)
+        if (myStrokes > 0)
         {
-            num = new int?(UnityService<global::ScoreManager>.Instance.GetGolfScore(UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2));
-            uILabel.text = points.ToString();
-            uILabel2.text = UnityService<global::ScoreManager>.Instance.GetGolfScoreStr(UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, num2);
-            uILabel3.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
-            uILabel4.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
+            myGolfScore = UnityService<ScoreManager>.Instance.GetGolfScore(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, myStrokes);
+            myPointsLabel.text = myPoints.ToString();
+            myScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber, myStrokes);
+            myTotalScoreLabel.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
+            myTotalPointsLabel.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
         }
         else if (this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPlayTurn)
         {
-            uILabel.text = "-";
-            uILabel2.text = "-";
-            uILabel3.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
-            uILabel4.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
+            myPointsLabel.text = "-";
+            myScoreLabel.text = "-";
+            myTotalScoreLabel.text = data.GetGolfScoreStringForPlayerId(WWWCache.Instance.LoginUserId, false);
+            myTotalPointsLabel.text = data.GetGolfPointsStringForPlayerId(WWWCache.Instance.LoginUserId, false);
         }
         else
         {
-            uILabel.text = Localization.instance.Get("id_versus_did_not_finish");
-            uILabel2.text = Localization.instance.Get("id_versus_did_not_finish");
-            uILabel3.text = Localization.instance.Get("id_versus_did_not_finish");
-            uILabel4.text = Localization.instance.Get("id_versus_did_not_finish");
+            myPointsLabel.text = Localization.instance.Get("id_versus_did_not_finish");
+            myScoreLabel.text = Localization.instance.Get("id_versus_did_not_finish");
+            myTotalScoreLabel.text = Localization.instance.Get("id_versus_did_not_finish");
+            myTotalPointsLabel.text = Localization.instance.Get("id_versus_did_not_finish");
         }
         if (!string.IsNullOrEmpty(opponentPlayerId))
         {
             // This branch applies only when the match has an opponent id; the other branch handles
             // a match nobody has joined yet.
-            TurnBasedMatchTurnResultData turnBasedMatchTurnResultData2 = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => (x.PlayerId == opponentPlayerId || x.PlayerId == string.Empty) && x.LevelNumber == UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
+            TurnBasedMatchTurnResultData opponentTurnResult = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatchFullGameData.TurnData.Find((TurnBasedMatchTurnResultData x) => (x.PlayerId == opponentPlayerId || x.PlayerId == string.Empty) && x.LevelNumber == UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
             // Matches the opponent's row for this hole; a row with an empty player id also counts
             // as the opponent's.
-            if (turnBasedMatchTurnResultData2 != null)
+            if (opponentTurnResult != null)
             {
-                if (turnBasedMatchTurnResultData2.Strokes > 0)
+                if (opponentTurnResult.Strokes > 0)
                 {
-                    int golfScore = UnityService<global::ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData2.LevelNumber, turnBasedMatchTurnResultData2.Strokes);
-                    uILabel6.text = UnityService<global::ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData2.LevelNumber, turnBasedMatchTurnResultData2.Strokes);
-                    uILabel5.text = turnBasedMatchTurnResultData2.Points.ToString();
-                    uILabel7.text = data.GetGolfScoreStringForPlayerId(turnBasedMatchTurnResultData2.PlayerId, false);
-                    uILabel8.text = data.GetGolfPointsStringForPlayerId(turnBasedMatchTurnResultData2.PlayerId, false);
+                    int opponentGolfScore = UnityService<ScoreManager>.Instance.GetGolfScore(opponentTurnResult.LevelNumber, opponentTurnResult.Strokes);
+                    opponentScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(opponentTurnResult.LevelNumber, opponentTurnResult.Strokes);
+                    opponentPointsLabel.text = opponentTurnResult.Points.ToString();
+                    opponentTotalScoreLabel.text = data.GetGolfScoreStringForPlayerId(opponentTurnResult.PlayerId, false);
+                    opponentTotalPointsLabel.text = data.GetGolfPointsStringForPlayerId(opponentTurnResult.PlayerId, false);
                     // Lower golf score leads. On equal scores the higher points lead, and equal
                     // points highlight no one. Nothing is highlighted unless the player has their
                     // own score.
-                    if (num.HasValue)
+                    if (myGolfScore.HasValue)
                     {
-                        if (num.Value == golfScore)
+                        if (myGolfScore.Value == opponentGolfScore)
                         {
-                            if (points != turnBasedMatchTurnResultData2.Points)
+                            if (myPoints != opponentTurnResult.Points)
                             {
-                                if (points > turnBasedMatchTurnResultData2.Points)
+                                if (myPoints > opponentTurnResult.Points)
                                 {
-                                    uILabel2.color = this.LeadingColor;
-                                    uILabel.color = this.LeadingColor;
+                                    myScoreLabel.color = this.LeadingColor;
+                                    myPointsLabel.color = this.LeadingColor;
                                 }
-                                else if (points < turnBasedMatchTurnResultData2.Points)
+                                else if (myPoints < opponentTurnResult.Points)
                                 {
-                                    uILabel6.color = this.LeadingColor;
-                                    uILabel5.color = this.LeadingColor;
+                                    opponentScoreLabel.color = this.LeadingColor;
+                                    opponentPointsLabel.color = this.LeadingColor;
                                 }
                             }
                         }
-                        else if (num.Value < golfScore)
+                        else if (myGolfScore.Value < opponentGolfScore)
                         {
-                            uILabel2.color = this.LeadingColor;
-                            uILabel.color = this.LeadingColor;
+                            myScoreLabel.color = this.LeadingColor;
+                            myPointsLabel.color = this.LeadingColor;
                         }
                         else
                         {
-                            uILabel6.color = this.LeadingColor;
-                            uILabel5.color = this.LeadingColor;
+                            opponentScoreLabel.color = this.LeadingColor;
+                            opponentPointsLabel.color = this.LeadingColor;
                         }
                     }
                 }
                 else
                 {
-                    uILabel6.text = Localization.instance.Get("id_versus_did_not_finish");
-                    uILabel5.text = Localization.instance.Get("id_versus_did_not_finish");
+                    opponentScoreLabel.text = Localization.instance.Get("id_versus_did_not_finish");
+                    opponentPointsLabel.text = Localization.instance.Get("id_versus_did_not_finish");
                 }
             }
             else
             {
-                uILabel5.text = "-";
-                uILabel6.text = "-";
-                uILabel8.text = "-";
-                uILabel7.text = "-";
+                opponentPointsLabel.text = "-";
+                opponentScoreLabel.text = "-";
+                opponentTotalPointsLabel.text = "-";
+                opponentTotalScoreLabel.text = "-";
                 InGameSound.Instance.PlayEndingMusic();
             }
         }
         else
         {
-            uILabel5.text = "-";
-            uILabel6.text = "-";
-            uILabel8.text = "-";
-            uILabel7.text = "-";
+            opponentPointsLabel.text = "-";
+            opponentScoreLabel.text = "-";
+            opponentTotalPointsLabel.text = "-";
+            opponentTotalScoreLabel.text = "-";
             // With no opponent there is no match standing to show, so the leader highlight is
             // skipped.
-            flag2 = false;
+            showMatchStanding = false;
             // With no opponent, a ranked game that ends without strokes and goes to the reward
             // step is a loss. Otherwise only the ending music plays.
-            if (num2 <= 0 && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+            if (myStrokes <= 0 && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<TransientDataManager>.Instance.IsRankedGame())
             {
                 this.ProcessEndOfRankedMatch(false);
             }
@@ -513,68 +513,68 @@ public class EndOfHoleResultMenu : MonoBehaviour
         {
             UnityService<PersistentManager>.Instance.ProfilePlayerStats.SetVersusMatchInProgressId(string.Empty);
         }
-        this.HoleNumberLabel[this._currentBackgroundDisplayIndex].text = Localization.instance.Get("id_daily_hole") + " " + UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetLevelOrderInMatch(UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
-        if (flag2)
+        this.HoleNumberLabel[this._currentBackgroundDisplayIndex].text = Localization.instance.Get("id_daily_hole") + " " + UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch.GetLevelOrderInMatch(UnityService<TransientDataManager>.Instance.CurrentLevelInfo.LevelNumber);
+        if (showMatchStanding)
         {
-            TurnBasedMatchManager.TurnBasedMatchWinning winningOrLosing = UnityService<global::TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
+            TurnBasedMatchManager.TurnBasedMatchWinning winningOrLosing = UnityService<TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
             if (winningOrLosing == TurnBasedMatchManager.TurnBasedMatchWinning.Winning)
             {
-                gameObject.SetActive(true);
-                uILabel3.color = this.LeadingColor;
-                uILabel4.color = this.LeadingColor;
+                myLeadingObject.SetActive(true);
+                myTotalScoreLabel.color = this.LeadingColor;
+                myTotalPointsLabel.color = this.LeadingColor;
             }
             else if (winningOrLosing == TurnBasedMatchManager.TurnBasedMatchWinning.Losing)
             {
-                gameObject2.SetActive(true);
-                uILabel7.color = this.LeadingColor;
-                uILabel8.color = this.LeadingColor;
+                opponentLeadingObject.SetActive(true);
+                opponentTotalScoreLabel.color = this.LeadingColor;
+                opponentTotalPointsLabel.color = this.LeadingColor;
             }
         }
         // The final outcome is shown only when both sides have no hole left to play. The empty id
         // counts as the opponent, so a match with no opponent yet is also treated as finished.
-        if (!string.IsNullOrEmpty(currentTurnBasedMatch.Id) && UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, WWWCache.Instance.LoginUserId) == -1 && (UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, currentTurnBasedMatch.GetOpponentPlayerId()) == -1 || UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, string.Empty) == -1))
+        if (!string.IsNullOrEmpty(currentTurnBasedMatch.Id) && UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, WWWCache.Instance.LoginUserId) == -1 && (UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, currentTurnBasedMatch.GetOpponentPlayerId()) == -1 || UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(currentTurnBasedMatch.Id, string.Empty) == -1))
         {
-            TurnBasedMatchManager.TurnBasedMatchWinning turnBasedMatchWinning = UnityService<global::TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
+            TurnBasedMatchManager.TurnBasedMatchWinning turnBasedMatchWinning = UnityService<TurnBasedMatchManager>.Instance.GetWinningOrLosing(currentTurnBasedMatch.Id);
             this.VSLabel[this._currentBackgroundDisplayIndex].gameObject.SetActive(false);
             switch (turnBasedMatchWinning)
             {
                 case TurnBasedMatchManager.TurnBasedMatchWinning.Winning:
                     this.GameWinWidget[this._currentBackgroundDisplayIndex].SetActive(true);
-                    particleSystem.Play();
+                    myAvatarGlowFX.Play();
                     break;
                 case TurnBasedMatchManager.TurnBasedMatchWinning.Losing:
                     this.GameLoseWidget[this._currentBackgroundDisplayIndex].SetActive(true);
-                    particleSystem2.Play();
+                    opponentAvatarGlowFX.Play();
                     break;
                 case TurnBasedMatchManager.TurnBasedMatchWinning.Tied:
                     this.GameTiedWidget[this._currentBackgroundDisplayIndex].SetActive(true);
-                    particleSystem.Play();
-                    particleSystem2.Play();
+                    myAvatarGlowFX.Play();
+                    opponentAvatarGlowFX.Play();
                     break;
             }
             // The betting reward is granted here, during card setup, not when the player taps
             // Continue. OnHideResultsComplete shows the reward panel only when this value is above
             // zero.
             this._bettingReward = UnityService<PersistentManager>.Instance.ProfilePlayerStats.GiveVersusReward(currentTurnBasedMatch.Id, turnBasedMatchWinning, true);
-            UnityService<global::TransientDataManager>.Instance.CurrentBettingReward = this._bettingReward;
+            UnityService<TransientDataManager>.Instance.CurrentBettingReward = this._bettingReward;
             this.PostVersusLeaderboard();
             // Ranked progress is resolved only when this screen will move on to the reward step. A
             // hole that returns to the menu leaves rank and balls unchanged.
-            if (this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+            if (this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && UnityService<TransientDataManager>.Instance.IsRankedGame())
             {
                 // A tie counts as a victory for ranked progress.
                 this.ProcessEndOfRankedMatch(turnBasedMatchWinning == TurnBasedMatchManager.TurnBasedMatchWinning.Winning || turnBasedMatchWinning == TurnBasedMatchManager.TurnBasedMatchWinning.Tied);
             }
             // The leader markers are hidden once the final Win, Lose or Tied widget takes over.
-            gameObject.SetActive(false);
-            gameObject2.SetActive(false);
+            myLeadingObject.SetActive(false);
+            opponentLeadingObject.SetActive(false);
             FacebookShareButton.EndOfHole = true;
         }
-        else if (!string.IsNullOrEmpty(opponentPlayerId) && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && num2 == 0 && UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+        else if (!string.IsNullOrEmpty(opponentPlayerId) && this._continueMode == EndOfHoleResultMenu.ContinueMode.ProceedToPresentReward && myStrokes == 0 && UnityService<TransientDataManager>.Instance.IsRankedGame())
         {
             this.ProcessEndOfRankedMatch(false);
-            gameObject.SetActive(false);
-            gameObject2.SetActive(false);
+            myLeadingObject.SetActive(false);
+            opponentLeadingObject.SetActive(false);
         }
         if (currentTurnBasedMatch.CustomData.LevelsToPlay.Count == 1)
         {
@@ -593,81 +593,81 @@ public class EndOfHoleResultMenu : MonoBehaviour
     /// </summary>
     private void DisplayScoreCard()
     {
-        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<global::TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
+        WWWPlayer.TurnBasedMatch currentTurnBasedMatch = UnityService<TurnBasedMatchManager>.Instance.CurrentTurnBasedMatch;
         TurnBasedMatchFullGameTurnDataSorted sortedTurnData = currentTurnBasedMatch.Data.Data.GetSortedTurnData();
         string player1Id = currentTurnBasedMatch.GetPlayer1Id();
         this.ScoreCard[this._currentBackgroundDisplayIndex].SetActive(true);
-        int num = 1;
-        int num2 = 0;
-        int num3 = 0;
-        int num4 = 0;
-        int num5 = 0;
-        bool flag = false;
-        bool flag2 = false;
+        int rowNumber = 1;
+        int p1GolfScore = 0;
+        int p1Points = 0;
+        int p2GolfScore = 0;
+        int p2Points = 0;
+        bool hasP1Result = false;
+        bool hasP2Result = false;
         using (List<int>.Enumerator enumerator = currentTurnBasedMatch.CustomData.LevelsToPlay.GetEnumerator())
         {
             while (enumerator.MoveNext())
             {
                 int hole = enumerator.Current;
                 VersusStrokesLevelResultLine versusStrokesLevelResultLine = UnityEngine.Object.Instantiate(this.ResultSlot) as VersusStrokesLevelResultLine;
-                Transform transform = versusStrokesLevelResultLine.transform;
-                num2 = 0;
-                num3 = 0;
-                num4 = 0;
-                num5 = 0;
-                flag = false;
-                flag2 = false;
-                transform.parent = this.HolesResultGrid[this._currentBackgroundDisplayIndex].transform;
-                transform.localScale = Vector3.one;
-                transform.localPosition = Vector3.zero;
-                foreach (string current in sortedTurnData.FullGameTurnDataDict.Keys)
+                Transform lineTransform = versusStrokesLevelResultLine.transform;
+                p1GolfScore = 0;
+                p1Points = 0;
+                p2GolfScore = 0;
+                p2Points = 0;
+                hasP1Result = false;
+                hasP2Result = false;
+                lineTransform.parent = this.HolesResultGrid[this._currentBackgroundDisplayIndex].transform;
+                lineTransform.localScale = Vector3.one;
+                lineTransform.localPosition = Vector3.zero;
+                foreach (string playerId in sortedTurnData.FullGameTurnDataDict.Keys)
                 {
-                    TurnBasedMatchTurnResultData turnBasedMatchTurnResultData = sortedTurnData.FullGameTurnDataDict[current].Find((TurnBasedMatchTurnResultData item) => item.LevelNumber == hole);
+                    TurnBasedMatchTurnResultData turnBasedMatchTurnResultData = sortedTurnData.FullGameTurnDataDict[playerId].Find((TurnBasedMatchTurnResultData item) => item.LevelNumber == hole);
                     if (turnBasedMatchTurnResultData != null)
                     {
                         // Any key other than player 1's id is written to the player 2 column.
-                        if (current == player1Id)
+                        if (playerId == player1Id)
                         {
-                            num2 = UnityService<global::ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
-                            num3 = turnBasedMatchTurnResultData.Points;
-                            flag = true;
-                            versusStrokesLevelResultLine.P1ScoreLabel.text = UnityService<global::ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            p1GolfScore = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            p1Points = turnBasedMatchTurnResultData.Points;
+                            hasP1Result = true;
+                            versusStrokesLevelResultLine.P1ScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
                             versusStrokesLevelResultLine.P1PointsLabel.text = turnBasedMatchTurnResultData.Points.ToString();
                         }
                         else
                         {
-                            num4 = UnityService<global::ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
-                            num5 = turnBasedMatchTurnResultData.Points;
-                            flag2 = true;
-                            versusStrokesLevelResultLine.P2ScoreLabel.text = UnityService<global::ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            p2GolfScore = UnityService<ScoreManager>.Instance.GetGolfScore(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
+                            p2Points = turnBasedMatchTurnResultData.Points;
+                            hasP2Result = true;
+                            versusStrokesLevelResultLine.P2ScoreLabel.text = UnityService<ScoreManager>.Instance.GetGolfScoreStr(turnBasedMatchTurnResultData.LevelNumber, turnBasedMatchTurnResultData.Strokes);
                             versusStrokesLevelResultLine.P2PointsLabel.text = turnBasedMatchTurnResultData.Points.ToString();
                         }
                     }
                 }
-                versusStrokesLevelResultLine.LevelNumLabel.text = num.ToString();
-                num++;
-                if (flag && flag2)
+                versusStrokesLevelResultLine.LevelNumLabel.text = rowNumber.ToString();
+                rowNumber++;
+                if (hasP1Result && hasP2Result)
                 {
                     // Null means a full tie: same golf score and same points. true marks player 1
                     // as leading and false player 2. For example, golf scores -1 and 0 give -1 - 0
                     // = -1 < 0, so player 1 leads.
-                    bool? flag3 = null;
-                    int num6 = num2 - num4;
-                    if (num6 == 0)
+                    bool? isP1Leading = null;
+                    int golfScoreDifference = p1GolfScore - p2GolfScore;
+                    if (golfScoreDifference == 0)
                     {
-                        int num7 = num3 - num5;
-                        if (num7 != 0)
+                        int pointsDifference = p1Points - p2Points;
+                        if (pointsDifference != 0)
                         {
-                            flag3 = new bool?(num7 > 0);
+                            isP1Leading = pointsDifference > 0;
                         }
                     }
                     else
                     {
-                        flag3 = new bool?(num6 < 0);
+                        isP1Leading = golfScoreDifference < 0;
                     }
-                    if (flag3.HasValue)
+                    if (isP1Leading.HasValue)
                     {
-                        versusStrokesLevelResultLine.UpdateLeadingInformations(flag3.Value);
+                        versusStrokesLevelResultLine.UpdateLeadingInformations(isP1Leading.Value);
                     }
                 }
                 this._holesResult.Add(versusStrokesLevelResultLine);
@@ -678,30 +678,30 @@ public class EndOfHoleResultMenu : MonoBehaviour
     public void StartTurnOrLoadNextLevel()
     {
         Debug.LogError("Start turn or load next level");
-        int nextLevelToPlay = UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId);
-        UnityService<global::TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Versus;
-        UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo = new LevelInfo(ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetLevelInfoByLevelNumber(nextLevelToPlay));
-        UnityService<global::TurnBasedMatchManager>.Instance.ConfigureLevelWithCurrentSlotSettings(UnityService<global::TransientDataManager>.Instance.CurrentLevelInfo);
+        int nextLevelToPlay = UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId);
+        UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Versus;
+        UnityService<TransientDataManager>.Instance.CurrentLevelInfo = new LevelInfo(ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetLevelInfoByLevelNumber(nextLevelToPlay));
+        UnityService<TurnBasedMatchManager>.Instance.ConfigureLevelWithCurrentSlotSettings(UnityService<TransientDataManager>.Instance.CurrentLevelInfo);
         // Replaying the same hole raises OnRestartHole in Replay mode before the fade starts.
-        if (UnityService<global::TransientDataManager>.Instance.ReplayedLevelNumber == UnityService<global::TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId))
+        if (UnityService<TransientDataManager>.Instance.ReplayedLevelNumber == UnityService<TurnBasedMatchManager>.Instance.GetNextLevelToPlay(WWWCache.Instance.LoginUserId))
         {
             Debug.LogError("Start turn or load next level1");
-            UnityService<global::TransientDataManager>.Instance.CurrentRestartMode = TransientDataManager.RestartMode.Replay;
+            UnityService<TransientDataManager>.Instance.CurrentRestartMode = TransientDataManager.RestartMode.Replay;
             this.OnRestartHole();
         }
         Fader.FadeOut(1f, delegate
         {
-            UnityService<global::GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.GolfCourse, COMMON_RES.WHITE, true);
+            UnityService<GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.GolfCourse, COMMON_RES.WHITE, true);
         });
     }
 
     private void OnPopupSequenceCompleted()
     {
-        UnityService<global::TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Versus;
-        UnityService<global::GameFlowService>.Instance.ClearNavigationStack(FlowState.TitleScreen);
+        UnityService<TransientDataManager>.Instance.CurrentGameMode = TransientDataManager.GameMode.Versus;
+        UnityService<GameFlowService>.Instance.ClearNavigationStack(FlowState.TitleScreen);
         Fader.FadeOut(1f, delegate
         {
-            UnityService<global::GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.VersusMainMenu, COMMON_RES.WHITE, true);
+            UnityService<GameFlowService>.Instance.RequestTransition(FlowState.TitleScreen, FlowState.VersusMainMenu, COMMON_RES.WHITE, true);
         });
     }
 
@@ -714,8 +714,8 @@ public class EndOfHoleResultMenu : MonoBehaviour
         if (this._enableInput)
         {
             this._enableInput = false;
-            UnityService<global::TransientDataManager>.Instance.ReturnToVersusActiveGames = true;
-            UnityService<global::BonusJobsManager>.Instance.CheckForBonusJobsPopupGameResult();
+            UnityService<TransientDataManager>.Instance.ReturnToVersusActiveGames = true;
+            UnityService<BonusJobsManager>.Instance.CheckForBonusJobsPopupGameResult();
         }
     }
 
@@ -767,15 +767,15 @@ public class EndOfHoleResultMenu : MonoBehaviour
     {
         InGameSound.Instance.PlayEndingMusic(isVictory);
         ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.UpdateRankAndBalls(isVictory, out this._oldRankLevel, out this._oldBallCount, out this._newRankLevel, out this._newBallCount);
-        string bigMedalMaterialNameForRank = ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.GetBigMedalMaterialNameForRank(this._oldRankLevel);
-        string bigMedalMaterialNameForRank2 = ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.GetBigMedalMaterialNameForRank(this._newRankLevel);
-        if (!string.IsNullOrEmpty(bigMedalMaterialNameForRank))
+        string oldRankMedalMaterialName = ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.GetBigMedalMaterialNameForRank(this._oldRankLevel);
+        string newRankMedalMaterialName = ConfigPattern<RankedPlayDataSettings, RankedPlaySettings>.Instance.GetBigMedalMaterialNameForRank(this._newRankLevel);
+        if (!string.IsNullOrEmpty(oldRankMedalMaterialName))
         {
-            this._rankMedalMaterials[0] = (Resources.Load(bigMedalMaterialNameForRank, typeof(Material)) as Material);
+            this._rankMedalMaterials[0] = (Resources.Load(oldRankMedalMaterialName, typeof(Material)) as Material);
         }
-        if (!string.IsNullOrEmpty(bigMedalMaterialNameForRank2))
+        if (!string.IsNullOrEmpty(newRankMedalMaterialName))
         {
-            this._rankMedalMaterials[1] = (Resources.Load(bigMedalMaterialNameForRank2, typeof(Material)) as Material);
+            this._rankMedalMaterials[1] = (Resources.Load(newRankMedalMaterialName, typeof(Material)) as Material);
         }
         this.SetRankedProgressionMessage(isVictory);
     }
@@ -884,7 +884,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
 
     public void OnBettingRewardAnimationComplete()
     {
-        if (UnityService<global::TransientDataManager>.Instance.IsRankedGame())
+        if (UnityService<TransientDataManager>.Instance.IsRankedGame())
         {
             this._continueMode = EndOfHoleResultMenu.ContinueMode.ProceedToResolveRank;
         }
@@ -905,7 +905,7 @@ public class EndOfHoleResultMenu : MonoBehaviour
     {
         // The BackgroundDisplay value indexes TapToContinueY, so Small uses -185 and Large uses
         // -325.
-        this.TapToContinue.transform.localPosition = new Vector3(this.TapToContinue.transform.localPosition.x, (float)this.TapToContinueY[(int)backgroundDisplay], this.TapToContinue.transform.localPosition.z);
+        this.TapToContinue.transform.localPosition = new Vector3(this.TapToContinue.transform.localPosition.x, this.TapToContinueY[(int)backgroundDisplay], this.TapToContinue.transform.localPosition.z);
         switch (backgroundDisplay)
         {
             case EndOfHoleResultMenu.BackgroundDisplay.Small:
@@ -926,12 +926,12 @@ public class EndOfHoleResultMenu : MonoBehaviour
     /// </summary>
     public void PostVersusLeaderboard()
     {
-        global::PlayerScore.LeaderboardScoreToPost leaderboardScoreToPost = new global::PlayerScore.LeaderboardScoreToPost
+        PlayerScore.LeaderboardScoreToPost leaderboardScoreToPost = new PlayerScore.LeaderboardScoreToPost
         {
             Value1 = UnityService<PersistentManager>.Instance.ProfilePlayerStats.CurrentWeeklyVersusReward,
             LeaderboardId = LeaderboardConvertor.GenerateCurrentVersusLeaderboardId(false)
         };
-        global::PlayerScore.LeaderboardScoreToPost leaderboardScoreToPost2 = new global::PlayerScore.LeaderboardScoreToPost
+        PlayerScore.LeaderboardScoreToPost leaderboardScoreToPost2 = new PlayerScore.LeaderboardScoreToPost
         {
             Value1 = UnityService<PersistentManager>.Instance.ProfilePlayerStats.CurrentWeeklyVersusReward,
             LeaderboardId = LeaderboardConvertor.GenerateCurrentVersusLeaderboardId(true)
@@ -973,17 +973,17 @@ public class EndOfHoleResultMenu : MonoBehaviour
 
     public void ShowCanNotPostScorePopup(bool offline)
     {
-        string text = string.Empty;
+        string message = string.Empty;
         if (offline)
         {
-            text = Localization.instance.Get("id_offline_posting_score_description");
+            message = Localization.instance.Get("id_offline_posting_score_description");
         }
         else
         {
-            text = Localization.instance.Get("id_serverdown_posting_score_description");
+            message = Localization.instance.Get("id_serverdown_posting_score_description");
         }
         MessagePopup.OnButtonClickHandler onButtonClick = new MessagePopup.OnButtonClickHandler(this.CanNotPostScorePopupCallback);
-        MessagePopup.Instance.Show(text, Localization.instance.Get("id_common_ok"), onButtonClick, Localization.instance.Get("id_warning_title"), false);
+        MessagePopup.Instance.Show(message, Localization.instance.Get("id_common_ok"), onButtonClick, Localization.instance.Get("id_warning_title"), false);
     }
 
     private void CanNotPostScorePopupCallback(int buttonIndex, string buttonText)
