@@ -440,9 +440,9 @@ public class GridMesh : MonoBehaviour
 					// when GridHeight is 4.
 					if(dy == _yRowStart + 1)
 					{
-						int next = (dy - 1) % GridHeight;
-						AddVerticalLine(_gridPoints[x, next].Position, _gridPoints[x, y].Position,
-						                _gridPoints[x, next].PointColor, _gridPoints[x, y].PointColor,
+						int previous = (dy - 1) % GridHeight;
+						AddVerticalLine(_gridPoints[x, previous].Position, _gridPoints[x, y].Position,
+						                _gridPoints[x, previous].PointColor, _gridPoints[x, y].PointColor,
 						                lineWidth, ref vertices, ref colors, ref UVs, ref triangles);
 					}
 					else
@@ -502,9 +502,9 @@ public class GridMesh : MonoBehaviour
 				{
 					if(dx == _xRowStart + 1)
 					{
-						int next = (dx - 1) % GridWidth;
-						AddHorizontalLine(_gridPoints[next, y].Position, _gridPoints[x, y].Position,
-						                  _gridPoints[next, y].PointColor, _gridPoints[x, y].PointColor,
+						int previous = (dx - 1) % GridWidth;
+						AddHorizontalLine(_gridPoints[previous, y].Position, _gridPoints[x, y].Position,
+						                  _gridPoints[previous, y].PointColor, _gridPoints[x, y].PointColor,
 					                      lineWidth, ref vertices, ref colors, ref UVs, ref triangles);
 					}
 					else
