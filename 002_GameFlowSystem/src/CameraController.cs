@@ -382,9 +382,9 @@ public class CameraController : ManagerSingleton<CameraController>
         EnterState(CameraState.Ball);
     }
 
-    public void GolferView(Transform transform)
+    public void GolferView(Transform target)
     {
-        GolferCamera.Setup(transform);
+        GolferCamera.Setup(target);
         EnterState(CameraState.Golfer);
     }
 
@@ -399,8 +399,8 @@ public class CameraController : ManagerSingleton<CameraController>
             return true;
         }
 
-        bool ret = _camStates[state].OnEnter();
-        if (ret)
+        bool entered = _camStates[state].OnEnter();
+        if (entered)
         {
             if (_curState != CameraState.None)
             {
@@ -408,7 +408,7 @@ public class CameraController : ManagerSingleton<CameraController>
             }
             _curState = state;
         }
-        return ret;
+        return entered;
     }
 
     /// <summary>
