@@ -476,15 +476,15 @@ public class FeedbackManager : UnityService<FeedbackManager>
   /// Zero maps to tied, a positive value to lost and a negative one to won. For example, 2 gives
   /// the lost string and -1 gives the won string.
   /// </summary>
-  private string GetMatchResultString(int comp)
+  private string GetMatchResultString(int relativeScore)
   {
-    if (comp == 0)
+    if (relativeScore == 0)
     {
       return Localization.instance.Get("id_feedback_versusEnd_tied");
     }
     else
     {
-      if (comp > 0)
+      if (relativeScore > 0)
       {
         return Localization.instance.Get("id_feedback_versusEnd_lost");
       }
