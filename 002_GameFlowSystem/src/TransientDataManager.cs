@@ -338,17 +338,17 @@ public class TransientDataManager : UnityService<TransientDataManager>
     }
 
     /// <summary>
-    /// Sets the course, mode and level for a new hole; li must not be null and its level number
+    /// Sets the course, mode and level for a new hole; levelInfo must not be null and its level number
     /// must map to a course.
     /// </summary>
-    public void SetupLevel(LevelInfo li, GameMode gameMode)
+    public void SetupLevel(LevelInfo levelInfo, GameMode gameMode)
     {
         // The course index is looked up from the level number, then used to index Courses, so the
         // level must belong to a configured course.
-        CurrentCourseIndex = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetCourseIndexByLevelNumber(li.LevelNumber);
+        CurrentCourseIndex = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetCourseIndexByLevelNumber(levelInfo.LevelNumber);
         CurrentCourseInfo = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.Courses[CurrentCourseIndex];
 
-        SelectedCourseName = Localization.instance.Get(li.CourseName);
+        SelectedCourseName = Localization.instance.Get(levelInfo.CourseName);
 
         CurrentGameMode = gameMode;
 
@@ -356,7 +356,7 @@ public class TransientDataManager : UnityService<TransientDataManager>
         // cleared separately by Restart.
         NumberOfObjectivesUnlockedThisTime = 0;
 
-        CurrentLevelInfo = li;
+        CurrentLevelInfo = levelInfo;
 
         // Wind is reset on the stored LevelInfo object itself, so any other holder of the same
         // instance sees the reset too.
@@ -435,13 +435,13 @@ public class TransientDataManager : UnityService<TransientDataManager>
     }
 
     /// <summary>
-    /// Computes the course index afresh from configuration, without touching current state; li must
+    /// Computes the course index afresh from configuration, without touching current state; levelInfo must
     /// not be null.
     /// </summary>
-    public string GetCourseIdByLevelInfo(LevelInfo li)
+    public string GetCourseIdByLevelInfo(LevelInfo levelInfo)
     {
-        int courseIndex = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetCourseIndexByLevelNumber(li.LevelNumber);
-        return string.Format("{0}_{1}", courseIndex, li.LevelNumber);
+        int courseIndex = ConfigPattern<GameProgressionMapSettings, GameProgressionCourseSettings>.Instance.GetCourseIndexByLevelNumber(levelInfo.LevelNumber);
+        return string.Format("{0}_{1}", courseIndex, levelInfo.LevelNumber);
     }
 
     public void ResetEmoteDescription()
@@ -480,12 +480,9 @@ public class TransientDataManager : UnityService<TransientDataManager>
 	     {
 	        // Only the first description per shot index is kept; a later call with the same index
 	        // is ignored rather than overwriting it.
-	        bool bAlreadyExists = HasEmoteDescriptionOnShotIndex(shotIndex);
-
-	        if(!bAlreadyExists)
+	        if(!HasEmoteDescriptionOnShotIndex(shotIndex))
 	        {
-	            EmoteShotInfo emoteInfo = new EmoteShotInfo(shotIndex, emoteDescription);
-	            _emotesInfoThisLevel.Add(emoteInfo);
+	            _emotesInfoThisLevel.Add(new EmoteShotInfo(shotIndex, emoteDescription));
 	        }
 	     }
     }
