@@ -366,17 +366,16 @@ public class PNPayloadParserV100 : MenuBadgeManager.PayloadParser
 	{
 		var scoreSelector = new DictionarySelector("score");
 		// The score must arrive as a string; a numeric JSON value is not a string and yields null.
-		var scoreObj = scoreSelector.Get(data) as string;
+		var scoreText = scoreSelector.Get(data) as string;
 
-		if (scoreObj == null)
+		if (scoreText == null)
 			return null;
 
 		try
 		{
 			// Non-numeric or out-of-range text, for example "abc" or "99999999999", throws and is
 			// reported as no score.
-			int score = Convert.ToInt32(scoreObj);
-			return score;
+			return Convert.ToInt32(scoreText);
 		}
 		catch (Exception)
 		{
@@ -416,11 +415,10 @@ public class PNPayloadParserV100 : MenuBadgeManager.PayloadParser
 	protected BadgeCategory ParsePayload(IDictionary data)
 	{
 		// Null or non-string "event" values map to BadgeCategory.None.
-		object payloadId = this._categoryPayloadSelector.Get(data);
-		if (payloadId != null)
+		object categoryName = this._categoryPayloadSelector.Get(data);
+		if (categoryName != null)
 		{
-			string payloadStr = payloadId as string;
-			return MenuBadgeManager.StringToCategory(payloadStr);
+			return MenuBadgeManager.StringToCategory(categoryName as string);
 		}
 		return BadgeCategory.None;
 	}
