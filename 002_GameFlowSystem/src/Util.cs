@@ -8,7 +8,7 @@ using UnityEngine;
 
 
 public static class Util {
-  const string mkLogConstPrefix = "GEMLOG: ";
+  const string kLogPrefix = "GEMLOG: ";
 
   /// <summary>
   /// Destroy is deferred and only valid in play mode; outside play mode (editor scripts)
@@ -116,39 +116,39 @@ public static class Util {
   }
 
   public static void SetVisible(GameObject go, bool visible) {
-    Renderer[] Renderers = go.GetComponentsInChildren<Renderer>();
-    foreach(Renderer render in Renderers) {
+    Renderer[] renderers = go.GetComponentsInChildren<Renderer>();
+    foreach(Renderer render in renderers) {
       render.enabled = visible;
     }
   }
 
   public static void SetAlpha(GameObject obj, float alpha) {
-    Component[] meshes = obj.GetComponentsInChildren(typeof(Renderer));
-    foreach (Renderer mesh in meshes) {
-      Color temp;
+    Component[] renderers = obj.GetComponentsInChildren(typeof(Renderer));
+    foreach (Renderer renderer in renderers) {
+      Color color;
       // Renderer.materials instantiates per-renderer material copies, so shared materials are not
       // changed.
-      foreach (Material mat in mesh.materials) {
-        temp = mat.color;
-        temp.a = alpha;
-        mat.color = temp;
+      foreach (Material mat in renderer.materials) {
+        color = mat.color;
+        color.a = alpha;
+        mat.color = color;
       }
     }
   }
   
   public static void TweenAlphas(GameObject obj, float duration, float alpha) {  
-    Component[] meshes = obj.GetComponentsInChildren(typeof(Renderer));
-    foreach (Renderer mesh in meshes) {
-      TweenAlpha.Begin( mesh.gameObject, duration, alpha );
+    Component[] renderers = obj.GetComponentsInChildren(typeof(Renderer));
+    foreach (Renderer renderer in renderers) {
+      TweenAlpha.Begin( renderer.gameObject, duration, alpha );
     }
   }
   /// <summary>
   /// Apply asolute color to material of renderList
   /// </summary>
   internal static void SetColor(GameObject gameObject, Color overlayColor) {
-    Component[] meshes = gameObject.GetComponentsInChildren(typeof(Renderer));
-    foreach (Renderer mesh in meshes) {
-      foreach (Material mat in mesh.materials) {
+    Component[] renderers = gameObject.GetComponentsInChildren(typeof(Renderer));
+    foreach (Renderer renderer in renderers) {
+      foreach (Material mat in renderer.materials) {
         mat.color = overlayColor;
       }
     }
@@ -190,7 +190,7 @@ public static class Util {
   }
 
 	public static void Log(object message) {
-    UnityEngine.Debug.Log(mkLogConstPrefix + message);
+    UnityEngine.Debug.Log(kLogPrefix + message);
 	}
 
   public static bool IsSubclassOf(Type subclass, Type of) {
@@ -281,16 +281,15 @@ public static class Util {
 	}
 	
 	public static MethodInfo GetMethod(Type type, string methodName) {
-		var metype = type;
+		var currentType = type;
 	
 		MethodInfo methodInfo = null;
 		
-		methodInfo = null;
 		// Walks base types because GetMethod with Instance flags does not return private methods
 		// declared on a base class.
-		while (metype != null) {
+		while (currentType != null) {
 			try {
-				methodInfo = metype.GetMethod(methodName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+				methodInfo = currentType.GetMethod(methodName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
 				if (methodInfo != null) {
 					break;
 				}
@@ -298,14 +297,14 @@ public static class Util {
 			catch (AmbiguousMatchException) {
 				// Overloads with this name: the name alone can't choose one, and a base type's
 				// method would be the wrong one.
-				Debug.LogError("Method '" + methodName + "' is ambiguous on " + metype);
+				Debug.LogError("Method '" + methodName + "' is ambiguous on " + currentType);
 				return null;
 			}
 			catch (Exception) {
 	
 			}
 			
-			metype = metype.BaseType;
+			currentType = currentType.BaseType;
 		}
 		
 		if (methodInfo == null) {
@@ -390,8 +389,7 @@ public static class Util {
 		if (typeof(IFilterable<T>).IsAssignableFrom(genericType)) {
 			var convertedList = System.Collections.ArrayList.Adapter(iList).Cast<IFilterable<T>>();
 			
-			var res = convertedList.Where(i => i.Filter(filter)).ToList();
-			return res;
+			return convertedList.Where(i => i.Filter(filter)).ToList();
 		}
 		else {
 			// When elements are not filterable, an unfiltered copy is returned.
@@ -414,11 +412,7 @@ public static class Util {
 
 	//this is not a property on type, because we could not find one in c#
 	public static bool IsAssignableFrom(Type baseType, Type type) {
-		bool result = false;
-		
-		result = baseType.IsAssignableFrom(type);
-	
-		return result;
+		return baseType.IsAssignableFrom(type);
 	}
 
 	public static float Remap(float value, float sourceMin, float sourceMax, float targetMin, float targetMax) {
