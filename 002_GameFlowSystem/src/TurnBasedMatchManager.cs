@@ -747,8 +747,7 @@ public class TurnBasedMatchManager : UnityService<TurnBasedMatchManager>
         foreach (TurnBasedMatch match in matchList.Result)
         {
             bool keepMatch = true;
-            // Here the flag is true for matches that are kept. Matches the local player declined,
-            // left or finished are removed instead.
+            // Matches the local player declined, left or finished are removed.
             if (match.MatchStatus == "Closed" || match.MatchStatus == "Opened" || match.MatchStatus == "WaitingInvitees")
             {
                 TurnBasedMatchManager.MatchState state = CalculateMatchState(match);
